@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DropdownWorkaround : MonoBehaviour
+{
+    private void Awake()
+    {
+        Canvas canvas = GetComponent<Canvas>();
+        // Without a Canvas this does nothing.
+        if (canvas != null) canvas.sortingLayerName = "UI";
+    }
+}
