@@ -327,6 +327,7 @@ public class GlobalLevelList
 			MMAchievementManager.AddProgress("sigils1", 1);
 			MMAchievementManager.AddProgress("sigils10", 1);
 			MMAchievementManager.AddProgress("sigils30", 1);
+			return true;
 		}
 
 		return false;

@@ -16,14 +16,14 @@ public class JournalPageBehaviour : MonoBehaviour
 	public Image img;
 
 	/// <summary>
-	/// Registers this page as unlocked unless an entry with the same name already exists, then
-	/// shows the image only if that entry is unlocked.
+	/// Registers this page as locked (not yet collected) unless an entry with the same name already
+	/// exists, then shows the image only if that entry is unlocked.
 	/// </summary>
 	public void Initialization()
 	{
 		JournalPage pageNotCollected = new JournalPage();
 		pageNotCollected.name = pageName;
-		pageNotCollected.isUnlocked = true;
+		pageNotCollected.isUnlocked = false;
 		bool pageExists = false;
 
 		foreach(JournalPage page in GlobalLevelList.Instance.journalPages)

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using MoreMountains.CorgiEngine;
+using MoreMountains.Tools;
 
 public class LaserHeadMover : MonoBehaviour {
 

@@ -89,15 +89,13 @@ public class SkillPointManager : MonoBehaviour, IPointerClickHandler, IPointerEn
             // The refund adds the current cost back; the total spent is not tracked per point.
             if(GlobalLevelList.Instance.skills[skill] > 0){
                 GlobalLevelList.Instance.skills[skill] = GlobalLevelList.Instance.skills[skill] - 1;
-                // Saves before the refund is applied, so the file holds the lower skill level but
-                // not the returned sigils until the next save.
-                GlobalLevelList.Instance.SaveGame();
                 RetrieveCost();
+                GlobalLevelList.Instance.SaveGame();
                 if (SfxRemove != null) { PersistentSingleton<SoundManager>.Instance.PlaySound(SfxRemove, Singleton<LevelManager>.Instance.Players[0].transform.position); }
             }
             if(skill == "armor"){
-                // Right click skips the health bar in "LevelSelector", unlike left click.
-                if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "LevelSelector"){
+                // Right click skips the health bar in "3DMenu", like left click.
+                if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "3DMenu"){
                     Singleton<LevelManager>.Instance.Players[0].GetComponent<Health>().UpdateHealthBar();
                 }
             }

@@ -59,7 +59,7 @@ public class SpiderEgg : MonoBehaviour
         }
 
         // _hatched keeps TriggerEggBreak to a single call.
-        if ((_timer <= 0) && (_hatched == false))
+        if (_steppedOver && (_timer <= 0) && (_hatched == false))
         {
             TriggerEggBreak();
         }

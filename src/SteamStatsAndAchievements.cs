@@ -1,10 +1,11 @@
 using UnityEngine;
 using Steamworks;
+using MoreMountains.Tools;
 
 // I'd highly suggest a look at the Steamworks API [docs](https://partner.steamgames.com/doc/api) for more background on achievements: steam user stats are a relatively complicated feature.
 
 
-public class SteamStatsAndAchievements
+public class SteamStatsAndAchievements : MMEventListener<MMAchievementUnlockedEvent>
 { public enum Achievement : int
     {
         /// <summary>
@@ -202,6 +203,7 @@ public class SteamStatsAndAchievements
         m_UserStatsReceived = Callback<UserStatsReceived_t>.Create(OnUserStatsReceived);
         m_UserStatsStored = Callback<UserStatsStored_t>.Create(OnUserStatsStored);
         m_UserAchievementStored = Callback<UserAchievementStored_t>.Create(OnAchievementStored);
+        MMEventManager.AddListener<MMAchievementUnlockedEvent>(this);
 
         // These need to be reset to get the stats upon an Assembly reload in the editor.
         m_bRequestedStats = false;
@@ -273,6 +275,17 @@ public class SteamStatsAndAchievements
             }
         }
         Debug.Log("No Steam achievement named " + corgiName + " found");
+    }
+
+    /// <summary>
+    /// Hands every unlock made through MMAchievementManager to Steam in the Steam version.
+    /// </summary>
+    public void OnMMEvent(MMAchievementUnlockedEvent unlocked)
+    {
+        if (GlobalLevelList.Instance != null && GlobalLevelList.Instance.SteamVersion)
+        {
+            UnlockAchievement(unlocked.Achievement.AchievementID);
+        }
     }
 
     /// <summary>

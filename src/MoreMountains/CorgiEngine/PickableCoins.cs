@@ -44,7 +44,7 @@ namespace MoreMountains.CorgiEngine
             // The same amount counts toward each gold achievement.
             MMAchievementManager.AddProgress("gold50", amount);
             MMAchievementManager.AddProgress("gold500", amount);
-            MMAchievementManager.AddProgress("gold1000", amount);
+            MMAchievementManager.AddProgress("gold5000", amount);
 
             Destroy(gameObject);
         }

@@ -43,7 +43,7 @@ namespace MoreMountains.CorgiEngine
         {
             // A type outside the four named ones leaves the prompt empty.
             string scroll = "";
-            if (st == ScrollType.LightBolt)
+            if (st == ScrollType.Lightbolt)
                 scroll = "pick up Lightbolt Scroll";
             if (st == ScrollType.SealFaith)
                 scroll = "pick up Seal of Faith Scroll";

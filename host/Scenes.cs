@@ -1,0 +1,12 @@
+// The scene builders: each creates in code the objects that the engine's scene would hold.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    /// <summary>Registers the menu scene and one trial scene per name of TrialNames (MenuScene.cs).</summary>
+    public static void Register()
+    {
+        EngineLoop.Scenes["3DMenu"] = BuildMenu;
+        foreach (var trial in TrialNames) EngineLoop.Scenes[trial] = () => BuildTrial(trial);
+    }
+}

@@ -1,0 +1,10 @@
+/// The kinds of fighters whose weapons GlobalWeaponManager hands out; none means "use the inspector's weapons".
+public enum Entity
+{
+    none = 0,
+    Skeleton,
+    Goblin,
+    Orc,
+    Bandit,
+    Spider
+}

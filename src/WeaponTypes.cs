@@ -1,0 +1,2 @@
+/// The weapon families a StaminaWeapon can be.
+public enum WeaponTypes { None, Sword, Mace, Hammer, Book, Bow }

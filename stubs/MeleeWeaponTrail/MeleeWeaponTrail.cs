@@ -1,0 +1,8 @@
+// Stand-in for the MeleeWeaponTrail asset: a weapon trail whose points live _lifeTime seconds (drawing is not modelled).
+using UnityEngine;
+
+public class MeleeWeaponTrail : MonoBehaviour
+{
+    public bool Emit = true;
+    public float _lifeTime = 1f;
+}

@@ -1,0 +1,24 @@
+// Stand-in for the MoreMountains.Tools state machine (current and previous state of a character).
+namespace MoreMountains.Tools
+{
+    public class MMStateMachine<T> where T : struct, System.Enum
+    {
+        public UnityEngine.GameObject Target;
+        public T CurrentState { get; protected set; }
+        public T PreviousState { get; protected set; }
+
+        public MMStateMachine(UnityEngine.GameObject target, bool triggerEvents) { Target = target; }
+
+        public virtual void ChangeState(T newState)
+        {
+            if (newState.Equals(CurrentState)) return;
+            PreviousState = CurrentState;
+            CurrentState = newState;
+        }
+
+        public virtual void RestorePreviousState()
+        {
+            CurrentState = PreviousState;
+        }
+    }
+}

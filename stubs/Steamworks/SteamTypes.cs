@@ -1,0 +1,45 @@
+// Stand-in for Steamworks.NET's ids, result codes and the user-stats callback structs.
+namespace Steamworks
+{
+    public enum EResult
+    {
+        k_EResultOK = 1,
+        k_EResultFail = 2,
+        k_EResultInvalidParam = 8,
+    }
+
+    public struct AppId_t
+    {
+        public uint m_AppId;
+        public AppId_t(uint value) { m_AppId = value; }
+        public override string ToString() { return m_AppId.ToString(); }
+    }
+
+    public struct CGameID
+    {
+        public ulong m_GameID;
+        public CGameID(AppId_t appId) { m_GameID = appId.m_AppId; }
+        public static explicit operator ulong(CGameID id) { return id.m_GameID; }
+    }
+
+    public struct UserStatsReceived_t
+    {
+        public ulong m_nGameID;
+        public EResult m_eResult;
+    }
+
+    public struct UserStatsStored_t
+    {
+        public ulong m_nGameID;
+        public EResult m_eResult;
+    }
+
+    public struct UserAchievementStored_t
+    {
+        public ulong m_nGameID;
+        public bool m_bGroupAchievement;
+        public string m_rgchAchievementName;
+        public uint m_nCurProgress;
+        public uint m_nMaxProgress;
+    }
+}

@@ -1,0 +1,125 @@
+// Stand-in for the Unity engine's GameObject (plain, runs the scripts).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfField = true;
+        internal bool building;
+        internal bool keepOnLoad;
+        internal bool isPrefab;
+
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (var type in components) AddComponent(type);
+        }
+        internal GameObject(string name, bool rect)
+        {
+            this.name = name;
+            Attach(rect ? new RectTransform() : new Transform());
+            EngineLoop.Register(this);
+        }
+
+        public GameObject gameObject => this;
+        public Transform transform => (Transform)components[0];
+        public bool activeSelf => activeSelfField;
+        public bool activeInHierarchy => activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool IsPrefab => isPrefab || (transform.parent != null && transform.parent.gameObject.IsPrefab);
+        internal bool Live => !destroyed && !IsPrefab && activeInHierarchy;
+
+        internal void Attach(Component c)
+        {
+            c.gameObject = this;
+            if (c is Transform && components.Count > 0) components[0] = c; else components.Add(c);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            var c = (Component)Activator.CreateInstance(type);
+            Attach(c);
+            if (!building && Live) EngineLoop.Awaken(c);
+            return c;
+        }
+
+        public void SetActive(bool value)
+        {
+            if (value == activeSelfField) return;
+            var before = AllBehaviours().Where(b => EngineLoop.IsEnabledLive(b)).ToList();
+            activeSelfField = value;
+            if (value) Activated();
+            else foreach (var b in before) EngineLoop.Deactivate(b);
+        }
+
+        internal void Activated()
+        {
+            foreach (var c in AllBehaviours().ToList())
+                if (c.gameObject.Live) EngineLoop.Awaken(c);
+        }
+
+        internal IEnumerable<Component> AllBehaviours() =>
+            components.Concat(transform.children.ToList().SelectMany(t => t.gameObject.AllBehaviours()));
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type)
+        {
+            if (type == typeof(RectTransform) && !(transform is RectTransform)) transform.UpgradeToRect();
+            return components.FirstOrDefault(type.IsInstanceOfType);
+        }
+        public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(components.OfType<T>()); }
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var found = new List<T>();
+            Collect(this, includeInactive, found);
+            return found.ToArray();
+        }
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
+        {
+            if (!includeInactive && !go.activeSelfField) return;
+            found.AddRange(go.components.OfType<T>());
+            foreach (var child in go.transform.children) Collect(child.gameObject, includeInactive, found);
+        }
+        public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var found = new List<T>();
+            for (var t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.components.OfType<T>());
+            return found.ToArray();
+        }
+
+        public bool CompareTag(string value) => tag == value;
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null);
+        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            if (activeInHierarchy) EngineLoop.Send(this, methodName, value);
+        }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (var go in GetComponentsInChildren<Transform>().Select(t => t.gameObject)) go.SendMessage(methodName, value);
+        }
+
+        public static GameObject Find(string name) => EngineLoop.Objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.Objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
+    }
+}

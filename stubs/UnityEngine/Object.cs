@@ -1,0 +1,175 @@
+// Stand-in for the Unity engine's Object and ScriptableObject (plain, runs the scripts).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int _nextId;
+        readonly int _id = ++_nextId;
+        string _name = "";
+        internal bool destroyed;
+        internal bool destroyPending;
+
+        public virtual string name { get => _name; set => _name = value; }
+        public int GetInstanceID() => _id;
+        public override string ToString() => name;
+        public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && destroyed);
+        public override int GetHashCode() => _id;
+
+        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
+        public static implicit operator bool(Object o) => !IsNull(o);
+        public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
+        public static bool operator !=(Object a, Object b) => !(a == b);
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, false, position, rotation);
+        public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, false, position, rotation);
+
+        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        {
+            if (original is ScriptableObject so)
+            {
+                var copy = (ScriptableObject)Activator.CreateInstance(so.GetType());
+                CopyFields(so, copy, new Dictionary<object, object>());
+                copy.name = so.name + "(Clone)";
+                return copy;
+            }
+            GameObject source = original is Component c ? c.gameObject : (GameObject)original;
+            var map = new Dictionary<object, object>();
+            GameObject clone = CloneTree(source, map);
+            foreach (var pair in map.ToList())
+                if (pair.Key is Component oc) CopyFields(oc, (Component)pair.Value, map);
+            clone.name = source.name + "(Clone)";
+            Transform t = clone.transform, st = source.transform;
+            if (parent != null) t.SetParent(parent, false);
+            if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
+            else if (parent != null && worldStays) { t.position = st.position; t.rotation = st.rotation; }
+            clone.Activated();
+            return original is Component ? (Object)map[original] : clone;
+        }
+
+        static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
+        {
+            var go = new GameObject(source.name, source.transform.GetType() == typeof(RectTransform)) { building = true };
+            map[source] = go;
+            go.tag = source.tag; go.layer = source.layer; go.activeSelfField = source.activeSelfField;
+            Transform st = source.transform, t = go.transform;
+            map[st] = t;
+            t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
+            if (st is RectTransform sr && t is RectTransform tr) { tr.sizeDelta = sr.sizeDelta; tr.pivot = sr.pivot; tr.anchorMin = sr.anchorMin; tr.anchorMax = sr.anchorMax; }
+            foreach (var comp in source.components.Skip(1))
+            {
+                var nc = (Component)Activator.CreateInstance(comp.GetType());
+                go.Attach(nc);
+                map[comp] = nc;
+            }
+            foreach (Transform child in st.children.ToList())
+                CloneTree(child.gameObject, map).transform.SetParent(t, false);
+            go.building = false;
+            return go;
+        }
+
+        static readonly Dictionary<Type, FieldInfo[]> _fields = new Dictionary<Type, FieldInfo[]>();
+
+        static FieldInfo[] SerializedFields(Type type)
+        {
+            if (_fields.TryGetValue(type, out var result)) return result;
+            var list = new List<FieldInfo>();
+            for (var t = type; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                        && (f.IsPublic || f.GetCustomAttributes().Any(a => a.GetType().Name == "SerializeField")))
+                        list.Add(f);
+            return _fields[type] = list.ToArray();
+        }
+
+        static void CopyFields(object from, object to, Dictionary<object, object> map)
+        {
+            foreach (var f in SerializedFields(from.GetType()))
+                f.SetValue(to, CopyValue(f.GetValue(from), map));
+        }
+
+        static object CopyValue(object value, Dictionary<object, object> map)
+        {
+            switch (value)
+            {
+                case null: return null;
+                case Object o: return map.TryGetValue(o, out var mapped) ? mapped : o;
+                case string _: return value;
+                case Array a:
+                    var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                    for (int i = 0; i < a.Length; i++) arr.SetValue(CopyValue(a.GetValue(i), map), i);
+                    return arr;
+            }
+            Type type = value.GetType();
+            if (type.IsValueType) return value;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (var item in (IList)value) list.Add(CopyValue(item, map));
+                return list;
+            }
+            if (type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null && !(value is IEnumerable))
+            {
+                var copy = Activator.CreateInstance(type);
+                CopyFields(value, copy, map);
+                return copy;
+            }
+            return value;
+        }
+
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t)
+        {
+            if (obj is null || obj.destroyed) return;
+            EngineLoop.ScheduleDestroy(obj, t);
+        }
+        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target is Component c ? c.gameObject : target as GameObject;
+            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = new List<Object>();
+            foreach (var go in EngineLoop.Objects)
+            {
+                if (!go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) found.Add(go);
+                found.AddRange(go.components.Where(type.IsInstanceOfType));
+            }
+            return found.ToArray();
+        }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(string className) =>
+            CreateInstance(AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+                .First(t => t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t)));
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type);
+            so.name = type.Name;
+            EngineLoop.Call(so, "Awake");
+            EngineLoop.Call(so, "OnEnable");
+            return so;
+        }
+    }
+}

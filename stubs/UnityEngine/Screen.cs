@@ -1,0 +1,36 @@
+// Stand-in for the Unity engine's Screen and Resolution (a plain display: a few common modes, the current one settable).
+namespace UnityEngine
+{
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static bool fullScreen { get; set; } = true;
+
+        public static Resolution[] resolutions => new[]
+        {
+            new Resolution { width = 1024, height = 768, refreshRate = 60 },
+            new Resolution { width = 1280, height = 720, refreshRate = 60 },
+            new Resolution { width = 1366, height = 768, refreshRate = 60 },
+            new Resolution { width = 1600, height = 900, refreshRate = 60 },
+            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+            new Resolution { width = 2560, height = 1440, refreshRate = 60 },
+        };
+
+        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+    }
+}
