@@ -52,13 +52,12 @@ namespace CharacterEditor
             foreach (TType t in types)
             {
                 PartOptions<TType, TItem> p = Find(t);
-                if (p == null || p.items.Length == 0)
+                if (p == null)
                     continue;
                 int n = p.items.Length;
                 p.current = p.current < 0 ? (dir > 0 ? 0 : n - 1) : (p.current + dir + n) % n;
             }
-            if (clearTypes != null)
-                Set(clearTypes, -1);
+            Set(clearTypes, -1);
         }
 
         protected void Set(TType[] types, int index)

@@ -13,8 +13,8 @@ namespace CharacterEditor
         public class CharacterSave
         {
             public TextureShaderType Shader;
-            public Dictionary<string, int> Textures = new Dictionary<string, int>();
-            public Dictionary<string, int> Meshes = new Dictionary<string, int>();
+            public Dictionary<string, int> Textures;
+            public Dictionary<string, int> Meshes;
         }
 
         public static SaveManager Instance;
@@ -51,11 +51,8 @@ namespace CharacterEditor
             CharacterSave save = JsonConvert.DeserializeObject<CharacterSave>(File.ReadAllText(path));
             TextureManager.Instance.SetSelection(save.Textures);
             TextureManager.Instance.SetShader(save.Shader);
-            if (MeshManager.Instance != null)
-            {
-                MeshManager.Instance.SetSelection(save.Meshes);
-                MeshManager.Instance.SetShader(save.Shader);
-            }
+            MeshManager.Instance.SetSelection(save.Meshes);
+            MeshManager.Instance.SetShader(save.Shader);
         }
 
         /// <summary>Keeps the current character as the next numbered prefab.</summary>
@@ -67,9 +64,12 @@ namespace CharacterEditor
 
         private void Save(string path)
         {
-            var save = new CharacterSave { Shader = TextureManager.Instance.Shader, Textures = TextureManager.Instance.GetSelection() };
-            if (MeshManager.Instance != null)
-                save.Meshes = MeshManager.Instance.GetSelection();
+            var save = new CharacterSave
+            {
+                Shader = TextureManager.Instance.Shader,
+                Textures = TextureManager.Instance.GetSelection(),
+                Meshes = MeshManager.Instance.GetSelection(),
+            };
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, JsonConvert.SerializeObject(save, Formatting.Indented));
         }
