@@ -21,6 +21,14 @@ static partial class Scenes
     static partial void AddMenuPanels(GameObject canvas)
     {
         GUIManager gui = canvas.AddComponent<GUIManager>();
+        AddMenuOverlays(gui);
+        AddSettingsPanels(gui);
+    }
+
+    /// <summary>What a trial's HUD shares with the menu: the tooltip, the skill tree, the shop with the boosts and the lore reader, each with its open button.</summary>
+    public static void AddMenuOverlays(GUIManager gui)
+    {
+        GameObject canvas = gui.gameObject;
         gui.TooltipBox = Child(canvas, "TooltipBox");
         gui.tTooltip = Label(gui.TooltipBox, "Tooltip");
         GameObject cost = Child(gui.TooltipBox, "Cost");
@@ -107,6 +115,11 @@ static partial class Scenes
         MenuButton(gui.LorePanelBig, "Previous", lore.PrevLorePage);
         MenuButton(gui.LorePanelBig, "Close", gui.ToggleLorePanelBig);
 
+    }
+
+    static void AddSettingsPanels(GUIManager gui)
+    {
+        GameObject canvas = gui.gameObject;
         // Settings: volumes, the main camera's post-processing profile, resolutions.
         PostProcessingProfile profile = ScriptableObject.CreateInstance<PostProcessingProfile>();
         profile.antialiasing.enabled = profile.bloom.enabled = profile.ambientOcclusion.enabled = true;

@@ -282,7 +282,7 @@ public class SteamStatsAndAchievements : MMEventListener<MMAchievementUnlockedEv
     /// </summary>
     public void OnMMEvent(MMAchievementUnlockedEvent unlocked)
     {
-        if (GlobalLevelList.Instance != null && GlobalLevelList.Instance.SteamVersion)
+        if (GlobalLevelList.Instance.SteamVersion)
         {
             UnlockAchievement(unlocked.Achievement.AchievementID);
         }

@@ -5,22 +5,14 @@ namespace Steamworks
     {
         public delegate void DispatchDelegate(T param);
 
-        readonly DispatchDelegate _func;
-
         Callback(DispatchDelegate func)
         {
-            _func = func;
             SteamAPI.Register(typeof(T), func);
         }
 
         public static Callback<T> Create(DispatchDelegate func)
         {
             return new Callback<T>(func);
-        }
-
-        public void Unregister()
-        {
-            SteamAPI.Unregister(typeof(T), _func);
         }
     }
 }

@@ -56,10 +56,5 @@ namespace Steamworks
             if (!_handlers.TryGetValue(type, out List<Delegate> list)) _handlers[type] = list = new List<Delegate>();
             list.Add(handler);
         }
-
-        internal static void Unregister(Type type, Delegate handler)
-        {
-            if (_handlers.TryGetValue(type, out List<Delegate> list)) list.Remove(handler);
-        }
     }
 }

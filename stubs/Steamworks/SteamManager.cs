@@ -12,19 +12,16 @@ public class SteamManager : MonoBehaviour
     {
         get
         {
-            if (!Alive) new GameObject("SteamManager").AddComponent<SteamManager>();
+            if (s_instance == null) new GameObject("SteamManager").AddComponent<SteamManager>();
             return s_instance;
         }
     }
 
     public static bool Initialized => Instance.m_bInitialized;
 
-    /// A component of a destroyed object counts as destroyed too.
-    static bool Alive => s_instance != null && s_instance.gameObject != null;
-
     protected virtual void Awake()
     {
-        if (Alive && s_instance != this)
+        if (s_instance != null && s_instance != this)
         {
             Destroy(gameObject);
             return;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json;
 
 namespace UnityEngine
@@ -55,18 +56,11 @@ namespace UnityEngine
         public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text ?? "");
     }
 
-    /// <summary>Reads Resources/ under the repository's src/ folder; art is a blank placeholder file there.</summary>
+    /// <summary>Reads Resources/ under the repository's src/ folder (where Game.csproj was built); art is a blank placeholder file there.</summary>
     public static class Resources
     {
-        static string Root
-        {
-            get
-            {
-                for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-                    if (Directory.Exists(Path.Combine(dir.FullName, "src", "Resources"))) return Path.Combine(dir.FullName, "src", "Resources");
-                return Path.Combine(Directory.GetCurrentDirectory(), "src", "Resources");
-            }
-        }
+        static string Root => Path.Combine(typeof(Resources).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
+            .First(a => a.Key == "RepositoryRoot").Value, "src", "Resources");
 
         static Object Make(Type type, string file)
         {

@@ -60,7 +60,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in _objects.ToList()) go.destroyed = true;
+            foreach (var go in _objects.ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             _objects.Clear(); _coroutines.Clear(); _invokes.Clear(); _destroys.Clear();
             _pendingScene = null; _inFrame = false; QuitRequested = false;
             Time.Reset(); Input.Reset(); SceneManager.activeScene = default; PlayerPrefs.Reload();

@@ -48,6 +48,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type);
+            Object.FillSerializedDefaults(c, 0);
             Attach(c);
             if (!building && Live) EngineLoop.Awaken(c);
             return c;

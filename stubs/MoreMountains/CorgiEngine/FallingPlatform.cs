@@ -11,7 +11,6 @@ namespace MoreMountains.CorgiEngine
         public float RespawnDelay = 3f;
 
         protected Vector3 _initialPosition;
-        protected bool _playerOn;
         protected bool _falling;
         protected float _timer;
 
@@ -29,7 +28,7 @@ namespace MoreMountains.CorgiEngine
                 transform.position += Vector3.down * FallSpeed * Time.deltaTime;
                 _timer -= Time.deltaTime;
             }
-            else if (_playerOn)
+            else if (PlayerOnTop())
             {
                 _timer -= Time.deltaTime;
                 if (_timer <= 0f)
@@ -40,28 +39,28 @@ namespace MoreMountains.CorgiEngine
             }
         }
 
+        /// Whether a player's collider touches the platform's top surface.
+        protected virtual bool PlayerOnTop()
+        {
+            Bounds bounds = GetComponent<Collider2D>().bounds;
+            Vector2 top = new Vector2(bounds.center.x, bounds.max.y + 0.05f);
+            foreach (Collider2D hit in Physics2D.OverlapBoxAll(top, new Vector2(bounds.size.x, 0.1f), 0f, Physics2D.AllLayers))
+            {
+                Character character = hit.GetComponent<Character>();
+                if (character != null && character.CharacterType == Character.CharacterTypes.Player)
+                    return true;
+            }
+            return false;
+        }
+
         /// Called every frame by CollectedUpdateManager; puts a fallen platform back once its delay is out.
         public virtual void Respawn()
         {
             if (!_falling || _timer > 0f)
                 return;
             _falling = false;
-            _playerOn = false;
             _timer = TimeBeforeFall;
             transform.position = _initialPosition;
-        }
-
-        protected virtual void OnTriggerStay2D(Collider2D collider)
-        {
-            Character character = collider.GetComponent<Character>();
-            if (character != null && character.CharacterType == Character.CharacterTypes.Player)
-                _playerOn = true;
-        }
-
-        protected virtual void OnTriggerExit2D(Collider2D collider)
-        {
-            if (collider.GetComponent<Character>() != null)
-                _playerOn = false;
         }
 
         protected virtual void OnDestroy()

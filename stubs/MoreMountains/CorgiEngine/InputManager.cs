@@ -7,14 +7,12 @@ namespace MoreMountains.CorgiEngine
 {
     public partial class InputManager : Singleton<InputManager>
     {
-        public string PlayerID = "Player1";
         public Vector2 Threshold = new Vector2(0.1f, 0.4f);
         public Vector2 PrimaryMovement;
         public List<MMInput.IMButton> ButtonList;
 
         public MMInput.IMButton JumpButton, DashButton, ShootButton, ReloadButton, BlockButton, SwapButton,
             Ability1Button, Ability2Button, Ability3Button, Ability4Button, Ability5Button, UseButton, PauseButton;
-        public MMInput.IMButton InteractButton => UseButton;
 
         protected override void Awake()
         {

@@ -6,12 +6,8 @@ namespace MoreMountains.CorgiEngine
 {
     public class LoadingSceneManager : MonoBehaviour
     {
-        public static string SceneToLoad;
-
         public static void LoadScene(string sceneToLoad)
         {
-            SceneToLoad = sceneToLoad;
-            Time.timeScale = 1f;
             SceneManager.LoadScene(sceneToLoad);
         }
     }

@@ -51,16 +51,6 @@ namespace MoreMountains.Tools
             File.WriteAllText(SavePath, JsonConvert.SerializeObject(saved));
         }
 
-        public static void ResetAllAchievements()
-        {
-            foreach (MMAchievement achievement in AchievementsList)
-            {
-                achievement.UnlockedStatus = false;
-                achievement.ProgressCurrent = 0;
-            }
-            SaveAchievements();
-        }
-
         /// Unlocks the achievement with this id and saves; an unknown id is logged and ignored.
         public static void UnlockAchievement(string achievementID)
         {

@@ -11,8 +11,7 @@ namespace MoreMountains.Tools
         {
             get
             {
-                // A component of a destroyed object counts as destroyed too.
-                if (_instance == null || _instance.gameObject == null)
+                if (_instance == null)
                 {
                     _instance = FindObjectOfType<T>();
                     if (_instance == null)
@@ -27,7 +26,7 @@ namespace MoreMountains.Tools
 
         protected virtual void Awake()
         {
-            if (_instance == null || _instance.gameObject == null || _instance == this)
+            if (_instance == null || _instance == this)
             {
                 _instance = this as T;
                 DontDestroyOnLoad(transform.root.gameObject);

@@ -1,0 +1,352 @@
+using System.Collections.Generic;
+using MoreMountains.CorgiEngine;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Move = MoreMountains.CorgiEngine.CharacterStates.MovementStates;
+
+/// <summary>The player in a trial (C1-C7), in the trial scene the host builds; animation events are sent as the animator would.</summary>
+public class CharacterTests : TestScene
+{
+    GameObject player, dummy;
+    CharacterHandleStaminaWeapon Hand => player.GetComponent<CharacterHandleStaminaWeapon>();
+    Health PlayerHealth => player.GetComponent<Health>();
+    Health DummyHealth => dummy.GetComponent<Health>();
+    Move State => player.GetComponent<Character>().MovementState.CurrentState;
+    const int DummyMax = 100000;
+
+    public CharacterTests()
+    {
+        new GlobalLevelList();
+        Load("The Sunken Chapel");
+    }
+
+    /// Loads a trial scene holding what every trial holds (no level objects or enemies).
+    void Load(string scene)
+    {
+        EngineLoop.Scenes[scene] = () => Scenes.BuildTrialBase();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+        player = GameObject.Find("Player");
+        dummy = GameObject.Find("TrainingDummy");
+        Object.Destroy(player.GetComponent<PlayerAnimationEvents>());
+        EngineLoop.Step();
+    }
+
+    void Tap(KeyCode key) { Press(key); EngineLoop.Step(); }
+
+    void Event(string method) { player.SendMessage(method); EngineLoop.Step(); }
+
+    static ButtonHighlights Button(ButtonHighlightType type) => GameObject.Find("Button" + type).GetComponent<ButtonHighlights>();
+
+    void Unlock(float conviction)
+    {
+        for (int i = 0; i < 4; i++) GlobalLevelList.Instance.AbilityUnlocked[i] = true;
+        Hand.GainConviction((int)conviction);
+    }
+
+    [Fact]
+    public void C1_AttackHitsDummyCostsStaminaThatRefillsAndGainsConviction()
+    {
+        Tap(KeyCode.J);
+        Assert.Equal(Move.Attacking, State);
+        Assert.InRange(Hand.CurrentStamina, 60f, 62f);
+        Event("EventCorrelatedWeaponAttack");
+        Assert.Equal(DummyMax - 20, DummyHealth.CurrentHealth);
+        Assert.Equal(10, Hand.Conviction);
+        Assert.Equal(Move.Hit, dummy.GetComponent<Character>().MovementState.CurrentState);
+        Event("FinishAttack");
+        Assert.Equal(Move.Idle, State);
+        EngineLoop.Run(2f);
+        Assert.Equal(100f, Hand.CurrentStamina);
+    }
+
+    [Fact]
+    public void C1_ComboAddsItsBonusesAndDecays()
+    {
+        Hand.CurrentWeapon.StaminaCost = 5;
+        int[] expected = { 20, 25, 30 };
+        for (int i = 0; i < 3; i++)
+        {
+            int before = DummyHealth.CurrentHealth;
+            Tap(KeyCode.J);
+            Assert.Equal(i, Hand.CurrentWeapon.ComboPoints);
+            Event("EventCorrelatedWeaponAttack");
+            Assert.Equal(expected[i], before - DummyHealth.CurrentHealth);
+        }
+        Assert.True(player.GetComponent<Animator>().GetBool("Combo2"));
+        EngineLoop.Run(2f);
+        Assert.Equal(-1, Hand.CurrentWeapon.ComboPoints);
+    }
+
+    [Fact]
+    public void C1_AttackRefusedWithoutStamina()
+    {
+        Hand.CurrentStamina = 30;
+        Tap(KeyCode.J);
+        Assert.Equal(Move.Idle, State);
+        Assert.Equal("Not enough Stamina", GUIManager.Instance.NotEnoughResourceText.text);
+    }
+
+    [Fact]
+    public void C2_RollCarriesThePlayerForwardForStamina()
+    {
+        Tap(KeyCode.LeftShift);
+        Assert.Equal(Move.Rolling, State);
+        Assert.InRange(Hand.CurrentStamina, 75f, 77f);
+        PlayerHealth.Damage(30, dummy, 0f, 0f);
+        Assert.Equal(100, PlayerHealth.CurrentHealth);
+        EngineLoop.Run(0.5f);
+        Assert.Equal(Move.Idle, State);
+        Assert.InRange(player.transform.position.x, 3f, 5f);
+        Tap(KeyCode.LeftShift);
+        Assert.Equal(Move.Idle, State);
+    }
+
+    [Fact]
+    public void C3_BlockStopsAHitFromTheFrontForStamina()
+    {
+        GameObject enemy = new GameObject("Enemy");
+        enemy.transform.position = new Vector3(1, 0, 0);
+        enemy.AddComponent<Character>().Flip();
+        Input.SetKey(KeyCode.K, true);
+        EngineLoop.Step(); EngineLoop.Step();
+        Assert.Equal(Move.Blocking, State);
+        PlayerHealth.Damage(30, enemy, 0f, 0f);
+        Assert.Equal(100, PlayerHealth.CurrentHealth);
+        Assert.InRange(Hand.CurrentStamina, 70f, 71f);
+        Input.SetKey(KeyCode.K, false);
+        EngineLoop.Step(); EngineLoop.Step();
+        Assert.Equal(Move.Idle, State);
+        PlayerHealth.Damage(30, enemy, 0f, 0f);
+        Assert.Equal(70, PlayerHealth.CurrentHealth);
+    }
+
+    [Fact]
+    public void C4_SwapBetweenSwordAndHammer()
+    {
+        CharacterWeaponSwap swap = player.GetComponent<CharacterWeaponSwap>();
+        Tap(KeyCode.Q);
+        Assert.Equal(WeaponTypes.Hammer, Hand.CurrentWeapon.StaminaWeaponType);
+        Assert.True(swap.Hammer.activeSelf);
+        Assert.False(swap.Sword.activeSelf);
+        Assert.False(player.GetComponent<CharacterBlock>().AbilityPermitted);
+        Tap(KeyCode.Q);
+        Assert.Equal(WeaponTypes.Sword, Hand.CurrentWeapon.StaminaWeaponType);
+        Assert.Single(player.GetComponentsInChildren<StaminaWeapon>());
+        swap.WeaponSet2 = WeaponTypes.Book;
+        Tap(KeyCode.J);
+        Tap(KeyCode.Q);
+        Assert.Equal(WeaponTypes.Sword, Hand.CurrentWeapon.StaminaWeaponType);
+        Event("FinishAttack");
+        Tap(KeyCode.Q);
+        Assert.Equal(WeaponTypes.Book, Hand.CurrentWeapon.StaminaWeaponType);
+        Assert.True(swap.Book.activeSelf);
+    }
+
+    [Fact]
+    public void C5_AbilitiesRefusedWhileLockedOrShortOfConviction()
+    {
+        Hand.GainConviction(250);
+        Tap(KeyCode.Alpha1);
+        Assert.Equal(Move.Idle, State);
+        Unlock(-250);
+        Hand.SpendConviction(250);
+        Tap(KeyCode.Alpha1);
+        Assert.Equal(Move.Idle, State);
+        Assert.Equal("Not enough Conviction", GUIManager.Instance.NotEnoughResourceText.text);
+        Assert.Equal(0, Button(ButtonHighlightType.Ability1).canUseAbility.alpha);
+    }
+
+    [Fact]
+    public void C5_InspiringPrayerBuffsTheWeapon()
+    {
+        Unlock(250);
+        EngineLoop.Step();
+        Assert.Equal(1, Button(ButtonHighlightType.Ability1).canUseAbility.alpha);
+        Tap(KeyCode.Alpha1);
+        Assert.Equal(Move.Ability1, State);
+        Assert.Equal(200, Hand.Conviction);
+        Event("ApplyInspiringPrayer");
+        Event("EndInspiringPrayer");
+        Tap(KeyCode.J);
+        Event("EventCorrelatedWeaponAttack");
+        Assert.Equal(DummyMax - 30, DummyHealth.CurrentHealth);
+    }
+
+    [Fact]
+    public void C5_HealingPrayerHealsWhileConvictionLasts()
+    {
+        Unlock(250);
+        PlayerHealth.CurrentHealth = 40;
+        Tap(KeyCode.Alpha2);
+        Assert.Equal(Move.Ability2, State);
+        EngineLoop.Run(2.5f);
+        Assert.Equal(85, PlayerHealth.CurrentHealth);
+        Assert.Equal(190, Hand.Conviction);
+        EngineLoop.Run(1f);
+        Assert.Equal(Move.Idle, State);
+    }
+
+    [Fact]
+    public void C5_ShieldSlamStunsAndSmiteStrikesTheDummy()
+    {
+        Unlock(250);
+        Tap(KeyCode.Alpha3);
+        Assert.Equal(Move.Ability3, State);
+        Event("ShieldSlamApplyEffect");
+        Assert.Equal(DummyMax - 50, DummyHealth.CurrentHealth);
+        Assert.Equal(Move.Hit, dummy.GetComponent<Character>().MovementState.CurrentState);
+        EngineLoop.Run(2f);
+        Assert.Equal(Move.Hit, dummy.GetComponent<Character>().MovementState.CurrentState);
+        Event("EndShieldSlam");
+        Tap(KeyCode.Alpha5);
+        Assert.Equal(Move.Ability5, State);
+        Assert.Equal(85, Hand.Conviction);
+        Event("SmiteApplyEffect");
+        EngineLoop.Run(1f);
+        Assert.Equal(DummyMax - 100, DummyHealth.CurrentHealth);
+        Assert.Equal(Move.Idle, State);
+    }
+
+    [Fact]
+    public void C6_PickedScrollsApplyTheirEffects()
+    {
+        CharacterUseScroll scroll = player.GetComponent<CharacterUseScroll>();
+        GameObject pickup = new GameObject("Scroll", typeof(BoxCollider2D));
+        pickup.GetComponent<BoxCollider2D>().isTrigger = true;
+        pickup.AddComponent<PickableScroll>().type = ScrollType.SealFaith;
+        pickup.transform.position = player.transform.position + Vector3.up;
+        EngineLoop.Step(); EngineLoop.Step();
+        Assert.Equal(ScrollType.SealFaith, scroll.scrollType);
+        Assert.Equal(3, scroll.charges);
+        Assert.Equal("3", Button(ButtonHighlightType.Ability4).textCharges.text);
+        Tap(KeyCode.Alpha4);
+        Assert.Equal(Move.Ability4, State);
+        Event("ScrollApplyEffect");
+        Assert.Equal(Hand.MaxConviction, Hand.Conviction);
+        EngineLoop.Run(1.1f);
+        scroll.GetScroll(ScrollType.LayOnHands);
+        PlayerHealth.CurrentHealth = 10;
+        Tap(KeyCode.Alpha4);
+        Event("ScrollApplyEffect");
+        Assert.Equal(100, PlayerHealth.CurrentHealth);
+        EngineLoop.Run(1.1f);
+        Assert.Equal(ScrollType._COUT_, scroll.scrollType);
+        scroll.GetScroll(ScrollType.SealVigor);
+        Tap(KeyCode.Alpha4);
+        Event("ScrollApplyEffect");
+        Assert.Equal(1.5f, Hand.StaminaRegenMultiplier);
+        EngineLoop.Run(1.1f);
+        scroll.GetScroll(ScrollType.Lightbolt);
+        Tap(KeyCode.Alpha4);
+        Event("ScrollApplyEffect");
+        EngineLoop.Run(1f);
+        Assert.Equal(DummyMax - 40, DummyHealth.CurrentHealth);
+    }
+
+    [Fact]
+    public void C6_GemstonesCompleteTheAmuletThatRechargesAtAnAltar()
+    {
+        Load("The Crossing of Stars");
+        Assert.False(player.GetComponent<CorgiController>().TakesFallDamage);
+        CharacterUseScroll scroll = player.GetComponent<CharacterUseScroll>();
+        GameObject amulet = new GameObject("AmuletHud", typeof(AmuletManager));
+        foreach (Gemstone g in System.Enum.GetValues(typeof(Gemstone)))
+        {
+            GameObject piece = new GameObject(g.ToString(), typeof(MeshRenderer), typeof(GemstoneFadein));
+            piece.GetComponent<GemstoneFadein>().gem = g;
+            piece.transform.SetParent(amulet.transform);
+        }
+        amulet.SetActive(false);
+        for (int i = 0; i < 4; i++) GlobalLevelList.Instance.gemstones.Add((Gemstone)i);
+        PickableGemstone gem = new GameObject("Water", typeof(BoxCollider2D)).AddComponent<PickableGemstone>();
+        gem.GetComponent<BoxCollider2D>().isTrigger = true;
+        gem.gem = Gemstone.Water; gem.Amulet = amulet;
+        gem.transform.position = player.transform.position + Vector3.up;
+        EngineLoop.Step(); EngineLoop.Step();
+        Assert.True(GlobalLevelList.Instance.HasAllGemstones());
+        Assert.True(amulet.activeSelf);
+        EngineLoop.Run(6f);
+        Assert.False(amulet.activeSelf);
+
+        Tap(KeyCode.Alpha4);
+        Assert.Equal(Move.Idle, State);
+        AmuletRecharger altar = new GameObject("Altar").AddComponent<AmuletRecharger>();
+        altar.TimeToRecharge = 10;
+        EngineLoop.Step();
+        altar.TriggerButtonAction();
+        Assert.True(scroll.AmuletReady);
+        Tap(KeyCode.Alpha4);
+        Assert.Equal(Move.Ability4, State);
+        Assert.True(scroll.AmuletGO.activeSelf);
+        Event("ApplyAmuletEffect");
+        Assert.False(scroll.AmuletReady);
+        Assert.True(scroll.AmuletDamageArea.activeSelf);
+        altar.TriggerButtonAction();
+        Assert.False(scroll.AmuletReady);
+    }
+
+    [Fact]
+    public void C7_HudTimerAndPlayerDeath()
+    {
+        Text timer = GameObject.Find("LevelTime").GetComponent<Text>();
+        LevelManager.Instance.LevelTime = 125.7f;
+        EngineLoop.Step();
+        Assert.Equal("2:05", timer.text);
+        GameObject companion = new GameObject("Companion", typeof(Health), typeof(OnPlayerDeath));
+        int deaths = GlobalLevelList.Instance.TotalDeathCount;
+        PlayerHealth.Damage(500, null, 0f, 0f);
+        EngineLoop.Step();
+        Assert.Equal(CharacterStates.CharacterConditions.Dead, player.GetComponent<Character>().ConditionState.CurrentState);
+        Assert.Equal(deaths + 1, GlobalLevelList.Instance.TotalDeathCount);
+        Assert.Equal(1, GlobalLevelList.Instance.LevelDeathCount);
+        Assert.Equal(0, companion.GetComponent<Health>().CurrentHealth);
+        Assert.False(PlayerHealth.PlayerNoHit);
+        EngineLoop.Run(2.1f);
+        Assert.Equal(CharacterStates.CharacterConditions.FreshRevive, player.GetComponent<Character>().ConditionState.CurrentState);
+        Assert.Equal(100, PlayerHealth.CurrentHealth);
+        Event("FinishFreshRevive");
+        Assert.Equal(CharacterStates.CharacterConditions.Normal, player.GetComponent<Character>().ConditionState.CurrentState);
+        PlayerHealth.Damage(10, null, 0f, 0f);
+        Assert.Equal(100, PlayerHealth.CurrentHealth);
+        EngineLoop.Run(2.1f);
+        PlayerHealth.Damage(10, null, 0f, 0f);
+        Assert.Equal(90, PlayerHealth.CurrentHealth);
+    }
+
+    [Fact]
+    public void ConvictionDecaysAfterTenSecondsWithoutGain()
+    {
+        Hand.GainConviction(100);
+        EngineLoop.Run(9.5f);
+        Assert.Equal(100, Hand.Conviction);
+        EngineLoop.Run(1f);
+        Assert.Equal(80, Hand.Conviction);
+        EngineLoop.Run(1f);
+        Assert.Equal(60, Hand.Conviction);
+    }
+
+    [Fact]
+    public void ComboShieldAbsorbsDamageThenExpires()
+    {
+        Hand.CurrentWeapon.StaminaCost = 5;
+        for (int i = 0; i < 3; i++) { Tap(KeyCode.J); Event("EventCorrelatedWeaponAttack"); }
+        Assert.Equal(5, PlayerHealth.ShieldValue);
+        PlayerHealth.Damage(3, null, 0f, 0f);
+        Assert.Equal(2, PlayerHealth.ShieldValue);
+        Assert.Equal(100, PlayerHealth.CurrentHealth);
+        EngineLoop.Run(5.1f);
+        Assert.Equal(0, PlayerHealth.ShieldValue);
+    }
+
+    [Fact]
+    public void HammerSecondaryAttackCostsMoreAndHitsHarder()
+    {
+        Tap(KeyCode.Q);
+        Tap(KeyCode.K);
+        Assert.True(Hand.CurrentWeapon.SecondaryAttack);
+        Assert.InRange(Hand.CurrentStamina, 50f, 52f);
+        Event("EventCorrelatedWeaponAttack");
+        Assert.Equal(DummyMax - 50, DummyHealth.CurrentHealth);
+    }
+}

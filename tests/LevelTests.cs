@@ -1,0 +1,291 @@
+using System.Collections.Generic;
+using System.Linq;
+using MoreMountains.CorgiEngine;
+using MoreMountains.Tools;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class LevelTests : TestScene
+{
+    // A fresh progress and inventory, then the host's trial scene (with its level objects when a
+    // scene name is given, else only the trial's base); returns the player at x = 0.
+    static Character Trial(string scene = null)
+    {
+        LostKnightInventory.Instance = null;
+        ScriptableObject.CreateInstance<LostKnightInventory>();
+        new GlobalLevelList();
+        if (scene == null) Scenes.BuildTrialBase();
+        else { Scenes.Register(); SceneManager.LoadScene(scene); }
+        EngineLoop.Step();
+        return LevelManager.Instance.Players[0];
+    }
+
+    static void Goto(Character player, float x)
+    {
+        player.transform.position = new Vector3(x, 0f, 0f);
+        EngineLoop.Step();
+        EngineLoop.Step();
+    }
+
+    // A trigger zone 2 high on the ground at x, holding T.
+    static T Zone<T>(float x) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.transform.position = new Vector3(x, 0f, 0f);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(1f, 2f); box.offset = new Vector2(0f, 1f); box.isTrigger = true;
+        return go.AddComponent<T>();
+    }
+
+    static GameObject[] Children(GameObject parent, int count) => Enumerable.Range(0, count).Select(i =>
+    {
+        GameObject child = new GameObject(parent.name + i);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }).ToArray();
+
+    static bool Floating(string text) => Object.FindObjectsOfType<TMPro.TextMeshPro>().Any(t => t.text == text);
+
+    [Fact] // L1
+    public void CoinAddsGoldAndCountsTowardTheGold5000Achievement()
+    {
+        Character player = Trial("Ashen Road");
+        Goto(player, -2.5f);
+        Assert.Equal(10, GlobalLevelList.Instance.currency);
+        Assert.Equal("10", GUIManager.Instance.GoldText.text);
+        Assert.Equal(10, MMAchievementManager.AchievementsList.Find(a => a.AchievementID == "gold5000").ProgressCurrent);
+        Assert.Null(GameObject.Find("Coin"));
+    }
+
+    [Fact] // L1
+    public void TenthShardBecomesASigil()
+    {
+        Character player = Trial();
+        GlobalLevelList.Instance.Shards[SigilType.Red] = 9;
+        PickableSigilShard shard = Zone<PickableSigilShard>(-4f);
+        shard.gameObject.AddComponent<CorgiController>().PlatformMask = 1 << Scenes.GroundLayer;
+        GameObject[] models = Children(shard.gameObject, 4);
+        shard.Red = models[0]; shard.Yellow = models[1]; shard.Blue = models[2]; shard.White = models[3];
+        Goto(player, -4f);
+        Assert.Equal(1, GlobalLevelList.Instance.Sigils[SigilType.Red]);
+        Assert.Equal(0, GlobalLevelList.Instance.Shards[SigilType.Red]);
+        Assert.True(Floating("+1 Red Sigil"));
+    }
+
+    [Fact] // L1
+    public void ChestOpensOnceAndIsGoneAfterReload()
+    {
+        Character player = Trial("Ashen Road");
+        TreasureChest chest = Object.FindObjectOfType<TreasureChest>();
+        Goto(player, -6.5f);
+        Press(KeyCode.E);
+        Assert.True(chest.isOpen);
+        Assert.True(chest.GetComponent<Animator>().GetBool("isOpen"));
+        EngineLoop.Run(1f);
+        Assert.Single(Object.FindObjectsOfType<PickableSigilShard>());
+        Press(KeyCode.E); // already looted: nothing more
+        Assert.Single(LostKnightInventory.Instance.inventory, "AshenRoad_TreasureChest");
+
+        EngineLoop.Reset();
+        Trial("Ashen Road");
+        Assert.Null(Object.FindObjectOfType<TreasureChest>());
+    }
+
+    [Fact] // L2
+    public void KeyOpensItsGateAndTheGateStaysShutWithoutIt()
+    {
+        Character player = Trial("Ashen Road");
+        KeyGate gate = Object.FindObjectOfType<KeyGate>();
+        Animator door = gate.GetComponentInChildren<Animator>();
+        Goto(player, -8f);
+        Press(KeyCode.E);
+        Assert.False(door.GetBool("isOpen"));
+        Assert.True(Floating("Need key!"));
+
+        Goto(player, -4.5f);
+        Assert.True(LostKnightInventory.Instance.Has(Scenes.GateKeyName));
+        Assert.True(GUIManager.Instance.KeyIcon.activeSelf);
+        Goto(player, -8f);
+        Press(KeyCode.E);
+        Assert.True(door.GetBool("isOpen"));
+        Assert.False(LostKnightInventory.Instance.Has(Scenes.GateKeyName));
+        Assert.False(GUIManager.Instance.KeyIcon.activeSelf);
+        EngineLoop.Run(1f);
+        Assert.False(gate.ClosedCollider.enabled);
+    }
+
+    [Fact] // L3
+    public void LeverStartsItsPlatform()
+    {
+        Character player = Trial();
+        MovingPlatform platform = new GameObject("Platform").AddComponent<MovingPlatform>();
+        platform.PathElements = new List<Vector3> { Vector3.zero, Vector3.up * 3f };
+        platform.MovementSpeed = 3f;
+        platform.ActivatedByLever = true;
+        LeverPlatform lever = Zone<LeverPlatform>(-4f);
+        lever.platform = platform;
+        lever.Animations = new List<Animator>();
+        EngineLoop.Run(1f);
+        Assert.Equal(0f, platform.transform.position.y);
+        Goto(player, -4f);
+        Press(KeyCode.E);
+        EngineLoop.Run(0.5f);
+        Assert.True(lever.used);
+        Assert.True(platform.transform.position.y > 1f);
+    }
+
+    [Fact] // L4
+    public void PoolHealsOnceUntilItRefills()
+    {
+        Character player = Trial();
+        Health health = player.GetComponent<Health>();
+        health.CurrentHealth = 10;
+        HealingPool pool = Zone<HealingPool>(-4f);
+        pool.fullPool = true;
+        pool.Indicator = new GameObject("Indicator");
+        Goto(player, -4f);
+        Press(KeyCode.E);
+        int healed = 10 + health.ModifiedMaximumHealth / 2;
+        Assert.Equal(healed, health.CurrentHealth);
+        Assert.False(pool.Indicator.activeSelf);
+        Press(KeyCode.E); // the empty pool does nothing
+        Assert.Equal(healed, health.CurrentHealth);
+    }
+
+    [Fact] // L5
+    public void LightPuzzleSolvedLowersItsBarrier()
+    {
+        Character player = Trial();
+        PuzzleLightBarrier barrier = new GameObject("LightBarrier").AddComponent<PuzzleLightBarrier>();
+        barrier.Barrier = new GameObject("Bars");
+        barrier.Lights = Children(barrier.gameObject, 3);
+        barrier.Elements = new List<PuzzleLightElement>();
+        foreach (float x in new[] { -4f, -7f })
+        {
+            PuzzleLightElement element = Zone<PuzzleLightElement>(x);
+            element.Lights = Children(element.gameObject, 3);
+            barrier.Elements.Add(element);
+        }
+        EngineLoop.Step();
+        foreach (PuzzleLightElement element in barrier.Elements)
+        {
+            Goto(player, element.transform.position.x);
+            for (int i = 0; i < 3 && !element.IsInCorrectOrientation(); i++) Press(KeyCode.E);
+        }
+        EngineLoop.Run(1.5f);
+        Assert.True(barrier.Elements.TrueForAll(e => e.puzzleSolved));
+        Assert.True(barrier.Barrier.transform.position.y < -0.5f);
+    }
+
+    [Fact] // L5
+    public void RotatePuzzleSolvedLowersItsBarrier()
+    {
+        Character player = Trial();
+        PuzzleRotateBarrier barrier = new GameObject("RotateBarrier").AddComponent<PuzzleRotateBarrier>();
+        barrier.Barrier = new GameObject("Wall");
+        PuzzleRotateElement element = Zone<PuzzleRotateElement>(-4f);
+        element.Element = new GameObject("Statue");
+        element.GoalOrientation = 3;
+        barrier.Elements = new List<PuzzleRotateElement> { element };
+        Goto(player, -4f);
+        Press(KeyCode.E);
+        Press(KeyCode.E);
+        EngineLoop.Run(1.5f);
+        Assert.True(element.puzzleSolved);
+        Assert.True(barrier.Barrier.transform.position.y < -0.5f);
+        Assert.True(element.Element.transform.eulerAngles.y > 0f);
+    }
+
+    [Fact] // L6
+    public void ZoneChangesTitleAndMusicAndTheSelectorLoadsALevel()
+    {
+        Character player = Trial();
+        GUIManager.Instance.ZoneTitleText = new GameObject("ZoneTitle").AddComponent<Text>();
+        ZoneChanger zone = Zone<ZoneChanger>(-4f);
+        AudioSource music = zone.gameObject.AddComponent<AudioSource>();
+        music.clip = AudioClip.Create("Crypt", 44100, 1, 44100, false);
+        zone.gameObject.AddComponent<AudioSource>();
+        zone.ZoneTitle = "The Crypt";
+        zone.ChangesMusic = true;
+        Goto(player, -4f);
+        Assert.Equal("The Crypt", GUIManager.Instance.ZoneTitleText.text);
+        Assert.True(GUIManager.Instance.ZoneTitleText.gameObject.activeSelf);
+        Assert.True(music.isPlaying);
+
+        Scenes.Register();
+        new GameObject("Selector").AddComponent<LevelSelectorExtended>().GoToLevel("Ashen Road");
+        EngineLoop.Step();
+        Assert.Equal("Ashen Road", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact] // L7
+    public void DialogueIsClickedThrough()
+    {
+        Trial();
+        DialogueManager dm = new GameObject("Dialogue").AddComponent<DialogueManager>();
+        dm.dialogueText = new GameObject("Text").AddComponent<Text>();
+        dm.portrait1 = new GameObject("Left").AddComponent<Image>();
+        dm.portrait2 = new GameObject("Right").AddComponent<Image>();
+        dm.SetDialogue(new List<Line>
+        {
+            new Line { speaker = "Knight", line = "Who goes there?", position = LinePosition.left },
+            new Line { speaker = "Ghost", line = "Only me.", position = LinePosition.right },
+        });
+        bool ended = false;
+        dm.cbDialogueEnd += () => ended = true;
+        dm.StartDialogue();
+        Assert.True(GameManager.Instance.Paused);
+        EngineLoop.Run(0.5f);
+        Assert.Equal("Knight\nWho goes there?", dm.dialogueText.text);
+        Assert.True(dm.portrait1.enabled);
+        dm.OnPointerClick(null);
+        EngineLoop.Run(0.5f);
+        Assert.Equal("Ghost\nOnly me.", dm.dialogueText.text);
+        Assert.False(dm.portrait1.enabled);
+        dm.OnPointerClick(null);
+        Assert.True(ended);
+        Assert.False(dm.gameObject.activeSelf);
+        Assert.False(GameManager.Instance.Paused);
+    }
+
+    [Fact] // L8
+    public void ShockerHurtsThePlayerWhileActive()
+    {
+        Character player = Trial();
+        Health health = player.GetComponent<Health>();
+        int before = health.CurrentHealth;
+        StaminaWeaponDamageOnTouch area = Zone<StaminaWeaponDamageOnTouch>(-4f);
+        area.TargetLayerMask = 1 << Scenes.PlayerLayer;
+        ShockerBehaviour shocker = new GameObject("Shocker").AddComponent<ShockerBehaviour>();
+        shocker.damageArea = area;
+        shocker.DamageCaused = 20;
+        shocker.ActiveTime = 1f;
+        shocker.Cooldown = 1f;
+        Goto(player, -4f);
+        Assert.True(health.CurrentHealth < before);
+        EngineLoop.Run(1f);
+        Assert.False(area.gameObject.activeSelf);
+    }
+
+    [Fact] // L8
+    public void SpiderEggHatchesOnlyWhenSteppedOn()
+    {
+        Character player = Trial();
+        GameObject egg = new GameObject("SpiderEgg");
+        egg.transform.position = new Vector3(-4f, 0f, 0f);
+        egg.AddComponent<BoxCollider2D>().isTrigger = true;
+        MeshRenderer shell = egg.AddComponent<MeshRenderer>();
+        GameObject effect = new GameObject("Crack");
+        effect.SetActive(false);
+        SpiderEgg spiderEgg = egg.AddComponent<SpiderEgg>();
+        spiderEgg.MonstersToSpawn = new List<GameObject>();
+        spiderEgg.Effects = new List<GameObject> { effect };
+        EngineLoop.Run(0.5f);
+        Assert.True(shell.enabled);
+        Goto(player, -4f);
+        Assert.False(shell.enabled);
+        Assert.True(effect.activeSelf);
+    }
+}
