@@ -12,13 +12,15 @@ public static partial class Scenes
         StaminaMeleeWeapon weapon = sword.AddComponent<StaminaMeleeWeapon>();
         weapon.StaminaWeaponType = WeaponTypes.Sword;
         weapon.TargetLayerMask = 1 << PlayerLayer;
-        weapon.AreaOffset = new Vector2(1, 1);
+        weapon.AreaOffset = new Vector2(1.5f, 1);
+        weapon.AreaSize = new Vector2(2, 2);
         weapon.ActiveDuration = 0.2f;
         GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler { Entity = Entity.Skeleton, AttackCooldown = 2f, Damage = 15, SwordWeapon = weapon });
         // Enemies of no entity keep their own weapons.
         GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler());
 
         GameObject skeleton = BuildEnemy(typeof(AIShootOnSightExtended), 14f);
+        skeleton.name = "Skeleton";
         skeleton.GetComponent<CharacterHandleStaminaWeapon>().entity = Entity.Skeleton;
         AIShootOnSightExtended shoot = skeleton.GetComponent<AIShootOnSightExtended>();
         shoot.entity = Entity.Skeleton;
@@ -30,6 +32,7 @@ public static partial class Scenes
         skeleton.SetActive(true);
 
         GameObject shocker = BuildEnemy(typeof(AIShootShocker), -14f);
+        shocker.name = "Shocker";
         GameObject field = Child(shocker, "ShockField");
         BoxCollider2D fieldBox = field.AddComponent<BoxCollider2D>();
         fieldBox.isTrigger = true;

@@ -33,8 +33,9 @@ static partial class Scenes
     public static GameObject BuildTrialBase()
     {
         if (GlobalLevelList.Instance == null) new GlobalLevelList();
-        GameObject managers = new GameObject("Managers", typeof(LevelManager), typeof(GameManager), typeof(InputManager),
+        GameObject managers = new GameObject("Managers", typeof(LevelManager), typeof(InputManager),
             typeof(CollectedUpdateManager), typeof(GlobalWeaponManager));
+        new GameObject("GameManager", typeof(GameManager));
         managers.GetComponent<GlobalWeaponManager>().Weapons = new List<WeaponHandler>();
         GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(CameraShake)) { tag = "MainCamera" };
         camera.transform.position = new Vector3(0, 2, -10);
@@ -44,7 +45,7 @@ static partial class Scenes
         ground.transform.position = new Vector3(0, -0.5f, 0);
 
         GameObject player = BuildPlayer();
-        BuildHud(player);
+        BuildHud();
         GameObject dummy = new GameObject("TrainingDummy") { layer = EnemyLayer };
         dummy.transform.position = new Vector3(1.5f, 0, 0);
         BoxCollider2D dummyBox = dummy.AddComponent<BoxCollider2D>();
@@ -103,6 +104,7 @@ static partial class Scenes
         StaminaWeaponDamageOnTouch boltDamage = bolt.AddComponent<StaminaWeaponDamageOnTouch>();
         boltDamage.TargetLayerMask = 1 << EnemyLayer; boltDamage.DamageCaused = 40;
         bolt.GetComponent<BoxCollider2D>().isTrigger = true;
+        bolt.GetComponent<PoolableObject>().LifeTime = 3;
         scroll.LightboltProjectile = bolt;
         player.AddComponent<CharacterButtonActivation>();
         player.AddComponent<AttackDurationBar>();
@@ -128,7 +130,7 @@ static partial class Scenes
         return weapon;
     }
 
-    static void BuildHud(GameObject player)
+    static void BuildHud()
     {
         GameObject canvas = new GameObject("HUD", typeof(Canvas));
         GUIManager gui = canvas.AddComponent<GUIManager>();
@@ -159,6 +161,7 @@ static partial class Scenes
             highlight.canUseAbility = Child(button, "CanUse").AddComponent<CanvasGroup>();
             highlight.textCharges = Child(button, "Charges").AddComponent<Text>();
         }
+        AddMenuOverlays(gui);
     }
 }
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using MoreMountains.CorgiEngine;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,6 +44,22 @@ public class CharacterTests : TestScene
     }
 
     [Fact]
+    public void EnteringTheFirstTrialFromTheMenuReachesTheTrialScene()
+    {
+        Scenes.Register();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("3DMenu");
+        EngineLoop.Step();
+        foreach (GameObject go in EngineLoop.Objects)
+            if (go.name == "EnterButton") { go.GetComponent<Button>().onClick.Invoke(); break; }
+        EngineLoop.Run(1f);
+        Assert.Equal(Scenes.TrialNames[0], GlobalLevelList.Instance.CurrentLevel.sceneName);
+        Press(KeyCode.J);
+        EngineLoop.Run(1f);
+        Assert.Equal(DummyMax - 20, GameObject.Find("TrainingDummy").GetComponent<Health>().CurrentHealth);
+        Assert.Equal(Move.Idle, GameObject.Find("Player").GetComponent<Character>().MovementState.CurrentState);
+    }
+
+    [Fact]
     public void C1_AttackHitsDummyCostsStaminaThatRefillsAndGainsConviction()
     {
         Tap(KeyCode.J);
@@ -76,6 +91,22 @@ public class CharacterTests : TestScene
         Assert.True(player.GetComponent<Animator>().GetBool("Combo2"));
         EngineLoop.Run(2f);
         Assert.Equal(-1, Hand.CurrentWeapon.ComboPoints);
+    }
+
+    [Fact]
+    public void C1_EnemyWeaponHandComesFromTheGlobalWeaponManager()
+    {
+        GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler { Entity = Entity.Skeleton, Damage = 7, SwordWeapon = Hand.SwordWeapon });
+        GameObject enemy = new GameObject("Skeleton");
+        enemy.SetActive(false);
+        enemy.AddComponent<Character>();
+        enemy.AddComponent<Health>();
+        enemy.AddComponent<CharacterHandleStaminaWeapon>().entity = Entity.Skeleton;
+        enemy.SetActive(true);
+        EngineLoop.Step();
+        StaminaMeleeWeapon weapon = (StaminaMeleeWeapon)enemy.GetComponent<CharacterHandleStaminaWeapon>().CurrentWeapon;
+        Assert.Equal(7, weapon.DamageCaused);
+        Assert.Equal(enemy.GetComponent<Character>(), weapon.Owner);
     }
 
     [Fact]
@@ -149,7 +180,7 @@ public class CharacterTests : TestScene
         Hand.GainConviction(250);
         Tap(KeyCode.Alpha1);
         Assert.Equal(Move.Idle, State);
-        Unlock(-250);
+        Unlock(0);
         Hand.SpendConviction(250);
         Tap(KeyCode.Alpha1);
         Assert.Equal(Move.Idle, State);
@@ -312,6 +343,25 @@ public class CharacterTests : TestScene
         EngineLoop.Run(2.1f);
         PlayerHealth.Damage(10, null, 0f, 0f);
         Assert.Equal(90, PlayerHealth.CurrentHealth);
+    }
+
+    [Fact]
+    public void DebuffsOfAHitSlowAndFearThePlayer()
+    {
+        GameObject caster = new GameObject("Caster", typeof(Character), typeof(DebuffSlow), typeof(DebuffFear));
+        caster.transform.position = new Vector3(-2, 0, 0);
+        PlayerHealth.Damage(10, caster, 0f, 0f);
+        CharacterHorizontalMovement movement = player.GetComponent<CharacterHorizontalMovement>();
+        Assert.True(movement.Feared);
+        Assert.Equal(0.5f, movement.SpeedDebuff);
+        EngineLoop.Run(0.6f);
+        Tap(KeyCode.Q);
+        Assert.Equal(WeaponTypes.Sword, Hand.CurrentWeapon.StaminaWeaponType);
+        EngineLoop.Run(1f);
+        Assert.InRange(player.transform.position.x, 4.5f, 5.2f);
+        EngineLoop.Run(2f);
+        Assert.False(movement.Feared);
+        Assert.Equal(1f, movement.SpeedDebuff);
     }
 
     [Fact]

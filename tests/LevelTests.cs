@@ -13,7 +13,6 @@ public class LevelTests : TestScene
     // scene name is given, else only the trial's base); returns the player at x = 0.
     static Character Trial(string scene = null)
     {
-        LostKnightInventory.Instance = null;
         ScriptableObject.CreateInstance<LostKnightInventory>();
         new GlobalLevelList();
         if (scene == null) Scenes.BuildTrialBase();

@@ -12,9 +12,6 @@ public class MenuTests : TestScene
 {
     public MenuTests()
     {
-        GlobalLevelList.Instance = null;
-        LostKnightInventory.Instance = null;
-        SteamStatsAndAchievements.Instance = null;
         Scenes.Register();
         SceneManager.LoadScene("3DMenu");
         EngineLoop.Step();

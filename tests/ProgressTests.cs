@@ -15,11 +15,6 @@ public class ProgressTests : TestScene
 {
     public ProgressTests()
     {
-        GlobalLevelList.Instance = null;
-        LostKnightInventory.Instance = null;
-        if (SteamStatsAndAchievements.Instance != null)
-            MMEventManager.RemoveListener<MMAchievementUnlockedEvent>(SteamStatsAndAchievements.Instance);
-        SteamStatsAndAchievements.Instance = null;
         Scenes.Register();
     }
 

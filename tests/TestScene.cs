@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using MoreMountains.Tools;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,12 @@ public abstract class TestScene : IDisposable
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
         EngineLoop.Reset();
+        // The game's own statics outlive a scene, as they outlive a scene load in the game.
+        GlobalLevelList.Instance = null;
+        LostKnightInventory.Instance = null;
+        if (SteamStatsAndAchievements.Instance != null)
+            MMEventManager.RemoveListener<MMAchievementUnlockedEvent>(SteamStatsAndAchievements.Instance);
+        SteamStatsAndAchievements.Instance = null;
     }
 
     public void Dispose()

@@ -3,6 +3,5 @@ using UnityEngine;
 
 public class MeleeWeaponTrail : MonoBehaviour
 {
-    public bool Emit = true;
     public float _lifeTime = 1f;
 }

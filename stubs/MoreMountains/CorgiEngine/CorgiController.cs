@@ -8,8 +8,6 @@ namespace MoreMountains.CorgiEngine
         public bool IsGrounded;
         public bool IsCollidingLeft;
         public bool IsCollidingRight;
-        public bool IsCollidingAbove;
-        public bool IsFalling => !IsGrounded;
     }
 
     public partial class CorgiController : MonoBehaviour

@@ -63,8 +63,9 @@ namespace MoreMountains.CorgiEngine
         {
             CurrentHealth = IsPlayer ? ModifiedMaximumHealth : InitialHealth;
             _chsw = GetComponent<CharacterHandleStaminaWeapon>();
-            if (!IsPlayer && LevelManager.Instance != null && LevelManager.Instance.Players.Count > 0)
-                _chsw = LevelManager.Instance.Players[0].GetComponent<CharacterHandleStaminaWeapon>();
+            LevelManager level = FindObjectOfType<LevelManager>();
+            if (!IsPlayer && level != null && level.Players.Count > 0)
+                _chsw = level.Players[0].GetComponent<CharacterHandleStaminaWeapon>();
             UpdateHealthBar();
         }
 
@@ -204,7 +205,6 @@ namespace MoreMountains.CorgiEngine
 
         public virtual void InCombatWith(Character enemy) { if (!_inCombatWith.Contains(enemy)) _inCombatWith.Add(enemy); }
         public virtual void ClearCombat(Character enemy) { _inCombatWith.Remove(enemy); }
-        public bool InCombat => _inCombatWith.Count > 0;
 
         /// A blocked hit costs the blocker the block's stamina, less 5% per shield skill point.
         protected virtual void BlockAttack(GameObject instigator)

@@ -8,7 +8,6 @@ namespace MoreMountains.CorgiEngine
         public float Speed = 200f;
         public float Acceleration = 0f;
         public Vector3 Direction = Vector3.left;
-        public bool DirectionCanBeChangedBySpawner = true;
         public bool ProjectileIsFacingRight = true;
 
         protected Vector3 _movement;
@@ -42,7 +41,7 @@ namespace MoreMountains.CorgiEngine
 
         public virtual void SetDirection(Vector3 newDirection, Quaternion newRotation, bool spawnerIsFacingRight = true)
         {
-            if (DirectionCanBeChangedBySpawner) Direction = newDirection;
+            Direction = newDirection;
             if (ProjectileIsFacingRight != spawnerIsFacingRight) Flip();
             transform.rotation = newRotation;
         }

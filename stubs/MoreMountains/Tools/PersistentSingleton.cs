@@ -3,28 +3,9 @@ using UnityEngine;
 
 namespace MoreMountains.Tools
 {
-    public class PersistentSingleton<T> : MonoBehaviour where T : Component
+    public class PersistentSingleton<T> : Singleton<T> where T : Component
     {
-        protected static T _instance;
-
-        public static T Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = FindObjectOfType<T>();
-                    if (_instance == null)
-                    {
-                        GameObject obj = new GameObject(typeof(T).Name + "_AutoCreated");
-                        _instance = obj.AddComponent<T>();
-                    }
-                }
-                return _instance;
-            }
-        }
-
-        protected virtual void Awake()
+        protected override void Awake()
         {
             if (_instance == null || _instance == this)
             {

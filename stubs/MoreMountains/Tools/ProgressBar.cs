@@ -6,13 +6,11 @@ namespace MoreMountains.Tools
     public partial class ProgressBar : MonoBehaviour
     {
         public Transform ForegroundBar;
-        public float BarProgress { get; protected set; }
-
         public virtual void UpdateBar(float currentValue, float minValue, float maxValue, bool animate = false)
         {
-            BarProgress = maxValue > minValue ? Mathf.Clamp01((currentValue - minValue) / (maxValue - minValue)) : 0f;
+            float progress = maxValue > minValue ? Mathf.Clamp01((currentValue - minValue) / (maxValue - minValue)) : 0f;
             if (ForegroundBar != null)
-                ForegroundBar.localScale = new Vector3(BarProgress, ForegroundBar.localScale.y, ForegroundBar.localScale.z);
+                ForegroundBar.localScale = new Vector3(progress, ForegroundBar.localScale.y, ForegroundBar.localScale.z);
         }
     }
 }
