@@ -17,7 +17,6 @@ public class EnemyTests : TestScene
     void World()
     {
         new GlobalLevelList();
-        CollectedUpdateManager.Instance = null; // the previous test's manager is gone with its scene
         var managers = new GameObject("Managers", typeof(LevelManager), typeof(GameManager), typeof(CollectedUpdateManager), typeof(GUIManager), typeof(GlobalWeaponManager));
         managers.GetComponent<GlobalWeaponManager>().Weapons = new List<WeaponHandler> { new WeaponHandler() };
         managers.GetComponent<GUIManager>().FloatingDamageText = EngineLoop.Prefab(new GameObject("FloatingText", typeof(TMPro.TextMeshPro)));

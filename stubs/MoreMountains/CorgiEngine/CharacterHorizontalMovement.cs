@@ -56,7 +56,6 @@ namespace MoreMountains.CorgiEngine
             if (Feared && Time.time >= _fearEnd) Feared = false;
             if (SpeedDebuff != 1f && Time.time >= _slowEnd) SpeedDebuff = 1f;
             if (!AbilityPermitted || _condition.CurrentState != CharacterStates.CharacterConditions.Normal) return;
-            if (_movement.CurrentState != CharacterStates.MovementStates.Idle && _movement.CurrentState != CharacterStates.MovementStates.Walking) return;
 
             float move = _forceWalk ? (_character.IsFacingRight ? 1f : -1f) : Feared ? _fearDirection : _horizontalMovement;
             if (move > 0.1f && !_character.IsFacingRight) _character.Flip();
@@ -64,6 +63,7 @@ namespace MoreMountains.CorgiEngine
             if (_controller != null) _controller.SetHorizontalForce(move * MovementSpeed * SpeedDebuff);
 
             bool grounded = _controller == null || _controller.State.IsGrounded;
+            if (_movement.CurrentState != CharacterStates.MovementStates.Idle && _movement.CurrentState != CharacterStates.MovementStates.Walking) return;
             if (Mathf.Abs(move) > 0.1f && grounded) _movement.ChangeState(CharacterStates.MovementStates.Walking);
             else if (_movement.CurrentState == CharacterStates.MovementStates.Walking) _movement.ChangeState(CharacterStates.MovementStates.Idle);
         }
