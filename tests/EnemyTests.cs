@@ -184,7 +184,7 @@ public class EnemyTests : TestScene
             case AIShootAssassin a: a.DoesntBlinkToChase = true; a.ChanceForBlink = 100; break;
             case AIShootCaptainMagpie m: m.DukeIsDead = true; break;
             case AIShootDevil: h.InitialHealth = 20; break;
-            case AIShootDuke d: d.CptMagpie = new GameObject("Magpie").AddComponent<AIShootCaptainMagpie>(); d.CptMagpie.enabled = false; d.CptMagpie.CannonShooting = true; break;
+            case AIShootDuke d: d.CptMagpie = Scenes.BuildEnemy(typeof(AIShootCaptainMagpie), 20f).GetComponent<AIShootCaptainMagpie>(); d.CptMagpie.CannonShooting = true; break;
             case AIShootGhoulFranken: h.InitialHealth = 25; break;
             case AIShootHomingMob hm: hm.SpecialSight = true; break;
             case AIShootMagrath m: m.TimeToMiniAoe = 0; break;

@@ -181,6 +181,14 @@ public class KitTests : TestScene
         var labels = Object.FindObjectsOfType<TextMeshPro>();
         Assert.Equal(5, labels.Length);
         Assert.All(labels, l => Assert.True(l.text == "@" && l.fontSize == 96 && l.alignment == TextAlignmentOptions.Center));
+
+        var font = new Font { material = new Material() };
+        var legacy = new GameObject("Legacy bench").AddComponent<Benchmark03>();
+        legacy.SpawnType = 1; legacy.NumberOfNPC = 2; legacy.TheFont = font;
+        EngineLoop.Step();
+        var meshes = Object.FindObjectsOfType<TextMesh>();
+        Assert.Equal(2, meshes.Length);
+        Assert.All(meshes, m => Assert.Same(font.material, m.GetComponent<Renderer>().sharedMaterial));
     }
 
     [Fact]

@@ -47,6 +47,9 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var required in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                    if (required != null && !required.IsAbstract && GetComponent(required) == null) AddComponent(required);
             var c = (Component)Activator.CreateInstance(type);
             Object.FillSerializedDefaults(c, 0);
             Attach(c);
