@@ -33,19 +33,6 @@ public class MenuTests : TestScene
         EngineLoop.Step();
     }
 
-    static GameObject Player()
-    {
-        var player = new GameObject("Player");
-        player.SetActive(false);
-        player.AddComponent<Character>().CharacterType = Character.CharacterTypes.Player;
-        player.AddComponent<BoxCollider2D>();
-        player.AddComponent<Rigidbody2D>();
-        player.AddComponent<Health>();
-        player.AddComponent<CharacterButtonActivation>();
-        player.SetActive(true);
-        return player;
-    }
-
     static T Zone<T>() where T : Component
     {
         var zone = new GameObject(typeof(T).Name);

@@ -50,21 +50,6 @@ public class ProgressTests : TestScene
         return log.ToString();
     }
 
-    /// A player character with a trigger-touching collider and the use-button ability, at x.
-    static GameObject Player(float x = 0f)
-    {
-        var player = new GameObject("Player");
-        player.SetActive(false);
-        player.transform.position = new Vector3(x, 0f, 0f);
-        player.AddComponent<Character>().CharacterType = Character.CharacterTypes.Player;
-        player.AddComponent<BoxCollider2D>();
-        player.AddComponent<Rigidbody2D>();
-        player.AddComponent<Health>();
-        player.AddComponent<CharacterButtonActivation>();
-        player.SetActive(true);
-        return player;
-    }
-
     static T Zone<T>(Action<T> setup) where T : Component
     {
         var zone = new GameObject(typeof(T).Name);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using MoreMountains.CorgiEngine;
 using MoreMountains.Tools;
 using UnityEngine;
 using Xunit;
@@ -35,5 +36,20 @@ public abstract class TestScene : IDisposable
         Input.SetKey(key, true);
         EngineLoop.Step();
         Input.SetKey(key, false);
+    }
+
+    /// <summary>A plain player character at x: a trigger-touching collider, health and the use-button ability.</summary>
+    protected static GameObject Player(float x = 0f)
+    {
+        var player = new GameObject("Player");
+        player.SetActive(false);
+        player.transform.position = new Vector3(x, 0f, 0f);
+        player.AddComponent<Character>().CharacterType = Character.CharacterTypes.Player;
+        player.AddComponent<BoxCollider2D>();
+        player.AddComponent<Rigidbody2D>();
+        player.AddComponent<Health>();
+        player.AddComponent<CharacterButtonActivation>();
+        player.SetActive(true);
+        return player;
     }
 }
