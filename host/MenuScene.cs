@@ -55,7 +55,6 @@ static partial class Scenes
 
         GameObject loading = Child(canvas, "LoadingScreen");
         RandomImageChooser images = Child(loading, "Picture").AddComponent<Image>().gameObject.AddComponent<RandomImageChooser>();
-        images.Images = new List<Sprite>();
         for (int i = 0; i < 3; i++)
             images.Images.Add(Sprite.Create(new Texture2D(1920, 1080) { name = "Loading" + i }, new Rect(0, 0, 1920, 1080), new Vector2(0.5f, 0.5f)));
         Child(loading, "Tip").AddComponent<Text>().gameObject.AddComponent<RandomTipChooser>().Tips = new List<string>(LoadingTips);
@@ -66,7 +65,6 @@ static partial class Scenes
         menu.SetActive(false);
         GlobalLevelListManager manager = menu.AddComponent<GlobalLevelListManager>();
         manager.SteamVersion = true;
-        manager.InfoTrials = new List<TrialInfo>();
         manager.TrialPages = new GameObject[TrialNames.Length];
         for (int i = 0; i < TrialNames.Length; i++)
         {

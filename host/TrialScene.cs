@@ -36,8 +36,7 @@ static partial class Scenes
         GameObject managers = new GameObject("Managers", typeof(LevelManager), typeof(InputManager),
             typeof(CollectedUpdateManager), typeof(GlobalWeaponManager));
         new GameObject("GameManager", typeof(GameManager));
-        managers.GetComponent<GlobalWeaponManager>().Weapons = new List<WeaponHandler>();
-        GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(CameraShake)) { tag = "MainCamera" };
+        GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(CameraShake), typeof(CameraController)) { tag = "MainCamera" };
         camera.transform.position = new Vector3(0, 2, -10);
 
         GameObject ground = new GameObject("Ground", typeof(BoxCollider2D)) { layer = GroundLayer };
@@ -52,7 +51,7 @@ static partial class Scenes
         dummyBox.size = new Vector2(1, 2); dummyBox.offset = new Vector2(0, 1);
         dummy.AddComponent<Character>();
         CollectiveHealth dummyHealth = dummy.AddComponent<CollectiveHealth>();
-        dummyHealth.IsManager = true; dummyHealth.Children = new List<CollectiveHealth>();
+        dummyHealth.IsManager = true;
         dummyHealth.MaximumHealth = dummyHealth.InitialHealth = 100000;
         dummy.AddComponent<CharacterConvictionAbilityTarget>();
         dummy.AddComponent<TrainingDummy>();
@@ -73,7 +72,7 @@ static partial class Scenes
         player.AddComponent<Character>().CharacterType = Character.CharacterTypes.Player;
         player.GetComponent<Character>().PlayerID = "Player1";
         CollectiveHealth health = player.AddComponent<CollectiveHealth>();
-        health.IsManager = true; health.Children = new List<CollectiveHealth>();
+        health.IsManager = true;
         player.AddComponent<CharacterHorizontalMovement>();
         CharacterHandleStaminaWeapon hand = player.AddComponent<CharacterHandleStaminaWeapon>();
         hand.SwordWeapon = WeaponPrefab("Sword", WeaponTypes.Sword, 20, false);

@@ -294,7 +294,6 @@ public class EnemyTests : TestScene
         var events = boss.GetComponent<OnDeathEvents>();
         events.Drops = new List<GameObject> { Prefab("Loot") };
         events.EnableObjects = new List<GameObject> { hidden };
-        events.GatesToOpen = new List<KeyGate>();
         events.UnlockAchiemevent = "";
         boss.GetComponent<OnSlimeDeath>().MobToSpawn = Prefab("SmallSlime");
         boss.GetComponent<OnSlimeDeath>().MobToDespawn = boss;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using MoreMountains.CorgiEngine;
 using MoreMountains.Tools;
@@ -74,6 +75,59 @@ public class LevelTests : TestScene
     }
 
     [Fact] // L1
+    public void SigilShowsItsTipAndIsNotFoundAgain()
+    {
+        Character player = Trial();
+        GameObject tip = GUIManager.Instance.SigilTip = new GameObject("SigilTip");
+        tip.SetActive(false);
+        PickableSigil Sigil(float x)
+        {
+            PickableSigil s = Zone<PickableSigil>(x);
+            GameObject[] m = Children(s.gameObject, 4);
+            s.Red = m[0]; s.Yellow = m[1]; s.Blue = m[2]; s.White = m[3];
+            s.type = SigilType.Blue; s.sigilID = "Crypt_Sigil"; s.ShowTip = true;
+            return s;
+        }
+        PickableSigil sigil = Sigil(-4f);
+        EngineLoop.Step();
+        Assert.True(sigil.Blue.activeSelf && !sigil.Red.activeSelf);
+        Goto(player, -4f);
+        Assert.Equal(1, GlobalLevelList.Instance.Sigils[SigilType.Blue]);
+        Assert.True(Floating("+1 Blue Sigil"));
+        Assert.Equal(1, MMAchievementManager.AchievementsList.Find(a => a.AchievementID == "sigils10").ProgressCurrent);
+        Assert.False(sigil.Blue.activeSelf);
+        EngineLoop.Run(1.2f);
+        Assert.True(tip.activeSelf);
+        Assert.True(LostKnightInventory.Instance.Has("Crypt_Sigil"));
+        Assert.Null(GameObject.Find("PickableSigil"));
+        Sigil(-8f); // the same sigil placed again (a reloaded scene) goes at once
+        EngineLoop.Step(); EngineLoop.Step();
+        Assert.Null(GameObject.Find("PickableSigil"));
+    }
+
+    [Fact] // L1
+    public void AnEnemysLootDropsShardsAndCoinsThatLand()
+    {
+        Trial("Ashen Road");
+        TreasureChest chest = Object.FindObjectOfType<TreasureChest>();
+        LootProfiles loot = new GameObject("Loot").AddComponent<LootProfiles>();
+        loot.ShardPrefab = chest.ShardPrefab; loot.CoinPrefab = chest.CoinPrefab;
+        loot.lootProfiles.Add(new LootProfile { mainDrop = SigilType.Yellow, maxDrop = 3, minGold = 2, maxGold = 4 });
+        Health enemy = new GameObject("Enemy", typeof(Character), typeof(Health)).GetComponent<Health>();
+        enemy.transform.position = new Vector3(10f, 0f, 0f);
+        enemy.LootProfileIndex = 0;
+        EngineLoop.Step();
+        enemy.Kill();
+        PickableSigilShard[] shards = Object.FindObjectsOfType<PickableSigilShard>();
+        PickableCoins[] coins = Object.FindObjectsOfType<PickableCoins>().Where(c => c.transform.position.x > 5f).ToArray();
+        Assert.InRange(shards.Length, 1, 3);
+        Assert.InRange(coins.Length, 2, 4);
+        Assert.All(shards, s => Assert.True(s.transform.Find(s.type.ToString()).gameObject.activeSelf));
+        EngineLoop.Run(3f);
+        Assert.All(shards.Concat<Component>(coins), d => Assert.InRange(d.transform.position.y, -0.1f, 0.5f));
+    }
+
+    [Fact] // L1
     public void ChestOpensOnceAndIsGoneAfterReload()
     {
         Character player = Trial("Ashen Road");
@@ -115,6 +169,30 @@ public class LevelTests : TestScene
         Assert.False(gate.ClosedCollider.enabled);
     }
 
+    [Fact] // L2
+    public void ArmorSetRaisesMaxHealthAndIsSaved()
+    {
+        Character player = Trial();
+        CameraController cam = Camera.main.GetComponent<CameraController>();
+        Health health = player.GetComponent<Health>();
+        int before = health.ModifiedMaximumHealth;
+        PickableArmorSet armor = Zone<PickableArmorSet>(-4f);
+        armor.armorSet = "Crusader";
+        armor.RequiresActionToPickup = true;
+        Goto(player, -4f);
+        Press(KeyCode.E);
+        Assert.Equal(0.25f, Time.timeScale);
+        Assert.True(cam.Zoomed);
+        EngineLoop.Run(2f);
+        Assert.True(Floating("Max Health and Damage increased"));
+        Assert.Equal(before + 25, health.ModifiedMaximumHealth);
+        Assert.True(GUIManager.Instance.HealthBar.fillAmount < 1f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(cam.Zoomed);
+        Assert.Null(GameObject.Find("PickableArmorSet"));
+        Assert.True(File.Exists(Path.Combine(DataPath, "saveGame.dat")));
+    }
+
     [Fact] // L3
     public void LeverStartsItsPlatform()
     {
@@ -125,7 +203,6 @@ public class LevelTests : TestScene
         platform.ActivatedByLever = true;
         LeverPlatform lever = Zone<LeverPlatform>(-4f);
         lever.platform = platform;
-        lever.Animations = new List<Animator>();
         EngineLoop.Run(1f);
         Assert.Equal(0f, platform.transform.position.y);
         Goto(player, -4f);
@@ -153,6 +230,74 @@ public class LevelTests : TestScene
         Assert.Equal(healed, health.CurrentHealth);
     }
 
+    // The host's enemy of the given AI at x, with the weapons of no entity.
+    static GameObject Enemy(System.Type ai, float x)
+    {
+        if (GlobalWeaponManager.Instance.GetWeapon(Entity.none) == null) GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler());
+        GameObject enemy = Scenes.BuildEnemy(ai, x);
+        enemy.SetActive(true);
+        return enemy;
+    }
+
+    // A boss of the given AI at x = 10 with the ability A (its AI off: the test casts the ability).
+    static A Boss<A>(System.Type ai) where A : CharacterAbility
+    {
+        GameObject boss = Enemy(ai, 10f);
+        boss.GetComponent<Health>().InitialHealth = 1000;
+        boss.GetComponent<AIShootOnSightExtended>().enabled = false;
+        return boss.AddComponent<A>();
+    }
+
+    [Fact] // L4
+    public void BossPropsBreakTheBossesAbilities()
+    {
+        Character player = Trial();
+        CharacterSpiritStorm storm = Boss<CharacterSpiritStorm>(typeof(AIShootSilana));
+        SilanaStatue statue = Zone<SilanaStatue>(-4f);
+        statue.BallEffect = new GameObject("Ball"); statue.BallBeamEffect = new GameObject("Beam");
+        storm.Statues = new List<SilanaStatue> { statue };
+        statue.BallBeamEffect.SetActive(false);
+        CharacterRampage rampage = Boss<CharacterRampage>(typeof(AIShootCerberus));
+        CerberusLullaby lullaby = Zone<CerberusLullaby>(-7f);
+        lullaby.LullabyEffect = new GameObject("Lullaby"); lullaby.LullabyReadyEffect = new GameObject("Ready");
+        rampage.Lullaby = lullaby; rampage.RampageAreaDamage = new GameObject("RampageArea");
+        rampage.EdgeLeft = new GameObject("EdgeLeft"); rampage.EdgeRight = new GameObject("EdgeRight");
+        lullaby.LullabyEffect.SetActive(false);
+        CharacterFrostArmor frost = Boss<CharacterFrostArmor>(typeof(AIShootLich));
+        LichFrostArmorRemover remover = Zone<LichFrostArmorRemover>(-10f);
+        remover.ActiveEffect = new GameObject("Active"); remover.Effect = new GameObject("Shatter");
+        frost.ArmorRemover = remover; frost.ShieldEffect = new GameObject("Shield");
+        remover.Effect.SetActive(false);
+        Goto(player, -4f);
+        Press(KeyCode.E); // no storm yet: the statue is asleep
+        Assert.False(statue.BallEffect.activeSelf);
+        storm.Storm();
+        Assert.True(statue.BallEffect.activeSelf);
+        Press(KeyCode.E);
+        Assert.True(statue.BallBeamEffect.activeSelf);
+        EngineLoop.Run(0.3f);
+        Assert.Equal(1000 - statue.BeamDamage, storm.GetComponent<Health>().CurrentHealth);
+        Assert.False(statue.BallEffect.activeSelf || statue.BallBeamEffect.activeSelf);
+
+        rampage.Rampage();
+        rampage.SendMessage("FinishRampageWarmup"); // the warmup clip's event
+        Assert.True(lullaby.LullabyReadyEffect.activeSelf);
+        Goto(player, -7f);
+        Press(KeyCode.E);
+        Assert.True(rampage.preSleep);
+        Assert.False(rampage.RampageAreaDamage.activeSelf || lullaby.LullabyReadyEffect.activeSelf);
+        Assert.True(lullaby.LullabyEffect.activeSelf);
+
+        frost.FrostArmor();
+        frost.SendMessage("FrostArmorApplyEffect");
+        Health lich = frost.GetComponent<Health>();
+        Assert.True(lich.Invulnerable && remover.ActiveEffect.activeSelf);
+        Goto(player, -10f);
+        Press(KeyCode.E);
+        Assert.False(lich.Invulnerable || frost.ShieldEffect.activeSelf || remover.ActiveEffect.activeSelf);
+        Assert.True(remover.Effect.activeSelf);
+    }
+
     [Fact] // L5
     public void LightPuzzleSolvedLowersItsBarrier()
     {
@@ -160,7 +305,6 @@ public class LevelTests : TestScene
         PuzzleLightBarrier barrier = new GameObject("LightBarrier").AddComponent<PuzzleLightBarrier>();
         barrier.Barrier = new GameObject("Bars");
         barrier.Lights = Children(barrier.gameObject, 3);
-        barrier.Elements = new List<PuzzleLightElement>();
         foreach (float x in new[] { -4f, -7f })
         {
             PuzzleLightElement element = Zone<PuzzleLightElement>(x);
@@ -208,15 +352,48 @@ public class LevelTests : TestScene
         zone.gameObject.AddComponent<AudioSource>();
         zone.ZoneTitle = "The Crypt";
         zone.ChangesMusic = true;
+        GameObject boss = Enemy(typeof(AIShootOnSightExtended), 10f);
+        CameraController cam = Camera.main.GetComponent<CameraController>();
+        zone.TriggersBossFight = true; zone.Boss = boss.GetComponent<Health>();
         Goto(player, -4f);
         Assert.Equal("The Crypt", GUIManager.Instance.ZoneTitleText.text);
         Assert.True(GUIManager.Instance.ZoneTitleText.gameObject.activeSelf);
         Assert.True(music.isPlaying);
+        Assert.Equal(CharacterStates.CharacterConditions.Frozen, player.ConditionState.CurrentState);
+        Assert.Equal(boss.transform, cam.Target);
+        EngineLoop.Run(2.5f); // the cinematic's 0.5 s at a quarter speed
+        Assert.Equal(1f, GUIManager.Instance.BossHUD.alpha);
+        Assert.Equal(CharacterStates.CharacterConditions.Normal, player.ConditionState.CurrentState);
+        Assert.Equal(player.transform, cam.Target);
 
         Scenes.Register();
         new GameObject("Selector").AddComponent<LevelSelectorExtended>().GoToLevel("Ashen Road");
         EngineLoop.Step();
         Assert.Equal("Ashen Road", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact] // L6
+    public void NearThePlayerSpecialSightOpensAndLoopingSoundsPlay()
+    {
+        Character player = Trial();
+        GameObject mob = Enemy(typeof(AIShootOnSightExtended), 14f);
+        SpecialSightController sight = Zone<SpecialSightController>(-4f);
+        sight.Shoot = mob.GetComponent<AIShootOnSightExtended>();
+        AudioSource brook = new GameObject("Brook").AddComponent<AudioSource>();
+        brook.transform.position = new Vector3(-50f, 0f, 0f);
+        brook.clip = AudioClip.Create("Brook", 44100, 1, 44100, false);
+        brook.loop = true; brook.volume = 0.1f;
+        brook.Play();
+        brook.gameObject.AddComponent<SoundEmitter>();
+        SoundManager.Instance.SfxVolume = 0.5f;
+        EngineLoop.Step();
+        Assert.False(brook.isPlaying); // far from the player
+        Goto(player, -4f);
+        Assert.True(sight.Shoot.SpecialSight);
+        Goto(player, -25f);
+        Assert.False(sight.Shoot.SpecialSight);
+        Assert.True(brook.isPlaying);
+        Assert.Equal(0.5f, brook.volume);
     }
 
     [Fact] // L7
@@ -279,7 +456,6 @@ public class LevelTests : TestScene
         GameObject effect = new GameObject("Crack");
         effect.SetActive(false);
         SpiderEgg spiderEgg = egg.AddComponent<SpiderEgg>();
-        spiderEgg.MonstersToSpawn = new List<GameObject>();
         spiderEgg.Effects = new List<GameObject> { effect };
         EngineLoop.Run(0.5f);
         Assert.True(shell.enabled);

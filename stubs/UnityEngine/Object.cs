@@ -70,6 +70,7 @@ namespace UnityEngine
             {
                 var nc = (Component)Activator.CreateInstance(comp.GetType());
                 go.Attach(nc);
+                if (comp is Behaviour b && !b.enabled) ((Behaviour)nc).enabled = false; // a clone keeps a disabled component disabled
                 map[comp] = nc;
             }
             foreach (Transform child in st.children.ToList())

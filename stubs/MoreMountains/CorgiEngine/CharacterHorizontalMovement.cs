@@ -31,7 +31,8 @@ namespace MoreMountains.CorgiEngine
 
         public virtual void ResetHorizontalSpeed() { MovementSpeed = WalkSpeed; }
 
-        /// Walks on in the facing direction, whatever the input (the ending scene).
+        /// Walks on in the facing direction, whatever the input, even with the ability not permitted
+        /// (the ending scene blocks every ability, then walks the player out).
         public virtual void ForceWalk() { _forceWalk = true; }
 
         /// Starts a fear: for the duration the character runs in the given direction.
@@ -55,7 +56,10 @@ namespace MoreMountains.CorgiEngine
         {
             if (Feared && Time.time >= _fearEnd) Feared = false;
             if (SpeedDebuff != 1f && Time.time >= _slowEnd) SpeedDebuff = 1f;
-            if (!AbilityPermitted || _condition.CurrentState != CharacterStates.CharacterConditions.Normal) return;
+            if ((!AbilityPermitted && !_forceWalk) || _condition.CurrentState != CharacterStates.CharacterConditions.Normal) return;
+            // Besides Idle and Walking only the ability states steer (enemy dashes move by walk commands there);
+            // a hit, an attack, a block or a roll keep the character's own force (stun, knockback).
+            if (_movement.CurrentState < CharacterStates.MovementStates.Ability1 && _movement.CurrentState != CharacterStates.MovementStates.Idle && _movement.CurrentState != CharacterStates.MovementStates.Walking) return;
 
             float move = _forceWalk ? (_character.IsFacingRight ? 1f : -1f) : Feared ? _fearDirection : _horizontalMovement;
             if (move > 0.1f && !_character.IsFacingRight) _character.Flip();

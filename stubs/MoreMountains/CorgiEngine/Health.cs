@@ -20,6 +20,8 @@ namespace MoreMountains.CorgiEngine
         public int ShieldValue;
         public float ShieldDurationTime = 5f;
         public float DelayBeforeDestruction = 1f;
+        /// The game's loot: index of the enemy's profile in LootProfiles (-1: none), dropped when it dies.
+        public int LootProfileIndex = -1;
         public float RespawnDelay = 2f;
         public AudioClip HitSfx;
         public AudioClip BlockSfx;
@@ -143,6 +145,7 @@ namespace MoreMountains.CorgiEngine
             }
             else
             {
+                if (LootProfileIndex >= 0) LootProfiles.Instance.Drop(LootProfiles.Instance.lootProfiles[LootProfileIndex], transform);
                 Destroy(gameObject, DelayBeforeDestruction);
             }
         }
