@@ -87,7 +87,7 @@ static partial class Scenes
         AddMenuPanels(canvas);
     }
 
-    static GameObject Child(GameObject parent, string name)
+    public static GameObject Child(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);
         child.transform.SetParent(parent.transform, false);

@@ -55,24 +55,16 @@ public class EnemyTests : TestScene
             else if (typeof(Collider2D).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(StaminaWeaponDamageOnTouch))
                 f.SetValue(c, Area(owner, f.FieldType == typeof(CircleCollider2D) ? typeof(CircleCollider2D) : typeof(BoxCollider2D), f.Name, true).GetComponent(f.FieldType));
             else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Animator))
-                f.SetValue(c, Child(owner, f.Name).AddComponent(f.FieldType));
-            else if (f.FieldType == typeof(List<GameObject>) && (f.GetValue(c) == null || ((List<GameObject>)f.GetValue(c)).Count == 0))
-                f.SetValue(c, f.Name.Contains("Effects") || f.Name.Contains("Drops") || f.Name.Contains("Objects") ? new List<GameObject>() : new List<GameObject> { Prefab(f.Name + "A"), Prefab(f.Name + "B") });
-            else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                f.SetValue(c, Scenes.Child(owner, f.Name).AddComponent(f.FieldType));
+            else if (f.FieldType == typeof(List<GameObject>) && ((List<GameObject>)f.GetValue(c)).Count == 0 && !f.Name.Contains("Effects") && !f.Name.Contains("Drops") && !f.Name.Contains("Objects"))
+                f.SetValue(c, new List<GameObject> { Prefab(f.Name + "A"), Prefab(f.Name + "B") });
         }
-    }
-
-    static GameObject Child(GameObject owner, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(owner.transform, false);
-        return go;
     }
 
     /// A damage area around the owner that hurts the player (a trigger with StaminaWeaponDamageOnTouch).
     static GameObject Area(GameObject owner, Type collider, string name, bool active)
     {
-        var go = Child(owner, name);
+        var go = Scenes.Child(owner, name);
         go.SetActive(active);
         var col = (Collider2D)go.AddComponent(collider);
         col.isTrigger = true;
@@ -90,8 +82,8 @@ public class EnemyTests : TestScene
         go.transform.position = new Vector3(name.Contains("Right") ? 12 : name.Contains("Left") ? -12 : -6, 0, 0);
         if (name.Contains("Totem")) { go.AddComponent<Health>(); go.AddComponent<TotemHandler>(); }
         if (name.Contains("Ghoul")) { go.AddComponent<Character>(); go.AddComponent<Health>(); go.AddComponent<GhoulHandler>(); }
-        if (name.Contains("Hook")) Child(go, "Hotpoint").AddComponent<HookHotpoint>();
-        Child(go, "Fx").AddComponent<DestorySelf>();
+        if (name.Contains("Hook")) Scenes.Child(go, "Hotpoint").AddComponent<HookHotpoint>();
+        Scenes.Child(go, "Fx").AddComponent<DestorySelf>();
         return EngineLoop.Prefab(go);
     }
 

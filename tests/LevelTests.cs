@@ -10,35 +10,6 @@ using Xunit;
 
 public class LevelTests : TestScene
 {
-    // A fresh progress and inventory, then the host's trial scene (with its level objects when a
-    // scene name is given, else only the trial's base); returns the player at x = 0.
-    static Character Trial(string scene = null)
-    {
-        ScriptableObject.CreateInstance<LostKnightInventory>();
-        new GlobalLevelList();
-        if (scene == null) Scenes.BuildTrialBase();
-        else { Scenes.Register(); SceneManager.LoadScene(scene); }
-        EngineLoop.Step();
-        return LevelManager.Instance.Players[0];
-    }
-
-    static void Goto(Character player, float x)
-    {
-        player.transform.position = new Vector3(x, 0f, 0f);
-        EngineLoop.Step();
-        EngineLoop.Step();
-    }
-
-    // A trigger zone 2 high on the ground at x, holding T.
-    static T Zone<T>(float x) where T : Component
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.position = new Vector3(x, 0f, 0f);
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(1f, 2f); box.offset = new Vector2(0f, 1f); box.isTrigger = true;
-        return go.AddComponent<T>();
-    }
-
     static GameObject[] Children(GameObject parent, int count) => Enumerable.Range(0, count).Select(i =>
     {
         GameObject child = new GameObject(parent.name + i);

@@ -3,6 +3,7 @@ using System.IO;
 using MoreMountains.CorgiEngine;
 using MoreMountains.Tools;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -51,5 +52,34 @@ public abstract class TestScene : IDisposable
         player.AddComponent<CharacterButtonActivation>();
         player.SetActive(true);
         return player;
+    }
+
+    /// <summary>A fresh progress and inventory, then the host's trial scene (with its level objects when a
+    /// scene name is given, else only the trial's base); returns the player at x = 0.</summary>
+    protected static Character Trial(string scene = null)
+    {
+        ScriptableObject.CreateInstance<LostKnightInventory>();
+        new GlobalLevelList();
+        if (scene == null) Scenes.BuildTrialBase();
+        else { Scenes.Register(); SceneManager.LoadScene(scene); }
+        EngineLoop.Step();
+        return LevelManager.Instance.Players[0];
+    }
+
+    protected static void Goto(Character player, float x)
+    {
+        player.transform.position = new Vector3(x, 0f, 0f);
+        EngineLoop.Step();
+        EngineLoop.Step();
+    }
+
+    /// <summary>An object at (x, y) with a trigger box of the given size standing on its foot, holding T.</summary>
+    protected static T Zone<T>(float x, float y = 0f, float w = 1f, float h = 2f) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.transform.position = new Vector3(x, y, 0f);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(w, h); box.offset = new Vector2(0f, h / 2f); box.isTrigger = true;
+        return go.AddComponent<T>();
     }
 }

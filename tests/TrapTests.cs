@@ -9,32 +9,6 @@ using Xunit;
 /// <summary>Story triggers and the ending scenes (L7), traps and hazards (L8).</summary>
 public class TrapTests : TestScene
 {
-    // The host's trial base (managers, HUD, ground, player at x = 0); returns the player.
-    static Character Trial()
-    {
-        ScriptableObject.CreateInstance<LostKnightInventory>();
-        Scenes.BuildTrialBase();
-        EngineLoop.Step();
-        return LevelManager.Instance.Players[0];
-    }
-
-    static void Goto(Character player, float x)
-    {
-        player.transform.position = new Vector3(x, 0f, 0f);
-        EngineLoop.Step();
-        EngineLoop.Step();
-    }
-
-    // An object at (x, y) with a trigger box of the given size, holding T.
-    static T Zone<T>(float x, float y = 0f, float w = 1f, float h = 2f) where T : Component
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.position = new Vector3(x, y, 0f);
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(w, h); box.offset = new Vector2(0f, h / 2f); box.isTrigger = true;
-        return go.AddComponent<T>();
-    }
-
     static GameObject Child(GameObject parent, string name, bool active = true)
     {
         GameObject go = new GameObject(name);
