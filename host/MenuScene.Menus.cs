@@ -49,7 +49,7 @@ static partial class Scenes
                 spm.SkillCost = new List<SkillCost> { new SkillCost { type = (SigilType)c, amount = 1 } };
                 spm.RedSigil = sigils[0]; spm.BlueSigil = sigils[1]; spm.YellowSigil = sigils[2]; spm.WhiteSigil = sigils[3];
                 spm.ImgSigilCost = costImage; spm.CostGO = cost; spm.TooltipBox = gui.TooltipBox; spm.tooltip = gui.tTooltip;
-                Counter(node, "Points").skill = skill;
+                Counter<SkillPointCounter>(node, "Points").skill = skill;
             }
             GameObject icon = Child(gui.SkillOverlay, AbilityNames[c]);
             SkillAbilityManager ability = icon.AddComponent<SkillAbilityManager>();
@@ -66,14 +66,14 @@ static partial class Scenes
         GameObject counters = Child(gui.SkillOverlay, "Counters");
         for (int c = 0; c < 4; c++)
         {
-            SkillPointCounter sigil = Counter(counters, "Sigils" + (SigilType)c);
+            SkillPointCounter sigil = Counter<SkillPointCounter>(counters, "Sigils" + (SigilType)c);
             sigil.SigilCounter = true;
             sigil.type = (SigilType)c;
-            SkillPointCounter shard = Counter(counters, "Shards" + (SigilType)c);
+            SkillPointCounter shard = Counter<SkillPointCounter>(counters, "Shards" + (SigilType)c);
             shard.ShardCounter = true;
             shard.type = (SigilType)c;
         }
-        Counter(counters, "Deaths").DeathCounter = true;
+        Counter<SkillPointCounter>(counters, "Deaths").DeathCounter = true;
         GameObject skillsButton = MenuButton(canvas, "SkillsButton", () => gui.SkillOverlay.SetActive(!gui.SkillOverlay.activeSelf));
         skillsButton.AddComponent<Image>();
         SkillPointsHighlight highlight = skillsButton.AddComponent<SkillPointsHighlight>();
@@ -92,12 +92,9 @@ static partial class Scenes
             boost.boostType = (SigilType)c;
             boost.RedSigil = sigils[0]; boost.BlueSigil = sigils[1]; boost.YellowSigil = sigils[2]; boost.WhiteSigil = sigils[3];
             boost.ImgSigilCost = costImage; boost.CostGO = cost; boost.TooltipBox = gui.TooltipBox; boost.tooltip = gui.tTooltip;
-            Child(node, "Indicator").AddComponent<CanvasGroup>();
-            GameObject counter = Child(node, "Points");
-            counter.AddComponent<Text>();
-            counter.AddComponent<BoostCounter>().type = (SigilType)c;
+            Counter<BoostCounter>(node, "Points").type = (SigilType)c;
         }
-        Counter(gui.ShopOverlay, "Gold").GoldCounter = true;
+        Counter<SkillPointCounter>(gui.ShopOverlay, "Gold").GoldCounter = true;
         MenuButton(canvas, "ShopButton", gui.ToggleShop);
 
         // Lore: the icon lights up when a page is found and opens the reader.
@@ -168,12 +165,10 @@ static partial class Scenes
     }
 
     /// <summary>A counter text beside its parent's indicator (the CanvasGroup it lights when a point can be bought).</summary>
-    static SkillPointCounter Counter(GameObject parent, string name)
+    static T Counter<T>(GameObject parent, string name) where T : Component
     {
         if (parent.GetComponentInChildren<CanvasGroup>(true) == null) Child(parent, "Indicator").AddComponent<CanvasGroup>();
-        GameObject counter = Child(parent, name);
-        counter.AddComponent<Text>();
-        return counter.AddComponent<SkillPointCounter>();
+        return Label(parent, name).gameObject.AddComponent<T>();
     }
 
     /// <summary>A toggle starting as the profile is, which writes the profile when changed.</summary>

@@ -56,8 +56,8 @@ static partial class Scenes
         GameObject loading = Child(canvas, "LoadingScreen");
         RandomImageChooser images = Child(loading, "Picture").AddComponent<Image>().gameObject.AddComponent<RandomImageChooser>();
         for (int i = 0; i < 3; i++)
-            images.Images.Add(Sprite.Create(new Texture2D(1920, 1080) { name = "Loading" + i }, new Rect(0, 0, 1920, 1080), new Vector2(0.5f, 0.5f)));
-        Child(loading, "Tip").AddComponent<Text>().gameObject.AddComponent<RandomTipChooser>().Tips = new List<string>(LoadingTips);
+            images.Images.Add(Art("Loading" + i));
+        Label(loading, "Tip").gameObject.AddComponent<RandomTipChooser>().Tips = new List<string>(LoadingTips);
 
         GameObject trials = Child(canvas, "Trials");
         GameObject journal = Child(canvas, "Journal");

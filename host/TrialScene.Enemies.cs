@@ -53,9 +53,7 @@ public static partial class Scenes
         GameObject enemy = new GameObject(ai.Name) { layer = EnemyLayer };
         enemy.SetActive(false);
         enemy.transform.position = new Vector3(x, 0, 0);
-        BoxCollider2D box = enemy.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(1, 2);
-        box.offset = new Vector2(0, 1);
+        StandingBox(enemy, 1, 2);
         enemy.AddComponent<Rigidbody2D>().isKinematic = true;
         enemy.AddComponent<CorgiController>().PlatformMask = 1 << GroundLayer;
         enemy.AddComponent<Animator>();

@@ -30,9 +30,7 @@ static partial class Scenes
         gate.needsKey = true; gate.keyName = GateKeyName;
         GameObject door = Child(gate.gameObject, "GateDoor");
         door.layer = GroundLayer;
-        BoxCollider2D doorBox = door.AddComponent<BoxCollider2D>();
-        doorBox.size = new Vector2(0.5f, 3f); doorBox.offset = new Vector2(0f, 1.5f);
-        gate.ClosedCollider = doorBox;
+        gate.ClosedCollider = StandingBox(door, 0.5f, 3f);
         door.AddComponent<Animator>().AddParameter("isOpen", AnimatorControllerParameterType.Bool);
         door.AddComponent<KeyGateAnimConnector>();
         AnimationEventOnBool doorEvent = door.AddComponent<AnimationEventOnBool>();
@@ -44,8 +42,7 @@ static partial class Scenes
     {
         GameObject go = new GameObject(name);
         go.transform.position = new Vector3(x, 0f, 0f);
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(width, 2f); box.offset = new Vector2(0f, 1f); box.isTrigger = true;
+        StandingBox(go, width, 2f).isTrigger = true;
         return go.AddComponent<T>();
     }
 

@@ -47,8 +47,7 @@ static partial class Scenes
         BuildHud();
         GameObject dummy = new GameObject("TrainingDummy") { layer = EnemyLayer };
         dummy.transform.position = new Vector3(1.5f, 0, 0);
-        BoxCollider2D dummyBox = dummy.AddComponent<BoxCollider2D>();
-        dummyBox.size = new Vector2(1, 2); dummyBox.offset = new Vector2(0, 1);
+        StandingBox(dummy, 1, 2);
         dummy.AddComponent<Character>();
         CollectiveHealth dummyHealth = dummy.AddComponent<CollectiveHealth>();
         dummyHealth.IsManager = true;
@@ -58,13 +57,20 @@ static partial class Scenes
         return player;
     }
 
+    /// <summary>A box collider w by h standing on the object's position (its feet).</summary>
+    static BoxCollider2D StandingBox(GameObject go, float w, float h)
+    {
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(w, h); box.offset = new Vector2(0, h / 2);
+        return box;
+    }
+
     /// <summary>The player at x = 0 facing right: sword, hammer and book in the weapon hand, and its abilities.</summary>
     public static GameObject BuildPlayer()
     {
         GameObject player = new GameObject("Player") { layer = PlayerLayer, tag = "Player" };
         player.SetActive(false);
-        BoxCollider2D box = player.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(1, 2); box.offset = new Vector2(0, 1);
+        StandingBox(player, 1, 2);
         player.AddComponent<Rigidbody2D>();
         player.AddComponent<CorgiController>().PlatformMask = 1 << GroundLayer;
         Animator animator = player.AddComponent<Animator>();
@@ -137,15 +143,15 @@ static partial class Scenes
         gui.ShieldBar = Child(canvas, "ShieldBar").AddComponent<Image>();
         gui.StaminaBar = Child(canvas, "StaminaBar").AddComponent<Image>();
         gui.ConvictionBar = Child(canvas, "ConvictionBar").AddComponent<Image>();
-        gui.GoldText = Child(canvas, "Gold").AddComponent<Text>();
+        gui.GoldText = Label(canvas, "Gold");
         gui.ShardTexts = new Text[4];
-        for (int i = 0; i < 4; i++) gui.ShardTexts[i] = Child(canvas, "Shards" + (SigilType)i).AddComponent<Text>();
-        gui.PressKeyText = Child(canvas, "PressKey").AddComponent<Text>();
-        gui.NotEnoughResourceText = Child(canvas, "NotEnough").AddComponent<Text>();
+        for (int i = 0; i < 4; i++) gui.ShardTexts[i] = Label(canvas, "Shards" + (SigilType)i);
+        gui.PressKeyText = Label(canvas, "PressKey");
+        gui.NotEnoughResourceText = Label(canvas, "NotEnough");
         gui.BossHUD = Child(canvas, "BossHUD").AddComponent<CanvasGroup>();
         GameObject floating = new GameObject("FloatingDamageText", typeof(TMPro.TextMeshPro), typeof(FloatingDamageText));
         gui.FloatingDamageText = EngineLoop.Prefab(floating);
-        Child(canvas, "LevelTime").AddComponent<Text>().gameObject.AddComponent<UpdateLevelTime>();
+        Label(canvas, "LevelTime").gameObject.AddComponent<UpdateLevelTime>();
         ButtonHighlightType[] buttons =
         {
             ButtonHighlightType.Attack, ButtonHighlightType.Block, ButtonHighlightType.Ability1, ButtonHighlightType.Ability2,
@@ -158,7 +164,7 @@ static partial class Scenes
             ButtonHighlights highlight = button.AddComponent<ButtonHighlights>();
             highlight.buttonType = type;
             highlight.canUseAbility = Child(button, "CanUse").AddComponent<CanvasGroup>();
-            highlight.textCharges = Child(button, "Charges").AddComponent<Text>();
+            highlight.textCharges = Label(button, "Charges");
         }
         AddMenuOverlays(gui);
     }

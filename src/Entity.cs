@@ -2,9 +2,5 @@
 public enum Entity
 {
     none = 0,
-    Skeleton,
-    Goblin,
-    Orc,
-    Bandit,
-    Spider
+    Skeleton
 }

@@ -16,16 +16,10 @@ public class CharacterMoreTests : TestScene
     public CharacterMoreTests()
     {
         new GlobalLevelList();
-        EngineLoop.Scenes["Trial"] = () => Scenes.BuildTrialBase();
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Trial");
-        player = GameObject.Find("Player");
+        player = TrialBase("Trial");
         dummy = GameObject.Find("TrainingDummy");
-        Object.Destroy(player.GetComponent<PlayerAnimationEvents>());
         GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler());
-        EngineLoop.Step();
     }
-
-    static void Tap(KeyCode key) { Press(key); EngineLoop.Step(); }
 
     static GameObject At(string name, float x, params System.Type[] types)
     {
@@ -45,6 +39,27 @@ public class CharacterMoreTests : TestScene
         sword.AreaOffset = new Vector2(1, 1); sword.AreaSize = new Vector2(3, 2); sword.ActiveDuration = 0.2f; sword.DamageCaused = 15;
         e.GetComponent<CharacterHandleStaminaWeapon>().SwordWeapon = sword;
         return e;
+    }
+
+    [Fact]
+    public void C1_ABowShotFliesFromTheFacingSideAndHurtsItsTarget()
+    {
+        GameObject arrow = EngineLoop.Prefab(new GameObject("Arrow"));
+        arrow.AddComponent<BoxCollider2D>().isTrigger = true;
+        arrow.AddComponent<Projectile>().Speed = 100f;
+        StaminaWeaponDamageOnTouch touch = arrow.AddComponent<StaminaWeaponDamageOnTouch>();
+        touch.TargetLayerMask = 1 << Scenes.PlayerLayer; touch.DamageCaused = 10;
+        StaminaProjectileWeapon bow = EngineLoop.Prefab(new GameObject("Bow")).AddComponent<StaminaProjectileWeapon>();
+        bow.StaminaWeaponType = WeaponTypes.Bow; bow.ProjectilePrefab = arrow; bow.ProjectileSpawnOffset = new Vector3(0.5f, 1f, 0f);
+        GameObject archer = Enemy(typeof(AIShootOnSightExtended), 6f);
+        archer.SetActive(true);
+        EngineLoop.Step();
+        CharacterHandleStaminaWeapon hand = archer.GetComponent<CharacterHandleStaminaWeapon>();
+        hand.ChangeWeapon(bow);
+        hand.EventCorrelatedWeaponAttack();
+        Assert.InRange(GameObject.Find("Arrow(Clone)").transform.position.x, 5f, 5.9f);
+        EngineLoop.Run(1f);
+        Assert.Equal(90, PlayerHealth.CurrentHealth);
     }
 
     [Fact]
@@ -99,17 +114,10 @@ public class CharacterMoreTests : TestScene
     {
         Image icon = new GameObject("FireIcon", typeof(Image), typeof(GemstoneManager)).GetComponent<Image>();
         icon.GetComponent<GemstoneManager>().gem = Gemstone.Fire;
-        GameObject amulet = new GameObject("Amulet", typeof(AmuletManager));
-        GemstoneFadein Piece(Gemstone g)
-        {
-            GemstoneFadein piece = new GameObject(g.ToString(), typeof(MeshRenderer), typeof(GemstoneFadein)).GetComponent<GemstoneFadein>();
-            piece.gem = g;
-            piece.transform.SetParent(amulet.transform);
-            return piece;
-        }
-        Material earth = Piece(Gemstone.Earth).GetComponent<Renderer>().material, fire = Piece(Gemstone.Fire).GetComponent<Renderer>().material;
-        Material air = Piece(Gemstone.Air).GetComponent<Renderer>().material;
-        amulet.SetActive(false); amulet.SetActive(true); // the manager finds its pieces on enable
+        GameObject amulet = Amulet(Gemstone.Earth, Gemstone.Fire, Gemstone.Air);
+        Material Piece(Gemstone g) => amulet.transform.Find(g.ToString()).GetComponent<Renderer>().material;
+        Material earth = Piece(Gemstone.Earth), fire = Piece(Gemstone.Fire), air = Piece(Gemstone.Air);
+        amulet.SetActive(true); // the manager finds its pieces on enable
         EngineLoop.Step();
         Assert.False(icon.enabled);
         GlobalLevelList.Instance.gemstones.AddRange(new[] { Gemstone.Earth, Gemstone.Fire });

@@ -23,15 +23,9 @@ public class CharacterTests : TestScene
     /// Loads a trial scene holding what every trial holds (no level objects or enemies).
     void Load(string scene)
     {
-        EngineLoop.Scenes[scene] = () => Scenes.BuildTrialBase();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
-        player = GameObject.Find("Player");
+        player = TrialBase(scene);
         dummy = GameObject.Find("TrainingDummy");
-        Object.Destroy(player.GetComponent<PlayerAnimationEvents>());
-        EngineLoop.Step();
     }
-
-    void Tap(KeyCode key) { Press(key); EngineLoop.Step(); }
 
     void Event(string method) { player.SendMessage(method); EngineLoop.Step(); }
 
@@ -76,7 +70,7 @@ public class CharacterTests : TestScene
     }
 
     [Fact]
-    public void C1_ComboAddsItsBonusesAndDecays()
+    public void C1_ComboAddsItsBonusesAndAShieldThatAbsorbsDamageAndBothDecay()
     {
         Hand.CurrentWeapon.StaminaCost = 5;
         int[] expected = { 20, 25, 30 };
@@ -89,8 +83,14 @@ public class CharacterTests : TestScene
             Assert.Equal(expected[i], before - DummyHealth.CurrentHealth);
         }
         Assert.True(player.GetComponent<Animator>().GetBool("Combo2"));
+        Assert.Equal(5, PlayerHealth.ShieldValue);
+        PlayerHealth.Damage(3, null, 0f, 0f);
+        Assert.Equal(2, PlayerHealth.ShieldValue);
+        Assert.Equal(100, PlayerHealth.CurrentHealth);
         EngineLoop.Run(2f);
         Assert.Equal(-1, Hand.CurrentWeapon.ComboPoints);
+        EngineLoop.Run(3.1f);
+        Assert.Equal(0, PlayerHealth.ShieldValue);
     }
 
     [Fact]
@@ -243,10 +243,7 @@ public class CharacterTests : TestScene
     public void C6_PickedScrollsApplyTheirEffects()
     {
         CharacterUseScroll scroll = player.GetComponent<CharacterUseScroll>();
-        GameObject pickup = new GameObject("Scroll", typeof(BoxCollider2D));
-        pickup.GetComponent<BoxCollider2D>().isTrigger = true;
-        pickup.AddComponent<PickableScroll>().type = ScrollType.SealFaith;
-        pickup.transform.position = player.transform.position + Vector3.up;
+        Zone<PickableScroll>(0f, 1f).type = ScrollType.SealFaith;
         EngineLoop.Step(); EngineLoop.Step();
         Assert.Equal(ScrollType.SealFaith, scroll.scrollType);
         Assert.Equal(3, scroll.charges);
@@ -281,19 +278,10 @@ public class CharacterTests : TestScene
         Load("The Crossing of Stars");
         Assert.False(player.GetComponent<CorgiController>().TakesFallDamage);
         CharacterUseScroll scroll = player.GetComponent<CharacterUseScroll>();
-        GameObject amulet = new GameObject("AmuletHud", typeof(AmuletManager));
-        foreach (Gemstone g in System.Enum.GetValues(typeof(Gemstone)))
-        {
-            GameObject piece = new GameObject(g.ToString(), typeof(MeshRenderer), typeof(GemstoneFadein));
-            piece.GetComponent<GemstoneFadein>().gem = g;
-            piece.transform.SetParent(amulet.transform);
-        }
-        amulet.SetActive(false);
+        GameObject amulet = Amulet((Gemstone[])System.Enum.GetValues(typeof(Gemstone)));
         for (int i = 0; i < 4; i++) GlobalLevelList.Instance.gemstones.Add((Gemstone)i);
-        PickableGemstone gem = new GameObject("Water", typeof(BoxCollider2D)).AddComponent<PickableGemstone>();
-        gem.GetComponent<BoxCollider2D>().isTrigger = true;
+        PickableGemstone gem = Zone<PickableGemstone>(0f, 1f);
         gem.gem = Gemstone.Water; gem.Amulet = amulet;
-        gem.transform.position = player.transform.position + Vector3.up;
         EngineLoop.Step(); EngineLoop.Step();
         Assert.True(GlobalLevelList.Instance.HasAllGemstones());
         Assert.True(amulet.activeSelf);
@@ -374,19 +362,6 @@ public class CharacterTests : TestScene
         Assert.Equal(80, Hand.Conviction);
         EngineLoop.Run(1f);
         Assert.Equal(60, Hand.Conviction);
-    }
-
-    [Fact]
-    public void ComboShieldAbsorbsDamageThenExpires()
-    {
-        Hand.CurrentWeapon.StaminaCost = 5;
-        for (int i = 0; i < 3; i++) { Tap(KeyCode.J); Event("EventCorrelatedWeaponAttack"); }
-        Assert.Equal(5, PlayerHealth.ShieldValue);
-        PlayerHealth.Damage(3, null, 0f, 0f);
-        Assert.Equal(2, PlayerHealth.ShieldValue);
-        Assert.Equal(100, PlayerHealth.CurrentHealth);
-        EngineLoop.Run(5.1f);
-        Assert.Equal(0, PlayerHealth.ShieldValue);
     }
 
     [Fact]

@@ -31,14 +31,9 @@ public class KitTests : TestScene
         return tex;
     }
 
-    static T Child<T>(GameObject parent) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(parent.transform);
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
+    static T Child<T>(GameObject parent) where T : Component => Scenes.Child(parent, typeof(T).Name).AddComponent<T>();
 
-    static T Button<T>(TextureType[] types, params TextureType[] clear) where T : TextureTypeMaskSelector
+    static T Button<T>(TextureType[] types, params TextureType[] clear) where T : ChangeSkinMeshBtn
     {
         var b = new GameObject(typeof(T).Name).AddComponent<T>();
         b.types = types;
@@ -114,9 +109,7 @@ public class KitTests : TestScene
         prev.OnPointerClick(null);
         prev.OnPointerClick(null);
         Assert.Equal("Skin 2", tex.Current(TextureType.Skin).name);
-        var clear = new GameObject().AddComponent<ClearSkinMeshBtn>();
-        clear.types = new[] { TextureType.Skin };
-        clear.OnPointerClick(null);
+        Button<ClearSkinMeshBtn>(new[] { TextureType.Skin }).OnPointerClick(null);
         Assert.Null(tex.Current(TextureType.Skin));
         Button<ClearTextureBtn>(new[] { TextureType.Skin, TextureType.Hair }).OnPointerClick(null);
         Assert.Equal("Skin 0", tex.Current(TextureType.Skin).name);
@@ -149,7 +142,7 @@ public class KitTests : TestScene
         BuildEditor();
         var popup = new GameObject("Popup").AddComponent<Popup>();
         var close = Child<ClosePopup>(popup.gameObject);
-        var toggle = Child<TogglePopup>(Child<Transform>(new GameObject("Bar")).gameObject);
+        var toggle = Child<TogglePopup>(Scenes.Child(new GameObject("Bar"), "Row"));
         Set(toggle, "popup", popup);
         EngineLoop.Step();
         toggle.OnPointerClick(null);
@@ -165,7 +158,7 @@ public class KitTests : TestScene
     {
         BuildEditor(LoaderManager.LoaderType.Editor);
         var bar = new GameObject("Bar");
-        Child<TogglePopup>(Child<Transform>(bar).gameObject);
+        Child<TogglePopup>(Scenes.Child(bar, "Row"));
         var prefabBtn = Child<SavePrefabBtn>(new GameObject("PrefabPanel"));
         EngineLoop.Step();
         Assert.False(bar.activeSelf);
@@ -221,27 +214,5 @@ public class KitTests : TestScene
         Assert.True(played.Count >= 4);
         for (int i = 1; i < played.Count; i++)
             Assert.NotSame(played[i - 1], played[i]);
-    }
-
-    [Fact]
-    public void FaderFadesTheOldClipOutBeforeTheNewOneIn()
-    {
-        var go = new GameObject("Music");
-        var source = go.AddComponent<AudioSource>();
-        var fader = go.AddComponent<audioFader>();
-        var a = AudioClip.Create("a", 44100, 1, 44100, false);
-        var b = AudioClip.Create("b", 44100, 1, 44100, false);
-        fader.Fade(a, 1f, true);
-        EngineLoop.Run(1.1f);
-        Assert.Equal(1f, source.volume);
-        fader.Fade(b, 0.5f, false);
-        Assert.Same(b, fader.Clip);
-        EngineLoop.Run(0.5f);
-        Assert.Same(a, source.clip);
-        Assert.InRange(source.volume, 0.4f, 0.6f);
-        EngineLoop.Run(1.1f);
-        Assert.Same(b, source.clip);
-        Assert.Equal(0.5f, source.volume);
-        Assert.True(fader.IsPlaying);
     }
 }

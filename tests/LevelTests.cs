@@ -10,12 +10,8 @@ using Xunit;
 
 public class LevelTests : TestScene
 {
-    static GameObject[] Children(GameObject parent, int count) => Enumerable.Range(0, count).Select(i =>
-    {
-        GameObject child = new GameObject(parent.name + i);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }).ToArray();
+    static GameObject[] Children(GameObject parent, int count) =>
+        Enumerable.Range(0, count).Select(i => Scenes.Child(parent, parent.name + i)).ToArray();
 
     static bool Floating(string text) => Object.FindObjectsOfType<TMPro.TextMeshPro>().Any(t => t.text == text);
 

@@ -33,13 +33,6 @@ public class MenuTests : TestScene
         EngineLoop.Step();
     }
 
-    static T Zone<T>() where T : Component
-    {
-        var zone = new GameObject(typeof(T).Name);
-        zone.AddComponent<BoxCollider2D>().isTrigger = true;
-        return zone.AddComponent<T>();
-    }
-
     [Fact]
     public void M1_APointIsBoughtWithItsSigilAndRefunded()
     {
@@ -131,7 +124,7 @@ public class MenuTests : TestScene
         Progress.unsavedCurrency = 300;
         Progress.Shards[SigilType.Red] = Progress.UnsavedShards[SigilType.Red] = 4;
         Player();
-        Zone<Shop>();
+        Zone<Shop>(0f);
         EngineLoop.Step();
         Assert.False(Gui.ShopOverlay.activeSelf); // entering only shows the prompt
         Press(KeyCode.E);
@@ -157,7 +150,7 @@ public class MenuTests : TestScene
         Player();
         foreach (string page in new[] { "First page", "Second page" })
         {
-            LoreText lore = Zone<LoreText>();
+            LoreText lore = Zone<LoreText>(0f);
             lore.LText = page;
             lore.LID = page;
             EngineLoop.Step();

@@ -39,6 +39,40 @@ public abstract class TestScene : IDisposable
         Input.SetKey(key, false);
     }
 
+    /// <summary>A key pressed for one frame, then one more frame.</summary>
+    protected static void Tap(KeyCode key)
+    {
+        Press(key);
+        EngineLoop.Step();
+    }
+
+    /// <summary>The host's trial base loaded as the scene of the given name, stepped once with the player's
+    /// animation events off (the test sends them); returns the player.</summary>
+    protected static GameObject TrialBase(string scene)
+    {
+        EngineLoop.Scenes[scene] = () => Scenes.BuildTrialBase();
+        SceneManager.LoadScene(scene);
+        GameObject player = GameObject.Find("Player");
+        UnityEngine.Object.Destroy(player.GetComponent<PlayerAnimationEvents>());
+        EngineLoop.Step();
+        return player;
+    }
+
+    /// <summary>The HUD's amulet, inactive: an AmuletManager over a fading piece per gem, each named after its gem.</summary>
+    protected static GameObject Amulet(params Gemstone[] gems)
+    {
+        var amulet = new GameObject("AmuletHud");
+        amulet.SetActive(false);
+        amulet.AddComponent<AmuletManager>();
+        foreach (Gemstone g in gems)
+        {
+            GameObject piece = Scenes.Child(amulet, g.ToString());
+            piece.AddComponent<MeshRenderer>();
+            piece.AddComponent<GemstoneFadein>().gem = g;
+        }
+        return amulet;
+    }
+
     /// <summary>A plain player character at x: a trigger-touching collider, health and the use-button ability.</summary>
     protected static GameObject Player(float x = 0f)
     {

@@ -11,8 +11,7 @@ public class TrapTests : TestScene
 {
     static GameObject Child(GameObject parent, string name, bool active = true)
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
+        GameObject go = Scenes.Child(parent, name);
         go.SetActive(active);
         return go;
     }

@@ -18,13 +18,10 @@ namespace CharacterEditor
         protected abstract void ChangeSkinTexture();
     }
 
-    public abstract class TextureTypeMaskSelector : MonoBehaviour, IPointerClickHandler
+    /// <summary>The same button, whose click runs OnClick.</summary>
+    public abstract class TextureTypeMaskSelector : ChangeSkinMeshBtn
     {
-        public TextureType[] types = new TextureType[0];
-        /// <summary>Types cleared when the texture is stepped.</summary>
-        public TextureType[] clearTypes = new TextureType[0];
-
-        public void OnPointerClick(PointerEventData eventData)
+        protected override void ChangeSkinTexture()
         {
             OnClick();
         }

@@ -4,11 +4,11 @@ using UnityEngine;
 
 namespace CharacterEditor
 {
-    public enum TextureShaderType { Standard, Unlit, Mobile }
+    public enum TextureShaderType { Standard, Unlit }
 
-    public enum TextureType { Skin, Eyes, Hair, Beard, Head, Torso, Pants, Shoes, Gloves }
+    public enum TextureType { Skin, Hair }
 
-    public enum MeshType { Hair, Beard, Helm, Torso, Legs, Hands }
+    public enum MeshType { Hair }
 
     /// <summary>The character's material for one shader.</summary>
     [Serializable]

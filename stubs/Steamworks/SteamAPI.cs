@@ -9,7 +9,7 @@ namespace Steamworks
     {
         internal static bool Initialized;
         internal static AppId_t AppId;
-        internal static readonly Dictionary<string, bool> Achievements = new Dictionary<string, bool>();
+        internal static readonly HashSet<string> Achievements = new HashSet<string>();
         internal static readonly List<string> UnstoredAchievements = new List<string>();
         static readonly Queue<object> _pending = new Queue<object>();
         static readonly Dictionary<Type, List<Delegate>> _handlers = new Dictionary<Type, List<Delegate>>();

@@ -16,17 +16,14 @@ namespace Steamworks
         public static bool SetAchievement(string name)
         {
             if (!SteamAPI.Initialized) return false;
-            if (!SteamAPI.Achievements.TryGetValue(name, out bool achieved) || !achieved)
-            {
-                SteamAPI.Achievements[name] = true;
+            if (SteamAPI.Achievements.Add(name))
                 SteamAPI.UnstoredAchievements.Add(name);
-            }
             return true;
         }
 
         public static bool GetAchievement(string name, out bool achieved)
         {
-            achieved = SteamAPI.Achievements.TryGetValue(name, out bool value) && value;
+            achieved = SteamAPI.Achievements.Contains(name);
             return SteamAPI.Initialized;
         }
 

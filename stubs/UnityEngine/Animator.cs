@@ -18,12 +18,7 @@ namespace UnityEngine
         [SerializeField] AnimatorControllerParameterType[] m_Types = new AnimatorControllerParameterType[0];
         [SerializeField] float[] m_Values = new float[0];
 
-        public float speed = 1f;
-        /// <summary>Stands for a running transition (the stand-in has no states); a test or builder may set it.</summary>
-        public bool inTransition;
-        public string currentState = "";
-
-        /// <summary>The parameters declared by the controller; a scene builder sets them as the controller would.</summary>
+        /// <summary>The parameters declared by the controller (AddParameter).</summary>
         public AnimatorControllerParameter[] parameters
         {
             get
@@ -32,14 +27,7 @@ namespace UnityEngine
                 for (int i = 0; i < result.Length; i++) result[i] = new AnimatorControllerParameter { name = m_Names[i], type = m_Types[i] };
                 return result;
             }
-            set
-            {
-                m_Names = Array.ConvertAll(value, p => p.name);
-                m_Types = Array.ConvertAll(value, p => p.type);
-                m_Values = new float[value.Length];
-            }
         }
-        public int parameterCount => m_Names.Length;
 
         /// <summary>Declares one more parameter, as the controller asset would.</summary>
         public void AddParameter(string name, AnimatorControllerParameterType type)
@@ -70,14 +58,9 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => Set(name, AnimatorControllerParameterType.Bool, value ? 1f : 0f);
         public bool GetBool(string name) => Get(name, AnimatorControllerParameterType.Bool) != 0f;
         public void SetFloat(string name, float value) => Set(name, AnimatorControllerParameterType.Float, value);
-        public float GetFloat(string name) => Get(name, AnimatorControllerParameterType.Float);
-        public void SetInteger(string name, int value) => Set(name, AnimatorControllerParameterType.Int, value);
-        public int GetInteger(string name) => (int)Get(name, AnimatorControllerParameterType.Int);
         public void SetTrigger(string name) => Set(name, AnimatorControllerParameterType.Trigger, 1f);
-        public void ResetTrigger(string name) => Set(name, AnimatorControllerParameterType.Trigger, 0f);
 
-        public bool IsInTransition(int layerIndex) => inTransition;
-        public void Play(string stateName) => currentState = stateName;
-        public void Play(string stateName, int layer, float normalizedTime = 0f) => currentState = stateName;
+        /// <summary>The stand-in has no states, so it is never between two.</summary>
+        public bool IsInTransition(int layerIndex) => false;
     }
 }

@@ -22,20 +22,6 @@ namespace UnityEngine
         internal float Radius => HalfSize.x;
 
         public Bounds bounds => new Bounds(Center, HalfSize * 2f);
-
-        public bool OverlapPoint(Vector2 point)
-        {
-            Vector2 d = point - Center, h = HalfSize;
-            return IsCircle ? d.sqrMagnitude <= h.x * h.x : Math.Abs(d.x) <= h.x && Math.Abs(d.y) <= h.y;
-        }
-
-        public bool IsTouching(Collider2D collider) => collider != null && collider != this && Physics2D.Overlap(this, collider);
-        public bool IsTouchingLayers(int layerMask = Physics2D.AllLayers)
-        {
-            foreach (var other in Physics2D.Colliders())
-                if (other != this && (layerMask & (1 << other.gameObject.layer)) != 0 && Physics2D.Overlap(this, other)) return true;
-            return false;
-        }
     }
 
     public class BoxCollider2D : Collider2D

@@ -21,16 +21,16 @@ namespace UnityEngine
         /// <summary>Scene builders by scene name, run by SceneManager.LoadScene.</summary>
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         public static IEnumerable<GameObject> Objects => _objects.Where(g => !g.destroyed && !g.IsPrefab).ToList();
+        /// <summary>The scene objects active in the hierarchy.</summary>
+        internal static List<GameObject> LiveObjects => _objects.Where(g => g.Live).ToList();
         public static bool QuitRequested { get; internal set; }
 
-        class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Time; public float Repeat; }
+        class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Time; }
 
         /// <summary>Marks an object as an asset: out of the scene, no lifecycle, only there to be instantiated.</summary>
         public static GameObject Prefab(GameObject go)
         {
-            var live = go.AllBehaviours().Where(IsEnabledLive).ToList();
-            go.isPrefab = true;
-            foreach (var b in live) Deactivate(b);
+            go.ChangeLife(() => go.isPrefab = true);
             return go;
         }
 
@@ -185,10 +185,8 @@ namespace UnityEngine
         static void Finish(Coroutine c) { c.Done = true; _coroutines.Remove(c); }
 
         // Invokes
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            _invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + time, Repeat = repeat });
-        internal static void CancelInvokes(MonoBehaviour owner, string method) => _invokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => _invokes.Any(i => i.Owner == owner && (method == null || i.Method == method));
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time) =>
+            _invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + time });
 
         static void RunInvokes()
         {
@@ -196,7 +194,7 @@ namespace UnityEngine
             {
                 if (i.Owner.destroyed) { _invokes.Remove(i); continue; }
                 if (i.Time > Time.time || !_invokes.Contains(i)) continue;
-                if (i.Repeat > 0f) i.Time += i.Repeat; else _invokes.Remove(i);
+                _invokes.Remove(i);
                 Call(i.Owner, i.Method);
             }
         }
@@ -230,10 +228,10 @@ namespace UnityEngine
         {
             if (c is MonoBehaviour b)
             {
-                if (b.enabledCalled) { b.enabledCalled = false; Call(b, "OnDisable"); }
+                Deactivate(b);
                 if (b.awoken) Call(b, "OnDestroy");
                 StopCoroutines(r => r.Owner == b);
-                CancelInvokes(b, null);
+                _invokes.RemoveAll(i => i.Owner == b);
             }
             c.destroyed = true;
         }

@@ -59,11 +59,17 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (value == activeSelfField) return;
-            var before = AllBehaviours().Where(b => EngineLoop.IsEnabledLive(b)).ToList();
-            activeSelfField = value;
-            if (value) Activated();
-            else foreach (var b in before) EngineLoop.Deactivate(b);
+            if (value != activeSelfField) ChangeLife(() => activeSelfField = value);
+        }
+
+        /// <summary>Makes a change that may take this object and its children into or out of the live scene:
+        /// the behaviours that leave it get OnDisable, those that join it Awake and OnEnable.</summary>
+        internal void ChangeLife(Action change)
+        {
+            var wasLive = AllBehaviours().Where(EngineLoop.IsEnabledLive).ToList();
+            change();
+            foreach (var b in wasLive) if (!EngineLoop.IsEnabledLive(b)) EngineLoop.Deactivate(b);
+            Activated();
         }
 
         internal void Activated()
@@ -81,9 +87,7 @@ namespace UnityEngine
             if (type == typeof(RectTransform) && !(transform is RectTransform)) transform.UpgradeToRect();
             return components.FirstOrDefault(type.IsInstanceOfType);
         }
-        public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(components.OfType<T>()); }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -108,22 +112,14 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public bool CompareTag(string value) => tag == value;
-
         public void SendMessage(string methodName) => SendMessage(methodName, null);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null);
         public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (activeInHierarchy) EngineLoop.Send(this, methodName, value);
         }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var go in GetComponentsInChildren<Transform>().Select(t => t.gameObject)) go.SendMessage(methodName, value);
-        }
 
-        public static GameObject Find(string name) => EngineLoop.Objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.Objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
+        public static GameObject Find(string name) => EngineLoop.LiveObjects.FirstOrDefault(g => g.name == name);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.LiveObjects.Where(g => g.tag == tag).ToArray();
     }
 }

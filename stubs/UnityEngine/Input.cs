@@ -10,8 +10,6 @@ namespace UnityEngine
         static readonly HashSet<string> _down = new HashSet<string>(), _up = new HashSet<string>();
         static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
 
-        public static Vector3 mousePosition { get; set; }
-
         /// <summary>Driver: presses or releases a key; a press reads as GetKeyDown in the next frame only.</summary>
         public static void SetKey(KeyCode key, bool down) => Set(key.ToString(), down);
         /// <summary>Driver: presses or releases a virtual button (GetButton*).</summary>
@@ -31,20 +29,13 @@ namespace UnityEngine
             _pendingDown.Clear(); _pendingUp.Clear();
         }
         internal static void EndFrame() { _down.Clear(); _up.Clear(); }
-        internal static void Reset() { _held.Clear(); _pendingDown.Clear(); _pendingUp.Clear(); EndFrame(); _axes.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { _held.Clear(); _pendingDown.Clear(); _pendingUp.Clear(); EndFrame(); _axes.Clear(); }
 
         public static bool GetKey(KeyCode key) => _held.Contains(key.ToString()) || _up.Contains(key.ToString()) && _down.Contains(key.ToString());
         public static bool GetKeyDown(KeyCode key) => _down.Contains(key.ToString());
         public static bool GetKeyUp(KeyCode key) => _up.Contains(key.ToString());
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static bool GetButton(string buttonName) => _held.Contains("button:" + buttonName);
-        public static bool GetButtonDown(string buttonName) => _down.Contains("button:" + buttonName);
-        public static bool GetButtonUp(string buttonName) => _up.Contains("button:" + buttonName);
         public static float GetAxis(string axisName) => _axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool anyKey => _held.Count > 0;
         public static bool anyKeyDown => _down.Count > 0;
     }
 }

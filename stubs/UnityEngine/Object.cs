@@ -26,15 +26,11 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, false, position, rotation);
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, false, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
 
-        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (original is ScriptableObject so)
             {
@@ -49,10 +45,9 @@ namespace UnityEngine
             foreach (var pair in map.ToList())
                 if (pair.Key is Component oc) CopyFields(oc, (Component)pair.Value, map);
             clone.name = source.name + "(Clone)";
-            Transform t = clone.transform, st = source.transform;
+            Transform t = clone.transform;
             if (parent != null) t.SetParent(parent, false);
             if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
-            else if (parent != null && worldStays) { t.position = st.position; t.rotation = st.rotation; }
             clone.Activated();
             return original is Component ? (Object)map[original] : clone;
         }
@@ -93,6 +88,10 @@ namespace UnityEngine
             return _fields[type] = list.ToArray();
         }
 
+        static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+        /// <summary>A [Serializable] class that is no collection and that the serializer can build.</summary>
+        static bool IsPlainSerializable(Type t) => t.IsSerializable && !typeof(IEnumerable).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
+
         /// <summary>As the engine's serializer does, a serialized list, array or plain serializable class is never null.</summary>
         internal static void FillSerializedDefaults(object target, int depth)
         {
@@ -101,8 +100,8 @@ namespace UnityEngine
                 Type t = f.FieldType;
                 if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(t) || t == typeof(string) || t.IsValueType || t.IsAbstract || depth > 3) continue;
                 if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
-                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
-                else if (t.IsSerializable && !typeof(IEnumerable).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                else if (IsList(t)) f.SetValue(target, Activator.CreateInstance(t));
+                else if (IsPlainSerializable(t))
                 {
                     var value = Activator.CreateInstance(t);
                     FillSerializedDefaults(value, depth + 1);
@@ -131,13 +130,13 @@ namespace UnityEngine
             }
             Type type = value.GetType();
             if (type.IsValueType) return value;
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            if (IsList(type))
             {
                 var list = (IList)Activator.CreateInstance(type);
                 foreach (var item in (IList)value) list.Add(CopyValue(item, map));
                 return list;
             }
-            if (type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null && !(value is IEnumerable))
+            if (IsPlainSerializable(type))
             {
                 var copy = Activator.CreateInstance(type);
                 CopyFields(value, copy, map);
@@ -152,7 +151,6 @@ namespace UnityEngine
             if (obj is null || obj.destroyed) return;
             EngineLoop.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -161,16 +159,13 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type)
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var found = new List<Object>();
-            foreach (var go in EngineLoop.Objects)
+            var found = new List<T>();
+            foreach (var go in EngineLoop.LiveObjects)
             {
-                if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                found.AddRange(go.components.Where(type.IsInstanceOfType));
+                if (go is T self) found.Add(self);
+                found.AddRange(go.components.OfType<T>());
             }
             return found.ToArray();
         }

@@ -10,17 +10,14 @@ namespace UnityEngine
     {
         public const int AllLayers = -1;
         public const int DefaultRaycastLayers = -5;
-        public const int IgnoreRaycastLayer = 4;
-        public static bool queriesHitTriggers = true;
-        public static bool queriesStartInColliders = true;
 
         static Dictionary<(int, int), (Collider2D a, Collider2D b)> _touching = new Dictionary<(int, int), (Collider2D, Collider2D)>();
 
-        internal static List<Collider2D> Colliders() =>
-            EngineLoop.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled && !c.destroyed).ToList();
+        static List<Collider2D> Colliders() =>
+            EngineLoop.LiveObjects.SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled && !c.destroyed).ToList();
 
         static IEnumerable<Collider2D> Candidates(int layerMask) =>
-            Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger));
+            Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0);
 
         // Shapes
 
@@ -37,34 +34,31 @@ namespace UnityEngine
             return Math.Abs(ca.x - cb.x) < ha.x + hb.x && Math.Abs(ca.y - cb.y) < ha.y + hb.y;
         }
 
-        internal static bool Overlap(Collider2D a, Collider2D b) => Overlap(a.Center, a.HalfSize, a.IsCircle, b.Center, b.HalfSize, b.IsCircle);
+        static bool Overlap(Collider2D a, Collider2D b) => Overlap(a.Center, a.HalfSize, a.IsCircle, b.Center, b.HalfSize, b.IsCircle);
 
-        /// <summary>Sweeps a point (or a box of half size <paramref name="box"/>) from origin along dir, against one collider.</summary>
+        /// <summary>Sweeps a point (or a box of half size <paramref name="box"/>) from origin along dir, against one collider: how far it goes before touching.</summary>
         static bool Cast(Collider2D c, Vector2 origin, Vector2 dir, float distance, Vector2 box, out RaycastHit2D hit)
         {
             hit = default;
             Vector2 center = c.Center;
             float t;
-            Vector2 normal;
             if (c.IsCircle && box == Vector2.zero)
             {
                 float r = c.Radius;
                 Vector2 m = origin - center;
                 float b = Vector2.Dot(m, dir), k = m.sqrMagnitude - r * r;
-                if (k <= 0f) { t = 0f; normal = -dir; }
+                if (k <= 0f) t = 0f;
                 else
                 {
                     float disc = b * b - k;
                     if (b > 0f || disc < 0f) return false;
                     t = -b - (float)Math.Sqrt(disc);
-                    normal = (origin + dir * t - center).normalized;
                 }
             }
             else
             {
                 Vector2 half = c.HalfSize + box, min = center - half, max = center + half;
                 float tMin = 0f, tMax = distance;
-                normal = -dir;
                 for (int axis = 0; axis < 2; axis++)
                 {
                     if (Math.Abs(dir[axis]) < 1e-9f)
@@ -74,25 +68,14 @@ namespace UnityEngine
                     }
                     float t1 = (min[axis] - origin[axis]) / dir[axis], t2 = (max[axis] - origin[axis]) / dir[axis];
                     if (t1 > t2) (t1, t2) = (t2, t1);
-                    if (t1 > tMin)
-                    {
-                        tMin = t1;
-                        normal = Vector2.zero;
-                        normal[axis] = dir[axis] > 0f ? -1f : 1f;
-                    }
+                    tMin = Math.Max(tMin, t1);
                     tMax = Math.Min(tMax, t2);
                     if (tMin > tMax) return false;
                 }
                 t = tMin;
             }
-            if (t > distance || (t == 0f && !queriesStartInColliders)) return false;
-            Vector2 centroid = origin + dir * t;
-            hit = new RaycastHit2D
-            {
-                collider = c, distance = t, normal = normal, centroid = centroid,
-                fraction = float.IsInfinity(distance) ? 0f : t / distance,
-                point = centroid - Vector2.Scale(normal, box),
-            };
+            if (t > distance) return false;
+            hit = new RaycastHit2D { collider = c, distance = t };
             return true;
         }
 
@@ -111,19 +94,11 @@ namespace UnityEngine
             RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             CastAll(origin, direction, distance, Vector2.zero, layerMask);
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) =>
-            Raycast(start, end - start, (end - start).magnitude, layerMask);
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             CastAll(origin, direction, distance, size / 2f, layerMask).FirstOrDefault();
 
         // Overlaps
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) =>
-            Candidates(layerMask).FirstOrDefault(c => c.OverlapPoint(point));
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Candidates(layerMask).Where(c => Overlap(point, new Vector2(radius, radius), true, c.Center, c.HalfSize, c.IsCircle)).ToArray();
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) => OverlapBoxAll(point, size, angle, layerMask).FirstOrDefault();
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) =>
             Candidates(layerMask).Where(c => Overlap(point, size / 2f, false, c.Center, c.HalfSize, c.IsCircle)).ToArray();
 
@@ -135,7 +110,7 @@ namespace UnityEngine
         internal static void StepTriggers()
         {
             if (Time.timeScale <= 0f) return;
-            foreach (var body in EngineLoop.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList())
+            foreach (var body in EngineLoop.LiveObjects.SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList())
                 body.Step(Time.deltaTime);
 
             var colliders = Colliders();

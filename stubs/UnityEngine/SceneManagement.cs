@@ -5,16 +5,12 @@ namespace UnityEngine.SceneManagement
     {
         public Scene(string name) { this.name = name; }
         public string name { get; }
-        public bool IsValid() => name != null;
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
         internal static Scene activeScene;
         public static Scene GetActiveScene() => activeScene;
         public static void LoadScene(string sceneName) => EngineLoop.LoadScene(sceneName);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => EngineLoop.LoadScene(sceneName);
     }
 }

@@ -10,10 +10,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
-
         public static Resolution[] resolutions => new[]
         {
             new Resolution { width = 1024, height = 768, refreshRate = 60 },
@@ -24,13 +20,9 @@ namespace UnityEngine
             new Resolution { width = 2560, height = 1440, refreshRate = 60 },
         };
 
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        public static Resolution currentResolution { get; private set; } = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
 
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
+        public static void SetResolution(int width, int height, bool fullscreen) =>
+            currentResolution = new Resolution { width = width, height = height, refreshRate = 60 };
     }
 }

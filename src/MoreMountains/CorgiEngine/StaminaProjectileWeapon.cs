@@ -11,17 +11,13 @@ namespace MoreMountains.CorgiEngine
 
         public virtual GameObject EventSpawnProjectile()
         {
-            if (ProjectilePrefab == null) return null;
-            bool facingRight = Owner == null || Owner.IsFacingRight;
+            bool facingRight = Owner.IsFacingRight;
             Vector3 offset = new Vector3(facingRight ? ProjectileSpawnOffset.x : -ProjectileSpawnOffset.x, ProjectileSpawnOffset.y, ProjectileSpawnOffset.z);
             GameObject spawned = Instantiate(ProjectilePrefab, transform.position + offset, Quaternion.identity);
             Projectile projectile = spawned.GetComponent<Projectile>();
-            if (projectile != null)
-            {
-                projectile.SetWeapon(this);
-                if (Owner != null) projectile.SetOwner(Owner.gameObject);
-                projectile.SetDirection(facingRight ? Vector3.right : Vector3.left, Quaternion.identity, facingRight);
-            }
+            projectile.SetWeapon(this);
+            projectile.SetOwner(Owner.gameObject);
+            projectile.SetDirection(facingRight ? Vector3.right : Vector3.left, Quaternion.identity, facingRight);
             return spawned;
         }
     }

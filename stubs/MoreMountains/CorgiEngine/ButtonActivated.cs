@@ -48,7 +48,7 @@ namespace MoreMountains.CorgiEngine
         {
             if (_characterButtonActivation == null || !_characterButtonActivation.AbilityPermitted)
                 return;
-            if (InputManager.Instance.GetButton("UseButton").State.CurrentState == MMInput.ButtonStates.ButtonDown)
+            if (InputManager.Instance.UseButton.State.CurrentState == MMInput.ButtonStates.ButtonDown)
                 TriggerButtonAction();
         }
 

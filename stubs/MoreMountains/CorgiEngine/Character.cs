@@ -35,8 +35,8 @@ namespace MoreMountains.CorgiEngine
         {
             if (_initialized) return;
             _initialized = true;
-            MovementState = new MMStateMachine<CharacterStates.MovementStates>(gameObject, true);
-            ConditionState = new MMStateMachine<CharacterStates.CharacterConditions>(gameObject, true);
+            MovementState = new MMStateMachine<CharacterStates.MovementStates>();
+            ConditionState = new MMStateMachine<CharacterStates.CharacterConditions>();
             MovementState.ChangeState(CharacterStates.MovementStates.Idle);
             _animatorParameters = new List<string>();
             _animator = CharacterAnimator != null ? CharacterAnimator : GetComponent<Animator>();

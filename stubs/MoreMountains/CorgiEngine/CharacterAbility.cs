@@ -94,27 +94,24 @@ namespace MoreMountains.CorgiEngine
 
         protected virtual void PlayAbilityStartSfx()
         {
-            if (AbilityStartSfx != null && SoundManager.Instance != null) SoundManager.Instance.PlaySound(AbilityStartSfx, transform.position);
+            if (AbilityStartSfx != null) SoundManager.Instance.PlaySound(AbilityStartSfx, transform.position);
         }
 
         protected virtual void PlayAbilityUsedSfx()
         {
-            if (AbilityInProgressSfx != null && _abilityInProgressSfx == null && SoundManager.Instance != null)
+            if (AbilityInProgressSfx != null && _abilityInProgressSfx == null)
                 _abilityInProgressSfx = SoundManager.Instance.PlaySound(AbilityInProgressSfx, transform.position, 0f, true);
         }
 
         protected virtual void StopAbilityUsedSfx()
         {
-            if (_abilityInProgressSfx != null && SoundManager.Instance != null)
-            {
-                SoundManager.Instance.StopLoopingSound(_abilityInProgressSfx);
-            }
+            if (_abilityInProgressSfx != null) SoundManager.Instance.StopLoopingSound(_abilityInProgressSfx);
             _abilityInProgressSfx = null;
         }
 
         protected virtual void PlayAbilityStopSfx()
         {
-            if (AbilityStopSfx != null && SoundManager.Instance != null) SoundManager.Instance.PlaySound(AbilityStopSfx, transform.position);
+            if (AbilityStopSfx != null) SoundManager.Instance.PlaySound(AbilityStopSfx, transform.position);
         }
     }
 }

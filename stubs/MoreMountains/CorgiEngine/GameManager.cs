@@ -18,10 +18,8 @@ namespace MoreMountains.CorgiEngine
         /// Pauses when running (remembering the time scale), unpauses when paused.
         public virtual void Pause()
         {
-            if (Paused) { UnPause(); return; }
-            _timeScaleBeforePause = Time.timeScale;
-            SetTimeScale(0f);
-            Paused = true;
+            if (Paused) UnPause();
+            else PauseForSkills();
         }
 
         /// Pauses for the skill/dialogue panels: time stops, the pause flag is set.

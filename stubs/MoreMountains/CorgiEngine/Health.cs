@@ -37,7 +37,6 @@ namespace MoreMountains.CorgiEngine
         protected CharacterHandleStaminaWeapon _chsw;
         protected AbilityType sourceAbility = AbilityType.None;
         protected AbilityType oldSource = AbilityType.None;
-        protected List<Character> _inCombatWith = new List<Character>();
         protected Vector3 _respawnPosition;
         protected bool _dead;
 
@@ -183,7 +182,7 @@ namespace MoreMountains.CorgiEngine
         /// The player's bar on the HUD.
         public virtual void UpdateHealthBar()
         {
-            if (IsPlayer && GUIManager.Instance != null)
+            if (IsPlayer)
                 GUIManager.Instance.UpdateHealthBar(CurrentHealth, 0f, ModifiedMaximumHealth, _character.PlayerID, ShieldValue);
         }
 
@@ -206,6 +205,8 @@ namespace MoreMountains.CorgiEngine
                 _character.MovementState.ChangeState(CharacterStates.MovementStates.Idle);
         }
 
+        /// The enemies that have spotted this character (its aggro), as AIWalkExtended reports them.
+        protected List<Character> _inCombatWith = new List<Character>();
         public virtual void InCombatWith(Character enemy) { if (!_inCombatWith.Contains(enemy)) _inCombatWith.Add(enemy); }
         public virtual void ClearCombat(Character enemy) { _inCombatWith.Remove(enemy); }
 
@@ -291,13 +292,7 @@ namespace MoreMountains.CorgiEngine
         /// Floating number over the character (yellow for a critical hit).
         protected virtual void DamageText(int damage, bool critical)
         {
-            if (GUIManager.Instance == null || GUIManager.Instance.FloatingDamageText == null) return;
-            GameObject text = Instantiate(GUIManager.Instance.FloatingDamageText);
-            text.transform.position = transform.position;
-            TMPro.TextMeshPro tmp = text.GetComponent<TMPro.TextMeshPro>();
-            if (tmp == null) return;
-            tmp.text = damage.ToString();
-            tmp.color = critical ? Color.yellow : Color.white;
+            GUIManager.Instance.FloatingText(damage.ToString(), transform, critical ? Color.yellow : Color.white);
         }
 
         protected virtual IEnumerator PlaySfxIn(AudioClip clip, float delay)
@@ -309,7 +304,7 @@ namespace MoreMountains.CorgiEngine
         protected virtual void PlayHitSfx(AudioClip clip = null)
         {
             if (clip == null) clip = HitSfx;
-            if (clip != null && SoundManager.Instance != null) SoundManager.Instance.PlaySound(clip, transform.position);
+            if (clip != null) SoundManager.Instance.PlaySound(clip, transform.position);
         }
 
         /// The combo shield given to the player lasts ShieldDurationTime, then is gone.

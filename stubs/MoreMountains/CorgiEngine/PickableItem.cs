@@ -54,7 +54,7 @@ namespace MoreMountains.CorgiEngine
         {
             if (_characterButtonActivation == null || _characterButtonActivation.PickableItemZone != this || !_characterButtonActivation.AbilityPermitted)
                 return;
-            if (InputManager.Instance.GetButton("UseButton").State.CurrentState != MMInput.ButtonStates.ButtonDown)
+            if (InputManager.Instance.UseButton.State.CurrentState != MMInput.ButtonStates.ButtonDown)
                 return;
             _characterButtonActivation.InButtonActivatedZone = false;
             _characterButtonActivation.PickableItemZone = null;

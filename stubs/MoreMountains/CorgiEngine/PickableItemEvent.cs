@@ -3,11 +3,6 @@ namespace MoreMountains.CorgiEngine
 {
     public struct PickableItemEvent
     {
-        public PickableItem PickedItem;
-
-        public PickableItemEvent(PickableItem pickedItem)
-        {
-            PickedItem = pickedItem;
-        }
+        public PickableItemEvent(PickableItem pickedItem) { }
     }
 }

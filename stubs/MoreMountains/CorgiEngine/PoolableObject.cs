@@ -5,8 +5,6 @@ namespace MoreMountains.CorgiEngine
 {
     public partial class PoolableObject : MonoBehaviour
     {
-        public delegate void Events();
-        public event Events OnSpawnComplete;
         /// Seconds before the object turns itself off (0: never).
         public float LifeTime = 0f;
 
@@ -20,9 +18,7 @@ namespace MoreMountains.CorgiEngine
             gameObject.SetActive(false);
         }
 
-        public virtual void TriggerOnSpawnComplete()
-        {
-            if (OnSpawnComplete != null) OnSpawnComplete();
-        }
+        /// Nothing listens for the end of a spawn here.
+        public virtual void TriggerOnSpawnComplete() { }
     }
 }

@@ -12,7 +12,6 @@ namespace MoreMountains.CorgiEngine
 
         protected Vector3 _movement;
         protected GameObject _owner;
-        protected Weapon _weapon;
         protected float _initialSpeed = -1f;
 
         protected virtual void OnEnable()
@@ -53,7 +52,7 @@ namespace MoreMountains.CorgiEngine
             transform.localScale = new Vector3(-s.x, s.y, s.z);
         }
 
-        public virtual void SetWeapon(Weapon newWeapon) { _weapon = newWeapon; }
+        public virtual void SetWeapon(Weapon newWeapon) { }
 
         /// The owner is never hurt by its own projectile.
         public virtual void SetOwner(GameObject newOwner)

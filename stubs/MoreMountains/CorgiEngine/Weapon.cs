@@ -37,13 +37,12 @@ namespace MoreMountains.CorgiEngine
 
         public Character Owner { get; protected set; }
         public MMStateMachine<WeaponStates> WeaponState;
-        public bool Flipped { get; protected set; }
 
         protected float _lastUseTime = float.NegativeInfinity;
 
         public virtual void Initialize()
         {
-            WeaponState = new MMStateMachine<WeaponStates>(gameObject, true);
+            WeaponState = new MMStateMachine<WeaponStates>();
             WeaponState.ChangeState(WeaponStates.WeaponIdle);
         }
 
@@ -69,7 +68,7 @@ namespace MoreMountains.CorgiEngine
         {
             _lastUseTime = Time.time;
             WeaponState.ChangeState(WeaponStates.WeaponInUse);
-            if (WeaponStartSfx != null && SoundManager.Instance != null) SoundManager.Instance.PlaySound(WeaponStartSfx, transform.position);
+            if (WeaponStartSfx != null) SoundManager.Instance.PlaySound(WeaponStartSfx, transform.position);
         }
 
         public virtual void WeaponStop()
@@ -83,7 +82,7 @@ namespace MoreMountains.CorgiEngine
             if (WeaponState != null && WeaponState.CurrentState == WeaponStates.WeaponStop) WeaponState.ChangeState(WeaponStates.WeaponIdle);
         }
 
-        public virtual void FlipWeapon() { Flipped = !Flipped; }
+        public virtual void FlipWeapon() { }
 
         public virtual void FlipWeaponModel()
         {

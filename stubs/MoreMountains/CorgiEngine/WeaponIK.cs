@@ -1,17 +1,10 @@
-// Stand-in for the Corgi Engine's WeaponIK: the hand targets the animator would reach for.
+// Stand-in for the Corgi Engine's WeaponIK: no animator IK here, so the hand targets go nowhere.
 using UnityEngine;
 
 namespace MoreMountains.CorgiEngine
 {
     public partial class WeaponIK : MonoBehaviour
     {
-        public Transform LeftHandTarget { get; protected set; }
-        public Transform RightHandTarget { get; protected set; }
-
-        public virtual void SetHandles(Transform leftHand, Transform rightHand)
-        {
-            LeftHandTarget = leftHand;
-            RightHandTarget = rightHand;
-        }
+        public virtual void SetHandles(Transform leftHand, Transform rightHand) { }
     }
 }

@@ -1,14 +1,9 @@
-// Stand-in for the MoreMountains.Tools achievement types (an achievement, its kind and its unlock event).
+// Stand-in for the MoreMountains.Tools achievement types (an achievement and its unlock event).
 namespace MoreMountains.Tools
 {
-    public enum AchievementTypes { Simple, Progress }
-
     public class MMAchievement
     {
         public string AchievementID;
-        public string Title;
-        public string Description;
-        public AchievementTypes AchievementType;
         public int ProgressTarget;
         public int ProgressCurrent;
         public bool UnlockedStatus;

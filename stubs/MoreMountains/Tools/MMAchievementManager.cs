@@ -14,13 +14,6 @@ namespace MoreMountains.Tools
 
         public static List<MMAchievement> AchievementsList = new List<MMAchievement>();
 
-        class SavedAchievement
-        {
-            public string AchievementID;
-            public bool UnlockedStatus;
-            public int ProgressCurrent;
-        }
-
         static string SavePath => Path.Combine(Application.persistentDataPath, SaveFileName);
 
         /// Reads the shipped list: every achievement locked with no progress.
@@ -34,8 +27,8 @@ namespace MoreMountains.Tools
         public static void LoadSavedAchievements()
         {
             if (!File.Exists(SavePath)) return;
-            List<SavedAchievement> saved = JsonConvert.DeserializeObject<List<SavedAchievement>>(File.ReadAllText(SavePath));
-            foreach (SavedAchievement s in saved)
+            List<MMAchievement> saved = JsonConvert.DeserializeObject<List<MMAchievement>>(File.ReadAllText(SavePath));
+            foreach (MMAchievement s in saved)
             {
                 MMAchievement achievement = AchievementManagerFind(s.AchievementID);
                 if (achievement == null) continue;
@@ -46,9 +39,7 @@ namespace MoreMountains.Tools
 
         public static void SaveAchievements()
         {
-            List<SavedAchievement> saved = AchievementsList.ConvertAll(a => new SavedAchievement
-                { AchievementID = a.AchievementID, UnlockedStatus = a.UnlockedStatus, ProgressCurrent = a.ProgressCurrent });
-            File.WriteAllText(SavePath, JsonConvert.SerializeObject(saved));
+            File.WriteAllText(SavePath, JsonConvert.SerializeObject(AchievementsList));
         }
 
         /// Unlocks the achievement with this id and saves; an unknown id is logged and ignored.

@@ -22,7 +22,7 @@ namespace MoreMountains.Tools
                 ButtonID = buttonID;
                 ButtonKeyCode = DefaultKeyCode = keyCode;
                 ButtonKeyCodeAlt = DefaultKeyCodeAlt = keyCodeAlt;
-                State = new MMStateMachine<ButtonStates>(null, false);
+                State = new MMStateMachine<ButtonStates>();
             }
 
             public void ResetKeys()

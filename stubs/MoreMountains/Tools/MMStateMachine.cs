@@ -3,11 +3,8 @@ namespace MoreMountains.Tools
 {
     public class MMStateMachine<T> where T : struct, System.Enum
     {
-        public UnityEngine.GameObject Target;
         public T CurrentState { get; protected set; }
         public T PreviousState { get; protected set; }
-
-        public MMStateMachine(UnityEngine.GameObject target, bool triggerEvents) { Target = target; }
 
         public virtual void ChangeState(T newState)
         {

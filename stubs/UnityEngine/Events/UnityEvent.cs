@@ -13,15 +13,12 @@ namespace UnityEngine.Events
         // Runtime listeners: like the engine, a clone does not inherit them.
         [NonSerialized] List<Delegate> _calls;
         protected List<Delegate> Calls => _calls ??= new List<Delegate>();
-
-        public void RemoveAllListeners() => Calls.Clear();
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Calls.Add(call);
-        public void RemoveListener(UnityAction call) => Calls.Remove(call);
 
         public void Invoke()
         {
@@ -33,7 +30,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Calls.Remove(call);
 
         public void Invoke(T0 arg0)
         {

@@ -3,10 +3,7 @@ namespace UnityEngine.UI
 {
     public partial class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         public Sprite sprite;
-        public Type type;
         [SerializeField] float m_FillAmount = 1f;
 
         public float fillAmount

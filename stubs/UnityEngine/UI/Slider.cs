@@ -16,18 +16,6 @@ namespace UnityEngine.UI
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
 
-        public float minValue
-        {
-            get => m_MinValue;
-            set { m_MinValue = value; Set(m_Value); }
-        }
-
-        public float maxValue
-        {
-            get => m_MaxValue;
-            set { m_MaxValue = value; Set(m_Value); }
-        }
-
         public float value
         {
             get => m_Value;
