@@ -50,6 +50,8 @@ static partial class Scenes
         new GameObject("SteamManager").AddComponent<SteamManager>();
         new GameObject("SteamEntryPoint").AddComponent<AzuranSteamEntryPoint>();
         new GameObject("LevelManager").AddComponent<LevelManager>();
+        // The knight's inventory, so that a save made in the menu before any trial holds an empty one.
+        ScriptableObject.CreateInstance<LostKnightInventory>();
         GameObject canvas = new GameObject("Canvas");
         canvas.AddComponent<Canvas>();
 

@@ -8,19 +8,13 @@ public static partial class Scenes
 {
     static partial void AddEnemies(string name, GameObject player)
     {
-        GameObject sword = EngineLoop.Prefab(new GameObject("SkeletonSword"));
-        StaminaMeleeWeapon weapon = sword.AddComponent<StaminaMeleeWeapon>();
-        weapon.StaminaWeaponType = WeaponTypes.Sword;
-        weapon.TargetLayerMask = 1 << PlayerLayer;
-        weapon.AreaOffset = new Vector2(1.5f, 1);
-        weapon.AreaSize = new Vector2(2, 2);
-        weapon.ActiveDuration = 0.2f;
-        GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler { Entity = Entity.Skeleton, AttackCooldown = 2f, Damage = 15, SwordWeapon = weapon });
+        GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler { Entity = Entity.Skeleton, AttackCooldown = 2f, Damage = 15, SwordWeapon = EnemySword("SkeletonSword") });
         // Enemies of no entity keep their own weapons.
         GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler());
 
         GameObject skeleton = BuildEnemy(typeof(AIShootOnSightExtended), 14f);
         skeleton.name = "Skeleton";
+        skeleton.GetComponent<Health>().MonsterType = Monster.Skeleton;
         skeleton.GetComponent<CharacterHandleStaminaWeapon>().entity = Entity.Skeleton;
         AIShootOnSightExtended shoot = skeleton.GetComponent<AIShootOnSightExtended>();
         shoot.entity = Entity.Skeleton;
@@ -33,6 +27,7 @@ public static partial class Scenes
 
         GameObject shocker = BuildEnemy(typeof(AIShootShocker), -14f);
         shocker.name = "Shocker";
+        shocker.GetComponent<Health>().MonsterType = Monster.Construct;
         GameObject field = Child(shocker, "ShockField");
         BoxCollider2D fieldBox = field.AddComponent<BoxCollider2D>();
         fieldBox.isTrigger = true;
@@ -45,9 +40,21 @@ public static partial class Scenes
         shocker.SetActive(true);
     }
 
+    /// <summary>A sword prefab that strikes the player's layer in front of its holder.</summary>
+    static StaminaMeleeWeapon EnemySword(string name)
+    {
+        StaminaMeleeWeapon weapon = EngineLoop.Prefab(new GameObject(name)).AddComponent<StaminaMeleeWeapon>();
+        weapon.StaminaWeaponType = WeaponTypes.Sword;
+        weapon.TargetLayerMask = 1 << PlayerLayer;
+        weapon.AreaOffset = new Vector2(1.5f, 1);
+        weapon.AreaSize = new Vector2(2, 2);
+        weapon.ActiveDuration = 0.2f;
+        return weapon;
+    }
+
     /// <summary>An enemy of the given AI type standing at x and facing the player side (x = 0): body, health,
-    /// walking and weapon hand, roll, walker and the AI aimed at the player's layer. It is returned inactive,
-    /// for the caller to finish and activate.</summary>
+    /// walking and weapon hand with its own sword, roll, walker and the AI aimed at the player's layer. It is
+    /// returned inactive, for the caller to finish and activate.</summary>
     public static GameObject BuildEnemy(Type ai, float x)
     {
         GameObject enemy = new GameObject(ai.Name) { layer = EnemyLayer };
@@ -58,9 +65,10 @@ public static partial class Scenes
         enemy.AddComponent<CorgiController>().PlatformMask = 1 << GroundLayer;
         enemy.AddComponent<Animator>();
         enemy.AddComponent<Character>().InitialFacingDirection = x > 0 ? Character.FacingDirections.Left : Character.FacingDirections.Right;
-        enemy.AddComponent<Health>();
+        CollectiveHealth health = enemy.AddComponent<CollectiveHealth>();
+        health.IsManager = true;
         enemy.AddComponent<CharacterHorizontalMovement>();
-        enemy.AddComponent<CharacterHandleStaminaWeapon>();
+        enemy.AddComponent<CharacterHandleStaminaWeapon>().SwordWeapon = EnemySword(ai.Name + "Sword");
         enemy.AddComponent<CharacterRoll>();
         AIWalkExtended walk = enemy.AddComponent<AIWalkExtended>();
         walk.MoveOnSightLayer = 1 << PlayerLayer;

@@ -112,6 +112,8 @@ static partial class Scenes
         bolt.GetComponent<PoolableObject>().LifeTime = 3;
         scroll.LightboltProjectile = bolt;
         player.AddComponent<CharacterButtonActivation>();
+        player.AddComponent<CharacterBossAbilityTarget>();
+        player.AddComponent<CharacterPause>();
         player.AddComponent<AttackDurationBar>();
         player.AddComponent<PlayerAnimationEvents>();
         player.SetActive(true);
@@ -176,7 +178,7 @@ static partial class Scenes
 /// </summary>
 public class PlayerAnimationEvents : MonoBehaviour
 {
-    static readonly Dictionary<string, (float time, string method)[]> Clips = new Dictionary<string, (float, string)[]>
+    static readonly Dictionary<string, (float time, string method)[]> Shared = new Dictionary<string, (float, string)[]>
     {
         { "Attacking", new[] { (0.15f, "EventCorrelatedWeaponAttack"), (0.4f, "FinishAttack") } },
         { "Combo1", new[] { (0.15f, "EventCorrelatedWeaponAttack"), (0.4f, "FinishAttack") } },
@@ -190,8 +192,14 @@ public class PlayerAnimationEvents : MonoBehaviour
         { "FreshRevive", new[] { (0.5f, "FinishFreshRevive") } },
     };
 
+    /// <summary>This player's clips: the shared ones and those its scene adds, each playing while its bools are on
+    /// ("A !B": A on and B off).</summary>
+    public readonly Dictionary<string, (float time, string method)[]> Clips = new Dictionary<string, (float, string)[]>(Shared);
+
     Animator _animator;
     readonly HashSet<string> _on = new HashSet<string>();
+
+    bool On(string clip) => System.Array.TrueForAll(clip.Split(' '), b => b.StartsWith("!") ? !_animator.GetBool(b.Substring(1)) : _animator.GetBool(b));
 
     void Start() { _animator = GetComponent<Animator>(); }
 
@@ -199,7 +207,7 @@ public class PlayerAnimationEvents : MonoBehaviour
     {
         foreach (var clip in Clips)
         {
-            bool on = _animator.GetBool(clip.Key);
+            bool on = On(clip.Key);
             if (on && _on.Add(clip.Key))
             {
                 if (clip.Key.StartsWith("Combo")) StopAllCoroutines();
@@ -212,6 +220,6 @@ public class PlayerAnimationEvents : MonoBehaviour
     System.Collections.IEnumerator Event(string clip, float time, string method)
     {
         yield return new WaitForSeconds(time);
-        if (_animator.GetBool(clip)) gameObject.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+        if (On(clip)) gameObject.SendMessage(method, SendMessageOptions.DontRequireReceiver);
     }
 }

@@ -26,7 +26,7 @@ public class ItemSpin2DNoTimescale : MonoBehaviour
     {
         while (true)
         {
-            _rt.Rotate(Time.deltaTime * spinX, Time.deltaTime * spinY, Time.deltaTime * spinZ);
+            _rt.Rotate(Time.unscaledDeltaTime * spinX, Time.unscaledDeltaTime * spinY, Time.unscaledDeltaTime * spinZ);
             yield return new WaitForSecondsRealtime(0);
         }
     }

@@ -1,2 +1,2 @@
-/// The weapon families a StaminaWeapon can be.
-public enum WeaponTypes { None, Sword, Mace, Hammer, Book, Bow }
+/// The weapon families a StaminaWeapon can be; the sword-and-shield weapon is named both Sword and Mace.
+public enum WeaponTypes { None, Sword, Mace = Sword, Hammer, Book, Bow }

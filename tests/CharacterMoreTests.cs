@@ -175,7 +175,7 @@ public class CharacterMoreTests : TestScene
     [Fact]
     public void C5_BossCleaveHurtsUnlessThePlayerRolledThroughIt()
     {
-        CharacterBossAbilityTarget target = player.AddComponent<CharacterBossAbilityTarget>();
+        CharacterBossAbilityTarget target = player.GetComponent<CharacterBossAbilityTarget>();
         GameObject boss = At("Boss", 2, typeof(Character));
         EngineLoop.Step();
         target.ProcessBossAbility(AbilityType.Cleave, 25, null, boss);

@@ -56,11 +56,12 @@ public class CharacterTests : TestScene
     [Fact]
     public void C1_AttackHitsDummyCostsStaminaThatRefillsAndGainsConviction()
     {
+        GlobalLevelList.Instance.skills["mace"] = 4; // +5% a point on the sword-and-shield weapon
         Tap(KeyCode.J);
         Assert.Equal(Move.Attacking, State);
         Assert.InRange(Hand.CurrentStamina, 60f, 62f);
         Event("EventCorrelatedWeaponAttack");
-        Assert.Equal(DummyMax - 20, DummyHealth.CurrentHealth);
+        Assert.Equal(DummyMax - 24, DummyHealth.CurrentHealth);
         Assert.Equal(10, Hand.Conviction);
         Assert.Equal(Move.Hit, dummy.GetComponent<Character>().MovementState.CurrentState);
         Event("FinishAttack");
@@ -128,7 +129,7 @@ public class CharacterTests : TestScene
         Assert.Equal(100, PlayerHealth.CurrentHealth);
         EngineLoop.Run(0.5f);
         Assert.Equal(Move.Idle, State);
-        Assert.InRange(player.transform.position.x, 3f, 5f);
+        Assert.InRange(player.transform.position.x, 3f, 4.1f);
         Tap(KeyCode.LeftShift);
         Assert.Equal(Move.Idle, State);
     }

@@ -228,20 +228,49 @@ public class EnemyTests : TestScene
         Assert.False(walk.HasWalkCommand);
     }
 
-    /// N2 in the trial scene: the skeleton walks up to the player, its sword strikes, and it blocks the player's attack.
+    /// N2 in the trial scene: the skeleton walks up to the player and its sword strikes; it blocks the player's
+    /// swing, takes the next one as the dummy does (conviction, floating damage) and counts as a skeleton kill.
     [Fact]
-    public void TrialSkeletonStrikesThePlayerAndBlocksItsAttack()
+    public void TrialSkeletonStrikesBlocksTakesHitsAndCountsItsKill()
     {
         CollectedUpdateManager.Instance = null;
         Scenes.BuildTrial(Scenes.TrialNames[1]);
+        UnityEngine.Object.Destroy(GameObject.Find("TrainingDummy"));
         var skeleton = GameObject.Find("Skeleton").GetComponent<Character>();
         var hero = GameObject.Find("Player").GetComponent<Character>();
+        Health health = skeleton.GetComponent<Health>();
         EngineLoop.Run(4.5f);
         Assert.InRange(skeleton.transform.position.x, 2f, 3f);
         Assert.True(hero.GetComponent<Health>().CurrentHealth < hero.GetComponent<Health>().ModifiedMaximumHealth);
-        hero.MovementState.ChangeState(CharacterStates.MovementStates.Attacking);
-        EngineLoop.Step();
+        EngineLoop.Run(0.5f);
+        Tap(KeyCode.J);
         Assert.Equal(CharacterStates.MovementStates.Blocking, skeleton.MovementState.CurrentState);
+        EngineLoop.Run(2f);
+        Assert.Equal(100, health.CurrentHealth);
+        Goto(hero, skeleton.transform.position.x - 1.5f);
+        Tap(KeyCode.J);
+        EngineLoop.Run(0.5f);
+        Assert.Equal(80, health.CurrentHealth);
+        Assert.Equal(10, hero.GetComponent<CharacterHandleStaminaWeapon>().Conviction);
+        Assert.Contains(EngineLoop.Objects, o => o.GetComponent<TMPro.TextMeshPro>()?.text == "20");
+        health.Kill();
+        Assert.Equal(1, GlobalLevelList.Instance.Kills[Monster.Skeleton]);
+    }
+
+    /// N3 in the trial scene: a spider rolls in, stops where its roll ends and strikes the player without the roll's force.
+    [Fact]
+    public void RollingSpiderStopsWhereItsRollEndsAndStrikes()
+    {
+        Character hero = Trial();
+        GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler());
+        GameObject spider = Scenes.BuildEnemy(typeof(AIShootSpiderMelee), 6f);
+        spider.GetComponent<AIShootSpiderMelee>().ShootDistance = 2;
+        spider.GetComponent<Animator>().AddParameter("Attacking", AnimatorControllerParameterType.Bool);
+        spider.AddComponent<PlayerAnimationEvents>();
+        spider.SetActive(true);
+        EngineLoop.Run(1.5f);
+        Assert.InRange(spider.transform.position.x, 1.9f, 3f);
+        Assert.True(hero.GetComponent<Health>().CurrentHealth < 100);
     }
 
     /// N3 helpers: summoned ghouls, skeletons and totems tell their summoner when they die.

@@ -84,13 +84,18 @@ public class EngineScriptsTests : TestScene
     [Fact]
     public void ItemsSpinAndHeadsTurn()
     {
+        Trial();
         var spin = Add<ItemSpinIndividual>();
         var spin2D = new GameObject("icon").AddComponent<RectTransform>().gameObject.AddComponent<ItemSpin2D>();
         var paused = new GameObject("paused icon").AddComponent<RectTransform>().gameObject.AddComponent<ItemSpin2DNoTimescale>();
         EngineLoop.Run(0.5f);
         Assert.Equal(50f, spin.transform.eulerAngles.y, 1);
         Assert.Equal(50f, spin2D.transform.eulerAngles.z, 1);
-        Assert.True(paused.transform.eulerAngles.z > 40f);
+        Press(KeyCode.Escape); // CharacterPause pauses the game: only the no-timescale spinner turns on
+        EngineLoop.Run(0.5f);
+        Assert.True(MoreMountains.CorgiEngine.GameManager.Instance.Paused);
+        Assert.InRange(spin2D.transform.eulerAngles.z, 49f, 52f);
+        Assert.InRange(paused.transform.eulerAngles.z, 95f, 105f);
 
         var head = Add<head>();
         head.target = new GameObject("target").transform;

@@ -216,6 +216,7 @@ public class MenuTests : TestScene
         Assert.False(panel.activeSelf);
 
         GlobalLevelList.Instance = null;
+        LostKnightInventory.Instance = null;
         SceneManager.LoadScene("3DMenu");
         EngineLoop.Step();
         Assert.Equal(KeyCode.LeftShift, InputManager.Instance.GetButtonKeyCode("Jump"));
@@ -227,5 +228,9 @@ public class MenuTests : TestScene
         Assert.Equal(KeyCode.Space, InputManager.Instance.GetButtonKeyCode("Jump"));
         Assert.Equal("Space", In<InputField>(Gui.KeybindingsPanel, "Jump").text);
         Assert.Equal("LeftShift", In<InputField>(Gui.KeybindingsPanel, "Dash").text);
+
+        SceneManager.LoadScene(Scenes.TrialNames[0]); // the first save left an inventory that a trial can use
+        EngineLoop.Step();
+        Assert.Equal(100, LevelManager.Instance.Players[0].GetComponent<Health>().CurrentHealth);
     }
 }

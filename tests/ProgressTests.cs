@@ -188,6 +188,7 @@ public class ProgressTests : TestScene
         EngineLoop.Step();
         EngineLoop.Step();
         Assert.Equal("End 1", SceneManager.GetActiveScene().name);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<EndingSceneManager>());
     }
 
     [Fact]

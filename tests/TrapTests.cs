@@ -16,8 +16,6 @@ public class TrapTests : TestScene
         return go;
     }
 
-    static List<Line> Lines(params string[] lines) => lines.Select(l => new Line { speaker = "Knight", line = l }).ToList();
-
     [Fact] // L7
     public void TutorialTextShowsWhileInsideAndTheStoryPageOpensOnce()
     {
@@ -47,95 +45,63 @@ public class TrapTests : TestScene
         Assert.True(gui.StoryPanel.activeSelf);
     }
 
-    // An ending scene: the trial base, a dialogue box, the ending manager (with the HUD parts it hides)
-    // and the player's link for the cutscene's animation events.
-    static DialogueManager Ending()
-    {
-        ScriptableObject.CreateInstance<LostKnightInventory>();
-        Scenes.BuildTrialBase();
-        GUIManager gui = GUIManager.Instance;
-        gui.HUD = Child(gui.gameObject, "HUDPanel"); gui.Buttons = Child(gui.gameObject, "Buttons");
-        gui.SkillIcon = Child(gui.gameObject, "SkillIcon"); gui.KeyIcon = Child(gui.gameObject, "KeyIcon");
-        gui.LootPanel = Child(gui.gameObject, "LootPanel");
-        gui.Fader = Child(gui.gameObject, "Fader").AddComponent<CanvasGroup>();
-        GameObject box = new GameObject("DialogueBox");
-        DialogueManager dm = box.AddComponent<DialogueManager>();
-        dm.dialogueText = Child(box, "Text").AddComponent<Text>();
-        dm.portrait1 = Child(box, "Left").AddComponent<Image>();
-        dm.portrait2 = Child(box, "Right").AddComponent<Image>();
-        box.SetActive(false);
-        EndingSceneManager esm = new GameObject("Ending").AddComponent<EndingSceneManager>();
-        esm.dm = dm;
-        esm.dialogue_end2_1 = Lines("Where am I?", "The light...");
-        esm.dialogue_end2_2 = Lines("I must go.");
-        esm.MonsterSound = esm.gameObject.AddComponent<AudioSource>();
-        esm.MonsterSound.clip = AudioClip.Create("Roar", 44100, 1, 44100, false);
-        esm.tbc = Child(gui.gameObject, "ToBeContinued", false);
-        GameObject player = LevelManager.Instance.Players[0].gameObject;
-        player.GetComponent<Animator>().AddParameter("IdleEndgame", AnimatorControllerParameterType.Bool);
-        player.GetComponent<Animator>().AddParameter("GettingUp", AnimatorControllerParameterType.Bool);
-        player.AddComponent<CharacterPause>();
-        player.AddComponent<CharacterEndingManagerLink>();
-        return dm;
-    }
-
     static void ClickThrough(DialogueManager dm)
     {
         while (dm.gameObject.activeSelf) { EngineLoop.Step(); dm.OnPointerClick(null); }
     }
 
     [Fact] // L7
-    public void EndingOneTriggersTheDialogueThenWidensTheViewIntoEndingTwo()
+    public void EndingOneWalksTheKnightIntoTheDialogueThenWidensTheViewIntoEndingTwo()
     {
-        DialogueManager dm = null;
-        EngineLoop.Scenes["End 1"] = () => { dm = Ending(); Zone<DialogueTrigger>(-4f).dm = dm; };
-        EngineLoop.Scenes["End 2"] = () => { };
+        Scenes.Register();
         SceneManager.LoadScene("End 1");
         EngineLoop.Step();
         Character player = LevelManager.Instance.Players[0];
+        DialogueManager dm = Object.FindObjectOfType<EndingSceneManager>().dm;
         Assert.False(GUIManager.Instance.HUD.activeSelf);
         Assert.All(player.GetComponents<CharacterAbility>(), a => Assert.False(a.AbilityPermitted));
         Assert.True(player._animator.GetBool("IdleEndgame"));
         Assert.False(player._animator.GetBool("GettingUp"));
 
-        Goto(player, -4f);
-        EngineLoop.Run(0.5f);
-        Assert.Equal("Knight\nWhere am I?", dm.dialogueText.text);
+        EngineLoop.Run(2.5f); // the idle clip's WalkOut walks the knight into the trigger at x = 4
+        Assert.True(player.transform.position.x > 3f);
+        Assert.Equal("Knight\nThe stars fall silent.", dm.dialogueText.text);
         ClickThrough(dm);
         EngineLoop.Run(2f);
         Assert.True(Camera.main.fieldOfView > 100f);
-        EngineLoop.Run(2f);
+        EngineLoop.Run(2.5f);
         Assert.Equal("End 2", SceneManager.GetActiveScene().name);
     }
 
     [Fact] // L7
-    public void EndingTwoRunsOnThePlayersAnimationEventsBackToTheMenu()
+    public void EndingTwoRunsOnThePlayersClipsBackToTheMenu()
     {
         Scenes.Register();
-        DialogueManager dm = null;
-        EngineLoop.Scenes["End 2"] = () => dm = Ending();
         SceneManager.LoadScene("End 2");
         EngineLoop.Step();
         Character player = LevelManager.Instance.Players[0];
+        EndingSceneManager esm = Object.FindObjectOfType<EndingSceneManager>();
+        DialogueManager dm = esm.dm;
         Assert.True(player._animator.GetBool("GettingUp"));
 
-        player.gameObject.SendMessage("AfterGettingUp");
+        EngineLoop.Run(2f); // getting up ends: the first dialogue, paused
         Assert.True(GameManager.Instance.Paused);
         Assert.False(player._animator.GetBool("GettingUp"));
+        Assert.Equal("Knight\nWhere am I?", dm.dialogueText.text);
         ClickThrough(dm);
-        player.gameObject.SendMessage("PlayMonsterSound");
-        Assert.True(Object.FindObjectOfType<EndingSceneManager>().MonsterSound.isPlaying);
+        EngineLoop.Run(1.5f);
+        Assert.True(esm.MonsterSound.isPlaying);
 
-        player.gameObject.SendMessage("AfterIdle");
+        EngineLoop.Run(2f); // the idle clip ends: the second dialogue, paused
         Assert.Equal(CharacterStates.MovementStates.Ability1, player.MovementState.CurrentState);
+        Assert.True(GameManager.Instance.Paused);
         EngineLoop.Run(0.5f);
         Assert.Equal("Knight\nI must go.", dm.dialogueText.text);
         ClickThrough(dm);
-        player.gameObject.SendMessage("WalkOut");
         EngineLoop.Run(6f);
-        Assert.True(player.transform.position.x > 1f);
+        Assert.True(player.transform.position.x > 5f);
         Assert.True(GUIManager.Instance.Fader.alpha > 0.99f);
-        Assert.True(Object.FindObjectOfType<EndingSceneManager>().tbc.activeSelf);
+        Assert.True(esm.tbc.activeSelf);
         EngineLoop.Run(3f);
         Assert.Equal("3DMenu", SceneManager.GetActiveScene().name);
     }

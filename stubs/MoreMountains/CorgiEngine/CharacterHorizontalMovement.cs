@@ -57,8 +57,14 @@ namespace MoreMountains.CorgiEngine
             if (Feared && Time.time >= _fearEnd) Feared = false;
             if (SpeedDebuff != 1f && Time.time >= _slowEnd) SpeedDebuff = 1f;
             if ((!AbilityPermitted && !_forceWalk) || _condition.CurrentState != CharacterStates.CharacterConditions.Normal) return;
-            // Besides Idle and Walking only the ability states steer (enemy dashes move by walk commands there);
-            // a hit, an attack, a block or a roll keep the character's own force (stun, knockback).
+            // Besides Idle and Walking only the ability states steer (enemy dashes move by walk commands there).
+            // A roll or a strike stands unless its own force, set after this, moves it; a hit or a block keeps
+            // the character's own force (stun, knockback).
+            if (_movement.CurrentState == CharacterStates.MovementStates.Rolling || _movement.CurrentState == CharacterStates.MovementStates.Attacking)
+            {
+                if (_controller != null) _controller.SetHorizontalForce(0f);
+                return;
+            }
             if (_movement.CurrentState < CharacterStates.MovementStates.Ability1 && _movement.CurrentState != CharacterStates.MovementStates.Idle && _movement.CurrentState != CharacterStates.MovementStates.Walking) return;
 
             float move = _forceWalk ? (_character.IsFacingRight ? 1f : -1f) : Feared ? _fearDirection : _horizontalMovement;

@@ -22,6 +22,8 @@ namespace MoreMountains.CorgiEngine
         public float DelayBeforeDestruction = 1f;
         /// The game's loot: index of the enemy's profile in LootProfiles (-1: none), dropped when it dies.
         public int LootProfileIndex = -1;
+        /// The game's kill count: the kind of enemy this is, counted when it dies.
+        public Monster MonsterType;
         public float RespawnDelay = 2f;
         public AudioClip HitSfx;
         public AudioClip BlockSfx;
@@ -144,6 +146,7 @@ namespace MoreMountains.CorgiEngine
             }
             else
             {
+                if (GlobalLevelList.Instance != null) GlobalLevelList.Instance.AddKill(MonsterType);
                 if (LootProfileIndex >= 0) LootProfiles.Instance.Drop(LootProfiles.Instance.lootProfiles[LootProfileIndex], transform);
                 Destroy(gameObject, DelayBeforeDestruction);
             }
