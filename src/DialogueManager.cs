@@ -48,6 +48,7 @@ public class DialogueManager : MonoBehaviour, IPointerClickHandler
 
     public void EnableAndStartDialogue() {
         gameObject.SetActive(true);
+        StartDialogue();
     }
 
     string GetCurrentLine() {

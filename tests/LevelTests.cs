@@ -363,10 +363,8 @@ public class LevelTests : TestScene
         Assert.Equal(0.5f, brook.volume);
     }
 
-    [Fact] // L7
-    public void DialogueIsClickedThrough()
+    static DialogueManager DialogueBox()
     {
-        Trial();
         DialogueManager dm = new GameObject("Dialogue").AddComponent<DialogueManager>();
         dm.dialogueText = new GameObject("Text").AddComponent<Text>();
         dm.portrait1 = new GameObject("Left").AddComponent<Image>();
@@ -376,6 +374,14 @@ public class LevelTests : TestScene
             new Line { speaker = "Knight", line = "Who goes there?", position = LinePosition.left },
             new Line { speaker = "Ghost", line = "Only me.", position = LinePosition.right },
         });
+        return dm;
+    }
+
+    [Fact] // L7
+    public void DialogueIsClickedThrough()
+    {
+        Trial();
+        DialogueManager dm = DialogueBox();
         bool ended = false;
         dm.cbDialogueEnd += () => ended = true;
         dm.StartDialogue();
@@ -391,6 +397,31 @@ public class LevelTests : TestScene
         Assert.True(ended);
         Assert.False(dm.gameObject.activeSelf);
         Assert.False(GameManager.Instance.Paused);
+
+        dm.EnableAndStartDialogue(); // shown again from its first line, paused
+        Assert.True(GameManager.Instance.Paused);
+        EngineLoop.Run(0.5f);
+        Assert.Equal("Knight\nWho goes there?", dm.dialogueText.text);
+    }
+
+    [Fact] // L7
+    public void AOneTimeDialogueTriggerOpensOnce()
+    {
+        Character player = Trial();
+        DialogueManager dm = DialogueBox();
+        dm.gameObject.SetActive(false);
+        DialogueTrigger trigger = Zone<DialogueTrigger>(-4f);
+        trigger.dm = dm;
+        trigger.OneTimeUse = true;
+        trigger.EnterSoundEffect = AudioClip.Create("Chime", 44100, 1, 44100, false);
+        Goto(player, -4f);
+        Assert.True(dm.gameObject.activeSelf);
+        Assert.Equal(1, Object.FindObjectsOfType<AudioSource>().Count(a => a.clip == trigger.EnterSoundEffect));
+        dm.gameObject.SetActive(false);
+        Goto(player, 0f);
+        Goto(player, -4f); // used once
+        Assert.False(dm.gameObject.activeSelf);
+        Assert.Equal(1, Object.FindObjectsOfType<AudioSource>().Count(a => a.clip == trigger.EnterSoundEffect));
     }
 
     [Fact] // L8

@@ -30,8 +30,10 @@ namespace MoreMountains.CorgiEngine
         {       
 
             // Only colliders carrying a Character open the conversation; anything else is ignored.
+            // Trigger messages still reach a disabled component, so a used one-time trigger is
+            // ignored here too.
             Character character=collider.GetComponent<Character>();
-            if (character == null)
+            if (character == null || !this.enabled)
             {
                 return;
             }
