@@ -438,14 +438,21 @@ public class GlobalLevelList
 
 	/// <summary>
 	/// The file holds Base64 text of BSON. A missing file leaves current state and SuccessfulLoad
-	/// untouched. Text that is not valid Base64 makes FromBase64String throw before LoadGame runs.
+	/// untouched, and so does text that is not valid Base64, which is reported as an invalid save.
 	/// </summary>
 	public void TryLoadGame()
 	{
 		bool result = File.Exists(Application.persistentDataPath + "/saveGame.dat");
 		if (result)
 		{
-			LoadGame(Convert.FromBase64String(File.ReadAllText((Application.persistentDataPath + "/saveGame.dat"))));
+			try
+			{
+				LoadGame(Convert.FromBase64String(File.ReadAllText((Application.persistentDataPath + "/saveGame.dat"))));
+			}
+			catch (FormatException)
+			{
+				Debug.Log("Something screwed up! That was not a valid save");
+			}
 		}
 		else
 		{
@@ -454,8 +461,8 @@ public class GlobalLevelList
 	}
 
 	/// <summary>
-	/// A null deserialization result leaves state and SuccessfulLoad unchanged. Any other result
-	/// replaces the whole state.
+	/// Data that does not deserialize, or deserializes to null, is reported and leaves state and
+	/// SuccessfulLoad unchanged. Any other result replaces the whole state.
 	/// </summary>
 	public void LoadGame(byte[] gameData)
 	{
@@ -465,17 +472,17 @@ public class GlobalLevelList
 		try
 		{
 			data = gameData;
+
+			using (MemoryStream ms = new MemoryStream(data))
+			using (BsonReader reader = new BsonReader(ms))
+			{
+				JsonSerializer serializer = new JsonSerializer();
+				sd = serializer.Deserialize<SaveData>(reader);
+			}
 		}
 		catch
 		{
 			Debug.Log("Something screwed up! That was not a valid save");
-		}
-
-		using (MemoryStream ms = new MemoryStream(data))
-		using (BsonReader reader = new BsonReader(ms))
-		{
-			JsonSerializer serializer = new JsonSerializer();
-			sd = serializer.Deserialize<SaveData>(reader);
 		}
 
 		if (sd == null)

@@ -295,7 +295,7 @@ public class ProgressTests : TestScene
     }
 
     [Fact]
-    public void EnteringATrialKeepsTheInventory_AnInvalidSaveThrows()
+    public void EnteringATrialKeepsTheInventory()
     {
         ScriptableObject.CreateInstance("LostKnightInventory");
         LostKnightInventory.Instance.Add("key1");
@@ -303,8 +303,24 @@ public class ProgressTests : TestScene
         Assert.True(LostKnightInventory.Instance.Has("key1"));
         LostKnightInventory.Instance.Remove("key1");
         Assert.False(LostKnightInventory.Instance.Has("key1"));
+    }
 
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "saveGame.dat"), "not a save!");
-        Assert.Throws<FormatException>(() => new GlobalLevelList());
+    [Fact]
+    public void P3_ACorruptOrTruncatedSaveIsReportedAndTheMenuStartsFresh()
+    {
+        new GlobalLevelList();
+        Progress.currency = 120;
+        Progress.SaveGame();
+        string file = Path.Combine(DataPath, "saveGame.dat");
+        byte[] data = Convert.FromBase64String(File.ReadAllText(file));
+        File.WriteAllText(file, Convert.ToBase64String(data, 0, data.Length / 2));
+        Assert.Contains("not a valid save", Logged(() => new GlobalLevelList()));
+        Assert.False(Progress.SuccessfulLoad);
+        Assert.Equal(0, Progress.currency);
+
+        File.WriteAllText(file, "not a save!");
+        GlobalLevelList.Instance = null;
+        Assert.Contains("not a valid save", Logged(() => Menu()));
+        Assert.Equal(Scenes.TrialNames.Length, Progress.LevelList.Count);
     }
 }
