@@ -461,4 +461,19 @@ public class LevelTests : TestScene
         Assert.False(shell.enabled);
         Assert.True(effect.activeSelf);
     }
+
+    [Fact] // the player's HUD
+    public void AnAlwaysVisibleAttackBarShowsOnUpdateUntilHidden()
+    {
+        Character player = Trial();
+        AttackDurationBar bar = player.GetComponent<AttackDurationBar>();
+        GameObject shown = player.transform.Find("AttackDurationBar").gameObject;
+        Assert.True(bar.AlwaysVisible);
+        Assert.False(shown.activeSelf);
+        bar.UpdateBar(0.5f, 0f, 1f);
+        EngineLoop.Run(2f);
+        Assert.True(shown.activeSelf);
+        bar.HideBar();
+        Assert.False(shown.activeSelf);
+    }
 }

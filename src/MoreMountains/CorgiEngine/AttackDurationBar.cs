@@ -86,7 +86,7 @@ namespace MoreMountains.CorgiEngine
 
             _progressBar.ForegroundBar=foregroundImage.transform;
 			
-			// The bar starts hidden and only shows through ShowProgressBar.
+			// The bar starts hidden and only shows through UpdateBar.
 			_progressBar.gameObject.SetActive(false);
 
         }
@@ -108,21 +108,25 @@ namespace MoreMountains.CorgiEngine
         /// </summary>
         public virtual void UpdateBar(float currentTime, float minTime, float maxTime)
         {
-            // Before Start has run there is no bar, so the update is skipped while the tint still
-            // applies.
+            // Before Start has run there is no bar, so the update and the tint are skipped.
             if (_progressBar != null)
             {
                 _progressBar.UpdateBar (currentTime, minTime, maxTime,false);
+                // This needs a CharacterHandleStaminaWeapon on the same object; red means the attack
+                // is interrupted, and any other state resets it to ForegroundColor.
+                if(GetComponent<CharacterHandleStaminaWeapon>()._interruptAttack) foregroundImage.color = Color.red;
+                else foregroundImage.color = ForegroundColor;
             }
-            // This needs a CharacterHandleStaminaWeapon on the same object; red means the attack
-            // is interrupted, and any other state resets it to white.
-            if(GetComponent<CharacterHandleStaminaWeapon>()._interruptAttack) foregroundImage.color = Color.red;
-            else foregroundImage.color = Color.white;
-            // Each call starts a new coroutine, and an earlier one can hide the bar before the
-            // latest duration has elapsed.
+            // Each call restarts the display, so the bar stays shown for the latest duration. An
+            // always visible bar stays shown until HideBar.
             if (!AlwaysVisible)
             {
-                StartCoroutine(ShowProgressBar(DisplayDurationOnHit));
+                StopCoroutine(nameof(ShowProgressBar));
+                StartCoroutine(nameof(ShowProgressBar), DisplayDurationOnHit);
+            }
+            else if (_progressBar != null)
+            {
+                _progressBar.gameObject.SetActive(true);
             }
         }
 
