@@ -476,4 +476,27 @@ public class LevelTests : TestScene
         bar.HideBar();
         Assert.False(shown.activeSelf);
     }
+
+    [Fact] // the player's HUD
+    public void WithTheHammerTheAbility3ButtonShowsTheHammersSprites()
+    {
+        Character player = Trial();
+        GlobalLevelList.Instance.AbilityUnlocked[2] = true;
+        ButtonHighlights button = GameObject.Find("ButtonAbility3").GetComponent<ButtonHighlights>();
+        button.normalImage = new Sprite { name = "sword" };
+        button.pressedImage = new Sprite { name = "sword pressed" };
+        button.altNormalImage = new Sprite { name = "hammer" };
+        button.altPressedImage = new Sprite { name = "hammer pressed" };
+        Image image = button.GetComponent<Image>();
+        Tap(KeyCode.Q);
+        Assert.Equal(WeaponTypes.Hammer, player.GetComponent<CharacterHandleStaminaWeapon>().CurrentWeapon.StaminaWeaponType);
+        Assert.Equal(button.altNormalImage, image.sprite);
+        Input.SetKey(KeyCode.Alpha3, true);
+        EngineLoop.Step();
+        EngineLoop.Step();
+        Assert.Equal(button.altPressedImage, image.sprite);
+        Input.SetKey(KeyCode.Alpha3, false);
+        EngineLoop.Step();
+        Assert.Equal(button.altNormalImage, image.sprite);
+    }
 }

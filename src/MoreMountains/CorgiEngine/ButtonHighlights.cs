@@ -137,8 +137,8 @@ namespace MoreMountains.CorgiEngine
                     {_image.sprite = altNormalImage;}
             }
 
-            // Ability1, 2, 3 and 5 are set every frame from the held state, so releasing the
-            // button restores the normal sprite on the next frame.
+            // Ability1, 2, 5 and, with any weapon but the hammer, 3 are set every frame from the
+            // held state, so releasing the button restores the normal sprite on the next frame.
             if(buttonType == ButtonHighlightType.Ability1)
                 {if(_inputManager.Ability1Button.State.CurrentState == MMInput.ButtonStates.ButtonPressed)
                     {_image.sprite = pressedImage;}
@@ -151,7 +151,7 @@ namespace MoreMountains.CorgiEngine
                 else
                     {_image.sprite = normalImage;}
             }
-            if(buttonType == ButtonHighlightType.Ability3)
+            if(buttonType == ButtonHighlightType.Ability3 && _chsw.CurrentWeapon.StaminaWeaponType != WeaponTypes.Hammer)
                 {if(_inputManager.Ability3Button.State.CurrentState == MMInput.ButtonStates.ButtonPressed)
                     {_image.sprite = pressedImage;}
                 else
