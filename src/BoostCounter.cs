@@ -23,10 +23,10 @@ public class BoostCounter : MonoBehaviour {
         if(!GlobalLevelList.Instance.Boosts.ContainsKey(type))return;
         // The cap of 10 matches the limit checked in BoostManager.OnPointerClick.
         text.text = string.Empty + GlobalLevelList.Instance.Boosts[type] + "/" + 10;
-        // At the cap the text goes back to its original color, and the indicator alpha keeps its
-        // last value.
+        // At the cap the text goes back to its original color, and the indicator is hidden.
         if(GlobalLevelList.Instance.Boosts[type] == 10){
             text.color = _baseColor;
+            Indicator.alpha = 0;
 
         } else if (bm.CanPayCost()){
             text.color = Color.green;

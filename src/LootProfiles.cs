@@ -21,9 +21,9 @@ public class LootProfiles : MonoBehaviour
     }
     public void Drop(LootProfile profile, Transform trans)
     {
-        // Even odds between two cases. Either every shard is the profile's main type and gets
-        // launched, or each shard has a random type and gets no force.
-        if(Random.Range(0,100) < 50)
+        // DropChanceForMain percent of drops (50 by default) have every shard of the profile's main
+        // type and launched; otherwise each shard has a random type and gets no force.
+        if(Random.Range(0,100) < DropChanceForMain)
         {
             // Integer Random.Range excludes its max, so the count runs from 1 to maxDrop. A
             // maxDrop of 3 gives 1, 2 or 3 shards.

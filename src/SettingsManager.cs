@@ -37,6 +37,8 @@ public class SettingsManager : MonoBehaviour
         Resolution[] resolutions = Screen.resolutions;
         List<string> resList = new List<string>();
 
+        // The listener of the previous enable goes first, so refilling the list does not call it.
+        Resolutions.onValueChanged.RemoveAllListeners();
         Resolutions.options.Clear();
         for(var i = 0; i < resolutions.Length; i++){
             // Only modes at least 1280 wide are offered. Each one is labelled like
@@ -55,8 +57,7 @@ public class SettingsManager : MonoBehaviour
 
         Resolutions.RefreshShownValue();
 
-        // A listener is added on every enable, so after N enables each change calls ChangeRes N
-        // times.
+        // One listener is added on every enable, so each change calls ChangeRes once.
         Resolutions.onValueChanged.AddListener(delegate {
             ChangeRes();
             }

@@ -38,9 +38,10 @@ namespace MoreMountains.CorgiEngine
 
             ArmorIsActive = false;
             _frostArmor.DestroyArmor();
-            // ActiveEffect is dereferenced without a null check here, unlike in EnableArmor and
-            // DisableArmor.
-            ActiveEffect.SetActive(false);
+            if (ActiveEffect != null)
+            {
+                ActiveEffect.SetActive(false);
+            }
 
         }
 

@@ -66,15 +66,15 @@ namespace MoreMountains.CorgiEngine
                 return;
             }
 
-            // Once grounded, the coin slows by 0.05 per update, clamped at zero; from speed 1 it
-            // stops after 20 updates and then disables its controller.
+            // Once grounded, the coin slows by 0.05 per update toward zero in either direction; from
+            // speed 1 it stops after 20 updates and then disables its controller.
             if (_controller.enabled && _controller.State.IsGrounded)
             {
                 // Landing ends the pickup delay right away.
                 ActiveDelay = 0;
-                _controller.SetHorizontalForce(Mathf.Clamp(_controller.GetSpeedX() - .05f, 0, _controller.GetSpeedX()));
+                _controller.SetHorizontalForce(Mathf.MoveTowards(_controller.GetSpeedX(), 0f, .05f));
 
-                if (_controller.GetSpeedX() <= 0f)
+                if (_controller.GetSpeedX() == 0f)
                     _controller.enabled = false;
             }
 

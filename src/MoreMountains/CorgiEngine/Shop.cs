@@ -37,8 +37,7 @@ namespace MoreMountains.CorgiEngine
         {
             base.OnTriggerEnter2D(collider);
 
-            // Sound and effect start only for the player, but exit turns them off for any
-            // collider.
+            // Sound and effect start only for the player, and only the player's exit turns them off.
             if (Sfx != null && collider.GetComponent<Character>() != null && collider.GetComponent<Character>().CharacterType == Character.CharacterTypes.Player)
             {
                 playingSfx = PersistentSingleton<SoundManager>.Instance.PlaySound(Sfx, transform.position);
@@ -53,6 +52,11 @@ namespace MoreMountains.CorgiEngine
         protected override void OnTriggerExit2D(Collider2D collider)
         {
             base.OnTriggerExit2D(collider);
+
+            if (collider.GetComponent<Character>() == null || collider.GetComponent<Character>().CharacterType != Character.CharacterTypes.Player)
+            {
+                return;
+            }
 
             if (Effect != null)
             {

@@ -13,6 +13,7 @@ namespace UnityEngine.Events
         // Runtime listeners: like the engine, a clone does not inherit them.
         [NonSerialized] List<Delegate> _calls;
         protected List<Delegate> Calls => _calls ??= new List<Delegate>();
+        public void RemoveAllListeners() => Calls.Clear();
     }
 
     [Serializable]
