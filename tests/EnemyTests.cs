@@ -228,6 +228,41 @@ public class EnemyTests : TestScene
         Assert.False(walk.HasWalkCommand);
     }
 
+    /// N1: a walk command that ends at a wall leaves the enemy at its walking speed; placed after it is spawned
+    /// (as a summoner places its skeleton), it comes back to that place when it revives; switched off and on
+    /// again, it walks to the player and attacks as before.
+    [Fact]
+    public void WalkerStopsItsCommandAtAWallRevivesWhereItStartedAndResumesAfterASwitchOff()
+    {
+        World();
+        UnityEngine.Random.InitState(1);
+        var e = Enemy(typeof(AIShootOnSightExtended), "", 30f);
+        e.transform.position = new Vector3(20, 0, 0);
+        var wall = new GameObject("Wall", typeof(BoxCollider2D)) { layer = Scenes.GroundLayer };
+        wall.GetComponent<BoxCollider2D>().size = new Vector2(1, 4);
+        wall.transform.position = new Vector3(17, 2, 0);
+        var walk = e.GetComponent<AIWalkExtended>();
+        var move = e.GetComponent<CharacterHorizontalMovement>();
+        EngineLoop.Step();
+        walk.HasWalkCommand = true; walk.WalkCommandDistance = 10; walk.WalkCommandStartingX = 20;
+        EngineLoop.Run(1);
+        Assert.False(walk.HasWalkCommand);
+        Assert.Equal(move.WalkSpeed, move.MovementSpeed);
+        e.GetComponent<Health>().Revive();
+        Assert.Equal(20f, e.transform.position.x);
+        e.SendMessage("FinishFreshRevive");
+        UnityEngine.Object.Destroy(wall);
+        e.GetComponent<AIShootOnSightExtended>().ShootDistance = 2;
+        e.SetActive(false);
+        EngineLoop.Step();
+        e.SetActive(true);
+        player.transform.position = new Vector3(12, 0, 0);
+        bool attacked = false;
+        for (int i = 0; i < 240; i++) { EngineLoop.Step(); attacked |= e.GetComponent<Character>().MovementState.CurrentState == CharacterStates.MovementStates.Attacking; }
+        Assert.InRange(e.transform.position.x, 13f, 15f);
+        Assert.True(attacked);
+    }
+
     /// N2 in the trial scene: the skeleton walks up to the player and its sword strikes; it blocks the player's
     /// swing, takes the next one as the dummy does (conviction, floating damage) and counts as a skeleton kill.
     [Fact]

@@ -69,11 +69,16 @@ namespace MoreMountains.CorgiEngine
         }
 
         /// <summary>
-        /// Updates stop while disabled. Registration happens only in Start.
+        /// Updates stop while disabled, and start again when enabled after Start has registered them.
         /// </summary>
         private void OnDisable()
         {
             CollectedUpdateManager.Instance.UnregisterUpdateCallback(UpdateHandler);
+        }
+
+        private void OnEnable()
+        {
+            if (_character != null) CollectedUpdateManager.Instance.RegisterUpdateCallback(UpdateHandler);
         }
 
         public void SetAnimationSpeed(float speed)

@@ -132,6 +132,10 @@ namespace MoreMountains.CorgiEngine
 			_shootOnSight=GetComponent<AIShootOnSightExtended>();
 			_initialSightDistance = ViewDistance;
 			CollectedUpdateManager.Instance.RegisterUpdateCallback (UpdateHandler);
+			if (_health != null)
+			{
+				_health.OnRevive += OnRevive;
+			}
 
 		}
 
@@ -316,7 +320,11 @@ namespace MoreMountains.CorgiEngine
 				return;			
 			if ( (_direction.x < 0 && _controller.State.IsCollidingLeft) || (_direction.x > 0 && _controller.State.IsCollidingRight))
             {
-                HasWalkCommand = false;
+                if (HasWalkCommand)
+                {
+                    HasWalkCommand = false;
+                    _characterHorizontalMovement.MovementSpeed = _characterHorizontalMovement.WalkSpeed;
+                }
 
                 if (_canEmoteEnemyFound)
                 {
@@ -540,13 +548,17 @@ public bool SeesEnemyAttacking(float dist)
 		}
 
         /// <summary>
-        /// On Enable, checks if health isn't null and if it's not registers to the respawn event
+        /// On Enable after Start (which registers both the first time), registers again to the respawn event and the updates
         /// </summary>
         protected virtual void OnEnable()
         {
             if (_health != null)
             {
                 _health.OnRevive += OnRevive;
+            }
+            if (_character != null)
+            {
+                CollectedUpdateManager.Instance.RegisterUpdateCallback (UpdateHandler);
             }
         }
     }
