@@ -263,6 +263,21 @@ public class EnemyTests : TestScene
         Assert.True(attacked);
     }
 
+    /// A teleporter's blast hurts the player after its wind-up, but not when the teleporter died during the wind-up.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TeleporterBlastsOnlyWhileAlive(bool dies)
+    {
+        World();
+        var e = Enemy(typeof(AIShootTeleporter), "", 3f);
+        e.GetComponent<Health>().DelayBeforeDestruction = 5;
+        EngineLoop.Run(0.5f);
+        if (dies) e.GetComponent<Health>().Kill();
+        EngineLoop.Run(2);
+        Assert.Equal(dies, PlayerHealth.CurrentHealth == PlayerHealth.ModifiedMaximumHealth);
+    }
+
     /// N2 in the trial scene: the skeleton walks up to the player and its sword strikes; it blocks the player's
     /// swing, takes the next one as the dummy does (conviction, floating damage) and counts as a skeleton kill.
     [Fact]

@@ -117,6 +117,12 @@ namespace MoreMountains.CorgiEngine
             // BlastDelay a second blast can start before the first one fires.
             yield return new WaitForSeconds(BlastDelay);
 
+            // A foe that died during the wind-up does not blast.
+            if (_character.ConditionState.CurrentState == CharacterStates.CharacterConditions.Dead)
+            {
+                yield break;
+            }
+
             if (SfxBlast != null)
             {
                 SoundManager.Instance.PlaySound(SfxBlast, transform.position);
