@@ -278,6 +278,27 @@ public class EnemyTests : TestScene
         Assert.Equal(dies, PlayerHealth.CurrentHealth == PlayerHealth.ModifiedMaximumHealth);
     }
 
+    /// A ranged bandit's lowered shot plays the low-shot animation and its level shot does not.
+    [Fact]
+    public void BanditPlaysTheLowShotForItsLoweredShotOnly()
+    {
+        World();
+        UnityEngine.Random.InitState(1);
+        var e = Enemy(typeof(AIShootBanditRanged), "", 5f);
+        var pistol = e.AddComponent<StaminaProjectileWeapon>();
+        var animator = e.GetComponent<Animator>();
+        animator.AddParameter("LowShot", AnimatorControllerParameterType.Bool);
+        int changes = 0;
+        for (bool low = false, was = false; Time.frameCount < 600; was = low)
+        {
+            EngineLoop.Step();
+            low = pistol.ProjectileSpawnOffset.y < 0;
+            Assert.Equal(low, animator.GetBool("LowShot"));
+            if (low != was) changes++;
+        }
+        Assert.True(changes >= 2);
+    }
+
     /// N2 in the trial scene: the skeleton walks up to the player and its sword strikes; it blocks the player's
     /// swing, takes the next one as the dummy does (conviction, floating damage) and counts as a skeleton kill.
     [Fact]

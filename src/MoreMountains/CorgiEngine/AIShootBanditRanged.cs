@@ -53,16 +53,17 @@ namespace MoreMountains.CorgiEngine
         }
 
         randAttack = Random.Range(0, 10);
-        // Values 0 to 4 (half the draws) keep the spawn offset lowered by 1.5; values 5 to 9 fire
-        // from the origin with the LowShot animation.
+        // Values 0 to 4 (half the draws) lower the spawn offset by 1.5 with the LowShot animation;
+        // values 5 to 9 fire from the origin without it.
         if(randAttack < 5)
         {
           _pistol.ProjectileSpawnOffset = new Vector3(0f, -1.5f, 0f);
+          _animator.SetBool("LowShot", true);
         }
         else
         {
           _pistol.ProjectileSpawnOffset = new Vector3(0f, 0f, 0f);
-          _animator.SetBool("LowShot", true);
+          _animator.SetBool("LowShot", false);
         }
         _characterShoot.ShootStart();
         _attackCooldownLeft = attackCooldown;
