@@ -299,6 +299,33 @@ public class EnemyTests : TestScene
         Assert.True(changes >= 2);
     }
 
+    /// Captain Magpie hit past two health thresholds while her attack cools down calls a barrage for each:
+    /// the second once Duke, hurt below his own threshold, has sent her back.
+    [Fact]
+    public void MagpieCallsABarrageForEachThresholdCrossed()
+    {
+        World();
+        UnityEngine.Random.InitState(8);
+        var magpie = Enemy(typeof(AIShootCaptainMagpie), "RapidFire,ThrowBomb", 3f).GetComponent<AIShootCaptainMagpie>();
+        var duke = Enemy(typeof(AIShootDuke), "", 6f).GetComponent<AIShootDuke>();
+        magpie.Duke = duke; duke.CptMagpie = magpie;
+        duke.GetComponent<CharacterHandleStaminaWeapon>().BowWeapon = EngineLoop.Prefab(new GameObject("Pistol")).AddComponent<StaminaProjectileWeapon>();
+        Health health = magpie.GetComponent<Health>(), dukeHealth = duke.GetComponent<Health>();
+        void RunUntil(Func<bool> done) { for (int i = 0; i++ < 600 && !done();) EngineLoop.Step(); }
+        RunUntil(() => magpie._attackCooldownLeft > 0);
+        health.Damage(30, player, 0, 0);
+        EngineLoop.Step();
+        health.Damage(25, player, 0, 0);
+        RunUntil(() => magpie.CannonShooting);
+        Assert.True(magpie.CannonShooting);
+        RunUntil(() => !dukeHealth.Invulnerable);
+        dukeHealth.Damage(40, player, 0, 0);
+        RunUntil(() => !magpie.CannonShooting);
+        Assert.False(magpie.CannonShooting);
+        RunUntil(() => magpie.CannonShooting);
+        Assert.True(magpie.CannonShooting);
+    }
+
     /// N2 in the trial scene: the skeleton walks up to the player and its sword strikes; it blocks the player's
     /// swing, takes the next one as the dummy does (conviction, floating damage) and counts as a skeleton kill.
     [Fact]

@@ -66,10 +66,11 @@ namespace MoreMountains.CorgiEngine
         }
         protected override void AttackBehaviour()
         {
-            if (!DukeIsDead)
+            if (!DukeIsDead && !_startCannonBarrage && !CannonShooting)
             {
-                // Each threshold starts one barrage, once per flag. At most one flag is set per
-                // frame, so a big hit past two thresholds triggers the others on later frames.
+                // Each threshold starts one barrage, once per flag. A flag is set only while no
+                // barrage is waiting or running, so a threshold crossed meanwhile gets its own
+                // barrage after the current one.
                 if (_health.LowerThan(0.76f) && !_dukeOnce)
                 {
                     _startCannonBarrage = true;
