@@ -35,9 +35,9 @@ namespace MoreMountains.CorgiEngine
 			{
 				return;
 			}
-			// This is a separate ray of length 8 used only to decide a chase blink toward the
-			// target.
-			RaycastHit2D _raycastBlink  = MMDebug.RayCast(_raycastOrigin,_direction,8,TargetLayerMask,Color.yellow,true);
+			// This is a separate ray of length BlinkDistance used only to decide a chase blink
+			// toward the target.
+			RaycastHit2D _raycastBlink  = MMDebug.RayCast(_raycastOrigin,_direction,BlinkDistance,TargetLayerMask,Color.yellow,true);
 
 			// A chase blink needs a target more than 3 units away and a 1-in-10 roll each frame;
 			// it is then blocked for 2 seconds.
