@@ -12,6 +12,7 @@ public class WeaponHandler
     public AudioClip AttackHit;
     public AudioClip AttackStart;
     public List<GameObject> EffectsOnEnemy;
+    public List<GameObject> EffectsOnYourWeapon;
     public StaminaWeapon SwordWeapon;
     public StaminaWeapon BowWeapon;
 }

@@ -66,7 +66,9 @@ public class CharacterTests : TestScene
         Assert.Equal(Move.Hit, dummy.GetComponent<Character>().MovementState.CurrentState);
         Event("FinishAttack");
         Assert.Equal(Move.Idle, State);
-        EngineLoop.Run(2f);
+        EngineLoop.Run(0.8f);
+        Assert.Equal(60f, Hand.CurrentStamina);
+        EngineLoop.Run(1.6f);
         Assert.Equal(100f, Hand.CurrentStamina);
     }
 
@@ -84,6 +86,8 @@ public class CharacterTests : TestScene
             Assert.Equal(expected[i], before - DummyHealth.CurrentHealth);
         }
         Assert.True(player.GetComponent<Animator>().GetBool("Combo2"));
+        Tap(KeyCode.J);
+        Assert.Equal(0, Hand.CurrentWeapon.ComboPoints);
         Assert.Equal(5, PlayerHealth.ShieldValue);
         PlayerHealth.Damage(3, null, 0f, 0f);
         Assert.Equal(2, PlayerHealth.ShieldValue);
@@ -111,6 +115,29 @@ public class CharacterTests : TestScene
     }
 
     [Fact]
+    public void C1_EnemyWithOnlyABowTakesItsEntitysEffectsBeforeTheLevelListExists()
+    {
+        GameObject spark = EngineLoop.Prefab(new GameObject("Spark")), blood = EngineLoop.Prefab(new GameObject("Blood"));
+        StaminaWeapon bow = EngineLoop.Prefab(new GameObject("Bow")).AddComponent<StaminaProjectileWeapon>();
+        bow.StaminaWeaponType = WeaponTypes.Bow;
+        bow.EffectsOnEnemy = new System.Collections.Generic.List<GameObject> { blood };
+        GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler { Entity = Entity.Skeleton, BowWeapon = bow, EffectsOnYourWeapon = new System.Collections.Generic.List<GameObject> { spark } });
+        GlobalLevelList.Instance = null;
+        GameObject enemy = new GameObject("Archer");
+        enemy.SetActive(false);
+        enemy.AddComponent<Character>();
+        enemy.AddComponent<Health>();
+        enemy.AddComponent<CharacterHandleStaminaWeapon>().entity = Entity.Skeleton;
+        enemy.SetActive(true);
+        EngineLoop.Step();
+        StaminaWeapon weapon = enemy.GetComponent<CharacterHandleStaminaWeapon>().CurrentWeapon;
+        Assert.Equal(WeaponTypes.Bow, weapon.StaminaWeaponType);
+        Assert.Equal(new[] { blood }, weapon.EffectsOnEnemy);
+        Assert.Equal(new[] { spark }, weapon.EffectsOnYourWeapon);
+        Assert.Equal(100f, enemy.GetComponent<CharacterHandleStaminaWeapon>().CurrentStamina);
+    }
+
+    [Fact]
     public void C1_AttackRefusedWithoutStamina()
     {
         Hand.CurrentStamina = 30;
@@ -135,6 +162,19 @@ public class CharacterTests : TestScene
     }
 
     [Fact]
+    public void C2_ARollAfterAForcedRollWithoutFinishKeepsTheFacing()
+    {
+        player.GetComponent<CharacterRoll>().ForceRoll(true);
+        EngineLoop.Run(0.5f);
+        Assert.Equal(Move.Idle, State);
+        Tap(KeyCode.LeftShift);
+        Assert.Equal(Move.Rolling, State);
+        EngineLoop.Run(0.5f);
+        Assert.Equal(Move.Idle, State);
+        Assert.True(player.GetComponent<Character>().IsFacingRight);
+    }
+
+    [Fact]
     public void C3_BlockStopsAHitFromTheFrontForStamina()
     {
         GameObject enemy = new GameObject("Enemy");
@@ -146,11 +186,13 @@ public class CharacterTests : TestScene
         PlayerHealth.Damage(30, enemy, 0f, 0f);
         Assert.Equal(100, PlayerHealth.CurrentHealth);
         Assert.InRange(Hand.CurrentStamina, 70f, 71f);
+        PlayerHealth.Damage(10, null, 0f, 0f);
+        Assert.Equal(90, PlayerHealth.CurrentHealth);
         Input.SetKey(KeyCode.K, false);
         EngineLoop.Step(); EngineLoop.Step();
         Assert.Equal(Move.Idle, State);
         PlayerHealth.Damage(30, enemy, 0f, 0f);
-        Assert.Equal(70, PlayerHealth.CurrentHealth);
+        Assert.Equal(60, PlayerHealth.CurrentHealth);
     }
 
     [Fact]
@@ -237,6 +279,23 @@ public class CharacterTests : TestScene
         Event("SmiteApplyEffect");
         EngineLoop.Run(1f);
         Assert.Equal(DummyMax - 100, DummyHealth.CurrentHealth);
+        Assert.Equal(Move.Idle, State);
+    }
+
+    [Fact]
+    public void C5_SmitePressedAgainInItsWindUpCostsNothingAndAStunInItsCastHolds()
+    {
+        Unlock(250);
+        Tap(KeyCode.Alpha5);
+        Tap(KeyCode.Alpha5);
+        Assert.Equal(Move.Ability5, State);
+        Assert.Equal(150, Hand.Conviction);
+        Event("SmiteApplyEffect");
+        PlayerHealth.Damage(10, new GameObject("Stunner", typeof(ImpactStun)), 0f, 0f);
+        Assert.Equal(Move.Hit, State);
+        EngineLoop.Run(1f);
+        Assert.Equal(Move.Hit, State);
+        EngineLoop.Run(2f);
         Assert.Equal(Move.Idle, State);
     }
 

@@ -134,6 +134,11 @@ namespace MoreMountains.CorgiEngine
         /// </summary>
         public void Setup()
         {
+            if (GlobalLevelList.Instance == null)
+            {
+                new GlobalLevelList();
+            }
+
             if (WeaponAttachment == null)
             {
                 WeaponAttachment = this.transform; // if no weaponattachment is specified, we'll attach our weapons to the player
@@ -196,11 +201,6 @@ namespace MoreMountains.CorgiEngine
             Conviction = 0;
             // Spending zero only pushes the current value to the bar.
             SpendConviction(0f); // update the bar
-
-            if (GlobalLevelList.Instance == null)
-            {
-                new GlobalLevelList();
-            }
 
             // applies on player
             if (_character.CharacterType == Character.CharacterTypes.Player)
@@ -335,9 +335,9 @@ namespace MoreMountains.CorgiEngine
 
             if (CurrentWeapon.CanCombo)
             {
-                // Combo points cycle 0, 1, 2. Past 2 they are reset to -1, so the increment below
+                // Combo points cycle 0, 1, 2. From 2 they are reset to -1, so the increment below
                 // brings them back to 0.
-                if (CurrentWeapon.ComboPoints > 2)
+                if (CurrentWeapon.ComboPoints >= 2)
                 {
                     ResetComboPoints();
                 }
@@ -610,11 +610,11 @@ namespace MoreMountains.CorgiEngine
             // the new copy carries them.
             if (entity != Entity.none && GlobalWeaponManager.Instance != null)
             {
-                newWeapon.GetComponent<StaminaMeleeWeapon>().DamageCaused = GlobalWeaponManager.Instance.GetWeapon(entity).Damage;
+                if (newWeapon is StaminaMeleeWeapon melee) melee.DamageCaused = GlobalWeaponManager.Instance.GetWeapon(entity).Damage;
                 newWeapon.WeaponHit1 = GlobalWeaponManager.Instance.GetWeapon(entity).AttackHit != null ? GlobalWeaponManager.Instance.GetWeapon(entity).AttackHit : newWeapon.WeaponHit1;
                 newWeapon.WeaponStartSfx = GlobalWeaponManager.Instance.GetWeapon(entity).AttackStart != null ? GlobalWeaponManager.Instance.GetWeapon(entity).AttackStart : newWeapon.WeaponStartSfx;
                 newWeapon.EffectsOnEnemy = GlobalWeaponManager.Instance.GetWeapon(entity).EffectsOnEnemy != null ? GlobalWeaponManager.Instance.GetWeapon(entity).EffectsOnEnemy : newWeapon.EffectsOnEnemy;
-                newWeapon.EffectsOnEnemy = GlobalWeaponManager.Instance.GetWeapon(entity).EffectsOnEnemy != null ? GlobalWeaponManager.Instance.GetWeapon(entity).EffectsOnEnemy : newWeapon.EffectsOnYourWeapon;
+                newWeapon.EffectsOnYourWeapon = GlobalWeaponManager.Instance.GetWeapon(entity).EffectsOnYourWeapon != null ? GlobalWeaponManager.Instance.GetWeapon(entity).EffectsOnYourWeapon : newWeapon.EffectsOnYourWeapon;
             }
 
             // The weapon is spawned at the attachment point plus the weapon's own offset and
@@ -795,8 +795,7 @@ namespace MoreMountains.CorgiEngine
             _refillingStamina = true;
             _staminaRefillDelay = StaminaRefillDelay;
 
-            // Yielding a plain number only waits one frame, not that many seconds.
-            yield return _staminaRefillDelay;
+            yield return new WaitForSeconds(_staminaRefillDelay);
 
             while (CurrentStamina < MaxStamina)
             {
@@ -851,7 +850,7 @@ namespace MoreMountains.CorgiEngine
             }
             else
             {
-                GUIManager.Instance.FlashNotEnoughResource("Not enough Stamina");
+                if (_character.CharacterType == Character.CharacterTypes.Player) GUIManager.Instance.FlashNotEnoughResource("Not enough Stamina");
                 return false;
             }
         }
@@ -864,8 +863,8 @@ namespace MoreMountains.CorgiEngine
             }
             else
             {
-                // The conviction message is not flashed while attacking. The stamina check always
-                // flashes its message.
+                // The conviction message is not flashed while attacking. The stamina check flashes
+                // its message in any state, for the player only.
                 if (_character.MovementState.CurrentState != CharacterStates.MovementStates.Attacking) GUIManager.Instance.FlashNotEnoughResource("Not enough Conviction");
                 return false;
             }

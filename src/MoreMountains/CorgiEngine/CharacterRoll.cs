@@ -213,8 +213,8 @@ namespace MoreMountains.CorgiEngine
             if(_forcedRoll && !_noFinish)
             {
                 _character.Flip();
-                _forcedRoll = false;
             }
+            _forcedRoll = false;
 
             if(_noFinish)
             {

@@ -119,6 +119,7 @@ namespace MoreMountains.CorgiEngine
 				|| (_movement.CurrentState == CharacterStates.MovementStates.Ability1)
 				|| (_movement.CurrentState == CharacterStates.MovementStates.Ability2)
 				|| (_movement.CurrentState == CharacterStates.MovementStates.Ability3)
+				|| (_movement.CurrentState == CharacterStates.MovementStates.Ability5)
 				|| !_chsw.CheckConviction(ConvictionCost)
 				|| CooldownLeft > 0)
 			{
@@ -158,7 +159,7 @@ namespace MoreMountains.CorgiEngine
 		protected virtual void EndSmite()
 		{
 			// At the end of the shot, we change our state back to Idle
-			if (_movement.PreviousState != CharacterStates.MovementStates.Hit)
+			if (_movement.CurrentState != CharacterStates.MovementStates.Hit)
 			{
 				_movement.ChangeState(CharacterStates.MovementStates.Idle);
 			}

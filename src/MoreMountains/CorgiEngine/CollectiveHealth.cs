@@ -83,10 +83,10 @@ namespace MoreMountains.CorgiEngine
             }
 
 
-            // Hits of 2 or less are never blocked. Projectiles are blocked only when their
+            // Hits of 2 or less, or with no instigator, are never blocked. Projectiles are blocked only when their
             // horizontal direction points at the facing side. Melee hits are blocked when the two
             // characters face opposite ways, or when the source is NoDirection.
-            if (_character.MovementState.CurrentState == CharacterStates.MovementStates.Blocking && damage > 2)
+            if (_character.MovementState.CurrentState == CharacterStates.MovementStates.Blocking && damage > 2 && instigator != null)
             {
                 if (instigator.GetComponentInParent<Character>() == null)
                 {
