@@ -278,4 +278,90 @@ public class CharacterMoreTests : TestScene
         Assert.InRange(leaper.transform.position.x, 0.5f, 2.5f);
         Assert.Equal(85, PlayerHealth.CurrentHealth);
     }
+
+    /// Boss abilities left in their state: a refused charge, the scythe throw, the whirls of a whirlwind.
+    [Fact]
+    public void N3_BossAbilitiesEndTheirStateAndWhirlTheirCount()
+    {
+        GameObject angel = Enemy(typeof(AIShootOnSightExtended), 8);
+        CharacterCharge charge = angel.AddComponent<CharacterCharge>();
+        CharacterScytheThrow scythe = angel.AddComponent<CharacterScytheThrow>();
+        scythe.ScytheProjectile = EngineLoop.Prefab(new GameObject("Scythe", typeof(PoolableObject), typeof(Projectile)));
+        scythe.AbilityCastTime = 1f;
+        GameObject nun = Enemy(typeof(AIShootNuntrun), 20);
+        CharacterWhirlwind whirl = nun.AddComponent<CharacterWhirlwind>();
+        whirl.WhirlWindCount = 2;
+        whirl.mwt = nun.AddComponent<MeleeWeaponTrail>();
+        angel.SetActive(true); nun.SetActive(true);
+        EngineLoop.Step();
+
+        charge.AbilityPermitted = false;
+        charge.StartCharge();
+        charge.ApplyChargeEffect();
+        EngineLoop.Step();
+        Assert.Equal(Move.Idle, StateOf(angel));
+        Assert.False(angel.GetComponent<CharacterHandleStaminaWeapon>().PoisedToShoot);
+
+        for (int i = 0; i < 2; i++)
+        {
+            scythe.Throw();
+            Assert.Equal(Move.Ability3, StateOf(angel));
+            angel.SendMessage("ThrowScythe");
+            EngineLoop.Run(1.1f);
+            Assert.Equal(Move.Idle, StateOf(angel));
+        }
+        Assert.Equal(2, Count("Scythe(Clone)"));
+
+        whirl.Whirl();
+        for (int i = 0; i < 2; i++)
+        {
+            nun.SendMessage("NextWhirlwind");
+            Assert.Equal(Move.Ability2, StateOf(nun));
+        }
+        nun.SendMessage("NextWhirlwind");
+        Assert.Equal(Move.Idle, StateOf(nun));
+    }
+
+    /// A necromancer's count of skeletons follows the skeletons it raised, through a second call mid-cast and the player's death.
+    [Fact]
+    public void N3_SummonedSkeletonsAreCountedAndRemovedWhenThePlayerDies()
+    {
+        GameObject bones = Scenes.BuildEnemy(typeof(AIShootOnSightExtended), 0);
+        bones.name = "Bones";
+        EngineLoop.Prefab(bones).SetActive(true);
+        GameObject necro = Enemy(typeof(AIShootOnSightExtended), 20);
+        CharacterSummonSkeleton summon = necro.AddComponent<CharacterSummonSkeleton>();
+        summon.SkeletonList = new System.Collections.Generic.List<GameObject> { bones };
+        necro.SetActive(true);
+        EngineLoop.Step();
+        summon.SummonSkeleton();
+        summon.SummonSkeleton();
+        necro.SendMessage("SummonSkeletonApplyEffect");
+        Assert.Equal(1, summon.SkeletonsLeft);
+        summon.SummonSkeleton();
+        PlayerHealth.Damage(500, null, 0f, 0f);
+        EngineLoop.Run(0.2f);
+        Assert.Equal(0, summon.SkeletonsLeft);
+        Assert.Equal(0, Count("Bones(Clone)"));
+    }
+
+    /// A body with its own controller that hurts itself on touch bounces off a wall it cannot damage.
+    [Fact]
+    public void C1_SelfDamageOnTouchingAWallAlsoKnocksBack()
+    {
+        GameObject boulder = At("Boulder", 5, typeof(CorgiController), typeof(Health));
+        boulder.transform.position = new Vector3(5, 5, 0);
+        boulder.AddComponent<BoxCollider2D>().isTrigger = true;
+        boulder.GetComponent<Health>().InitialHealth = 20;
+        StaminaWeaponDamageOnTouch touch = boulder.AddComponent<StaminaWeaponDamageOnTouch>();
+        touch.TargetLayerMask = 1 << 20;
+        touch.DamageTakenNonDamageable = 5;
+        touch.DamageTakenKnockbackType = StaminaWeaponDamageOnTouch.KnockbackStyles.SetForce;
+        touch.DamageTakenKnockbackForce = new Vector2(4, 0);
+        GameObject wall = new GameObject("Wall", typeof(BoxCollider2D)) { layer = 20 };
+        wall.transform.position = new Vector3(5.5f, 5, 0);
+        EngineLoop.Step();
+        Assert.Equal(15, boulder.GetComponent<Health>().CurrentHealth);
+        Assert.Equal(-4f, boulder.GetComponent<CorgiController>().Speed.x);
+    }
 }

@@ -107,9 +107,12 @@ namespace MoreMountains.CorgiEngine
         {
             Camera.main.GetComponent<CameraShake>().Shake(0.15f, 0.15f);
 
-            // The camera shakes even when the charge is then refused here.
+            // The camera shakes even when the charge is then refused here; a refused charge leaves
+            // the Rolling state and the poised flag.
             if (!AbilityPermitted || (_condition.CurrentState != CharacterStates.CharacterConditions.Normal))
             {
+                _movement.ChangeState(CharacterStates.MovementStates.Idle);
+                _chsw.PoisedToShoot = false;
                 yield break;
             }
 

@@ -45,11 +45,11 @@ namespace MoreMountains.CorgiEngine
 			// Clears the shoot animation override so the throw pose can give way to the next
 			// animation.
 			_animator.SetBool("ShootAnimOverride", false);
+			StartCoroutine(AbilityCasting());
 		}
 
 		/// <summary>
-		/// Ends the ability AbilityCastTime seconds after it is started; nothing in this class
-		/// starts it.
+		/// Ends the ability AbilityCastTime seconds after the scythe is thrown.
 		/// </summary>
 		private IEnumerator AbilityCasting()
 		{

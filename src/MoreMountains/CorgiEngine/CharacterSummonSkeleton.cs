@@ -86,10 +86,6 @@ namespace MoreMountains.CorgiEngine
 			}
 			// else we set our movement state to ability5
 			_movement.ChangeState(CharacterStates.MovementStates.Ability5);
-
-			// The count rises at cast start, before SummonSkeletonPrefab adds to ActiveSkeletons,
-			// so if the apply step never runs the two drift apart.
-			SkeletonsLeft++;
 			PlayAbilityStartSfx();
 		}
 
@@ -156,6 +152,8 @@ namespace MoreMountains.CorgiEngine
 			instantiate.GetComponent<NecroSummonHandler>().Owner = this;
 			// Gives the new skeleton a 3 second delay before its first attack.
 			instantiate.GetComponent<AIShootOnSightExtended>()._attackCooldownLeft = 3;
+			// The count rises with the list, so the two always match.
+			SkeletonsLeft++;
 			ActiveSkeletons.Add(instantiate);
 		}
 

@@ -114,6 +114,7 @@ namespace MoreMountains.CorgiEngine
 			}
 
 			_movement.ChangeState(CharacterStates.MovementStates.Ability2);
+			_whirlwindLeft = WhirlWindCount;
 			_whirl1 = true;
 			PlayAbilityStartSfx ();
 		}

@@ -293,6 +293,7 @@ namespace MoreMountains.CorgiEngine
 		/// </summary>
 		public virtual void OnCollideWithNonDamageable()
 		{
+			_colliderCorgiController = null;
 			SelfDamage (DamageTakenEveryTime + DamageTakenNonDamageable, false);
 		}
 
@@ -320,9 +321,9 @@ namespace MoreMountains.CorgiEngine
 			// KnockBack
 			if (_corgiController!=null)
 			{
-				Vector2 totalVelocity = _colliderCorgiController.Speed + _velocity;
+				Vector2 totalVelocity = (_colliderCorgiController != null ? _colliderCorgiController.Speed : Vector2.zero) + _velocity;
 				// Both axes are pushed against the sign of the summed velocity, which uses the
-				// controller from the last damageable contact. Zero counts as positive.
+				// controller of what was hit, if it has one. Zero counts as positive.
 				Vector2 _knockbackForce = new Vector2 (     -1f * Mathf.Sign (totalVelocity.x) * DamageTakenKnockbackForce.x,     -1f * Mathf.Sign (totalVelocity.y) * DamageTakenKnockbackForce.y);
 				if (DamageTakenKnockbackType == KnockbackStyles.SetForce)
 				{
