@@ -144,14 +144,15 @@ namespace MoreMountains.CorgiEngine
 		/// </summary>
 		public void AIBlock(float time){
             _movement.ChangeState(CharacterStates.MovementStates.Blocking);
-            StartCoroutine(StopAIBlocking(time));
+            StopCoroutine("StopAIBlocking");
+            StartCoroutine("StopAIBlocking", time);
 		}
         private IEnumerator StopAIBlocking(float time)
         {
             yield return new WaitForSeconds(time);
-            // After the delay this sets Idle whatever the current state is, including a state
-            // entered while the block was running.
-            _movement.ChangeState(CharacterStates.MovementStates.Idle);
+            // A new block restarts this timer; a state entered while the block was running is kept.
+            if (_movement.CurrentState == CharacterStates.MovementStates.Blocking)
+                _movement.ChangeState(CharacterStates.MovementStates.Idle);
         }
 	}
 }

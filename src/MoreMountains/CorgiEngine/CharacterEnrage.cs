@@ -50,7 +50,9 @@ namespace MoreMountains.CorgiEngine
             UpdateAnimator();
             // default(Color) is passed as the floating text colour.
             GUIManager.Instance.FloatingText(BuffText, _character.transform, default(Color));
-            StartCoroutine(EnrageDuration());
+            // A new enrage restarts the buff timer.
+            StopCoroutine("EnrageDuration");
+            StartCoroutine("EnrageDuration");
         }
         
         private IEnumerator EnrageDuration()

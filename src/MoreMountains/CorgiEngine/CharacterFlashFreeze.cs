@@ -24,7 +24,7 @@ namespace MoreMountains.CorgiEngine {
 	    {
 	        // if the ability is unauthorized (no ammo, on cooldown, not grounded, etc), we do nothing and exit
 	        if ((!AbilityPermitted) // if the ability is not permitted
-	            || (!IsOurStateOkay()) || (_movement.CurrentState == CharacterStates.MovementStates.Ability1) || (_movement.CurrentState == CharacterStates.MovementStates.Ability2) || (_movement.CurrentState == CharacterStates.MovementStates.Ability3))
+	            || (!IsOurStateOkay()) || (_movement.CurrentState == CharacterStates.MovementStates.Ability1) || (_movement.CurrentState == CharacterStates.MovementStates.Ability2) || (_movement.CurrentState == CharacterStates.MovementStates.Ability3) || (_movement.CurrentState == CharacterStates.MovementStates.Ability4))
 	        {
 	            return;
 	        }
@@ -106,10 +106,9 @@ namespace MoreMountains.CorgiEngine {
             Projectile projectile = nextGameObject.GetComponent<Projectile>();
             if (projectile != null)
             {
-                // Damage is never passed to the projectile. Its damage comes from the prefab and
-                // the current weapon, not from the Damage field.
                 projectile.SetWeapon(_chsw.CurrentWeapon);
                 projectile.SetOwner(gameObject);
+                projectile.GetComponent<StaminaWeaponDamageOnTouch>().DamageCaused = (int)Damage;
             }
             //we activate the object
             nextGameObject.gameObject.SetActive(true);

@@ -98,6 +98,7 @@ namespace MoreMountains.CorgiEngine {
 			Beam.SetActive (true);
 			Hotspot.transform.position = LevelManager.Instance.Players[0].transform.position + Vector3.up*2f;
 			TimeLeft = Duration;
+			_timeElapsed = 0;
 		}
 
 		protected override void InitializeAnimatorParameters()

@@ -82,11 +82,15 @@ namespace MoreMountains.CorgiEngine
 		/// </summary>
 		protected virtual IEnumerator Leap()
 		{
-			// The upward force is applied even when the checks below stop the leap.
-			_controller.SetVerticalForce(LeapVerticalForce);
 			if (!AbilityPermitted // if the ability is not permitted
 			    || (_condition.CurrentState != CharacterStates.CharacterConditions.Normal))
-			{ yield break; }
+			{
+				// A stopped leap leaves the warmup's Rolling state and the poised flag.
+				if (_movement.CurrentState == CharacterStates.MovementStates.Rolling) _movement.ChangeState(CharacterStates.MovementStates.Idle);
+				_chsw.PoisedToShoot = false;
+				yield break;
+			}
+			_controller.SetVerticalForce(LeapVerticalForce);
 
 			_startTime=Time.time;
 			_initialPosition=this.transform.position;

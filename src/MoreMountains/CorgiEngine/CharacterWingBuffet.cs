@@ -39,7 +39,7 @@ namespace MoreMountains.CorgiEngine
 			PlayAbilityUsedSfx();
 		    SetParticleEffects();
 			// The projectile starts two units above the character's origin, then is shifted one
-			// unit by SpawnProjectile.
+			// unit forward by SpawnProjectile.
 			SpawnProjectile(transform.position + Vector3.up * 2f, true);
 		}
 
@@ -93,7 +93,7 @@ namespace MoreMountains.CorgiEngine
 				throw new System.Exception(gameObject.name+" is trying to spawn objects that don't have a PoolableObject component.");
 			}
 			// we position the object
-			nextGameObject.transform.position=spawnPosition + (_character.IsFacingRight ? Vector3.left : Vector3.right);
+			nextGameObject.transform.position=spawnPosition + (_character.IsFacingRight ? Vector3.right : Vector3.left);
 			// we set its direction
 			Projectile projectile=nextGameObject.GetComponent<Projectile>();
 			if (projectile != null)

@@ -143,15 +143,14 @@ namespace MoreMountains.CorgiEngine
 				damageOnTouch.DamageCaused += DmgModifierSecondary;
 			}
 			EnableDamageArea ();
-			// The area stays enabled for ActiveDuration after this call returns. The in-progress
-			// flag is true only while this method runs.
+			// The area, and the in-progress flag, stay on for ActiveDuration after this call returns.
 			StartCoroutine (DisableDamageAreaIn (ActiveDuration));
-			_attackInProgress = false;	
 		}
 		private IEnumerator DisableDamageAreaIn(float duration) 
 		{
 			yield return new WaitForSeconds (duration);
 			DisableDamageArea ();
+			_attackInProgress = false;
 		}
 		/// <summary>
 		/// Returns true if the weapon is in use
