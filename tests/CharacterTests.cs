@@ -98,17 +98,23 @@ public class CharacterTests : TestScene
         Assert.Equal(0, PlayerHealth.ShieldValue);
     }
 
-    [Fact]
-    public void C1_EnemyWeaponHandComesFromTheGlobalWeaponManager()
+    static GameObject SkeletonWithAHand(string name)
     {
-        GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler { Entity = Entity.Skeleton, Damage = 7, SwordWeapon = Hand.SwordWeapon });
-        GameObject enemy = new GameObject("Skeleton");
+        GameObject enemy = new GameObject(name);
         enemy.SetActive(false);
         enemy.AddComponent<Character>();
         enemy.AddComponent<Health>();
         enemy.AddComponent<CharacterHandleStaminaWeapon>().entity = Entity.Skeleton;
         enemy.SetActive(true);
         EngineLoop.Step();
+        return enemy;
+    }
+
+    [Fact]
+    public void C1_EnemyWeaponHandComesFromTheGlobalWeaponManager()
+    {
+        GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler { Entity = Entity.Skeleton, Damage = 7, SwordWeapon = Hand.SwordWeapon });
+        GameObject enemy = SkeletonWithAHand("Skeleton");
         StaminaMeleeWeapon weapon = (StaminaMeleeWeapon)enemy.GetComponent<CharacterHandleStaminaWeapon>().CurrentWeapon;
         Assert.Equal(7, weapon.DamageCaused);
         Assert.Equal(enemy.GetComponent<Character>(), weapon.Owner);
@@ -123,13 +129,7 @@ public class CharacterTests : TestScene
         bow.EffectsOnEnemy = new System.Collections.Generic.List<GameObject> { blood };
         GlobalWeaponManager.Instance.Weapons.Add(new WeaponHandler { Entity = Entity.Skeleton, BowWeapon = bow, EffectsOnYourWeapon = new System.Collections.Generic.List<GameObject> { spark } });
         GlobalLevelList.Instance = null;
-        GameObject enemy = new GameObject("Archer");
-        enemy.SetActive(false);
-        enemy.AddComponent<Character>();
-        enemy.AddComponent<Health>();
-        enemy.AddComponent<CharacterHandleStaminaWeapon>().entity = Entity.Skeleton;
-        enemy.SetActive(true);
-        EngineLoop.Step();
+        GameObject enemy = SkeletonWithAHand("Archer");
         StaminaWeapon weapon = enemy.GetComponent<CharacterHandleStaminaWeapon>().CurrentWeapon;
         Assert.Equal(WeaponTypes.Bow, weapon.StaminaWeaponType);
         Assert.Equal(new[] { blood }, weapon.EffectsOnEnemy);
