@@ -12,7 +12,6 @@ public class ItemSpin : MonoBehaviour
     public float spinZ = 0;
 
     // Start is called before the first frame update
-    // (OnEnable, which runs before Start, registers the spin: registering here too spun it twice as fast.)
     void Start()
     {
     }
