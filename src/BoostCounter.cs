@@ -22,9 +22,9 @@ public class BoostCounter : MonoBehaviour {
         if(GlobalLevelList.Instance == null) return;
         if(!GlobalLevelList.Instance.Boosts.ContainsKey(type))return;
         // The cap of 10 matches the limit checked in BoostManager.OnPointerClick.
-        text.text = string.Empty + GlobalLevelList.Instance.Boosts[type] + "/" + 10;
+        text.text = string.Empty + GlobalLevelList.Instance.Boosts[type] + "/" + GlobalLevelList.MAX_BOOST_POINTS;
         // At the cap the text goes back to its original color, and the indicator is hidden.
-        if(GlobalLevelList.Instance.Boosts[type] == 10){
+        if(GlobalLevelList.Instance.Boosts[type] == GlobalLevelList.MAX_BOOST_POINTS){
             text.color = _baseColor;
             Indicator.alpha = 0;
 

@@ -43,7 +43,7 @@ public class BoostManager : MonoBehaviour, IPointerClickHandler, IPointerEnterHa
         if(eventData.button == PointerEventData.InputButton.Left){
             // The level is raised before paying, but both run in the same call, so the check above
             // covers both.
-            if(CanPayCost() && GlobalLevelList.Instance.Boosts[boostType] < 10){
+            if(CanPayCost() && GlobalLevelList.Instance.Boosts[boostType] < GlobalLevelList.MAX_BOOST_POINTS){
                 GlobalLevelList.Instance.Boosts[boostType]++;
                 PayCost();
                 // The sound plays at the first player's position, which needs a LevelManager with

@@ -53,10 +53,10 @@ public class SkillPointCounter : MonoBehaviour
             {
                 return;
             }
-            text.text = ""+GlobalLevelList.Instance.skills[skill] + "/" + 10;
+            text.text = ""+GlobalLevelList.Instance.skills[skill] + "/" + GlobalLevelList.MAX_SKILL_POINTS;
             // 10 is the per-skill cap, matching SkillPointManager. A maxed skill keeps its base
             // colour and its indicator is left untouched.
-            if(GlobalLevelList.Instance.skills[skill] == 10){
+            if(GlobalLevelList.Instance.skills[skill] == GlobalLevelList.MAX_SKILL_POINTS){
                 text.color = _baseColor;
             } else if (spm.CanPayCost()){
                 text.color = Color.green;

@@ -70,7 +70,7 @@ public class SkillPointManager : MonoBehaviour, IPointerClickHandler, IPointerEn
         if(eventData.button == PointerEventData.InputButton.Left){
             // A point is added only when it can be paid for and the skill is under 10, so sigils
             // never go negative here.
-            if(CanPayCost() && GlobalLevelList.Instance.skills[skill] < 10){
+            if(CanPayCost() && GlobalLevelList.Instance.skills[skill] < GlobalLevelList.MAX_SKILL_POINTS){
                 GlobalLevelList.Instance.skills[skill] = GlobalLevelList.Instance.skills[skill] + 1;
                 PayCost();
                         if (Sfx != null) { PersistentSingleton<SoundManager>.Instance.PlaySound(Sfx, Singleton<LevelManager>.Instance.Players[0].transform.position); }

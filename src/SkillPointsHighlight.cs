@@ -22,10 +22,10 @@ public class SkillPointsHighlight : MonoBehaviour{
     // Update is called once per frame
     void Update()
     {
-        if(GlobalLevelList.Instance.Sigils[SigilType.Red] > 0 && (GlobalLevelList.Instance.skills["mace"] < 10 || GlobalLevelList.Instance.skills["maceStun"] < 10) 
-        || GlobalLevelList.Instance.Sigils[SigilType.Blue] > 0 && (GlobalLevelList.Instance.skills["armor"] < 10 || GlobalLevelList.Instance.skills["shield"] < 10)
-        || GlobalLevelList.Instance.Sigils[SigilType.Yellow] > 0 && (GlobalLevelList.Instance.skills["conviction"] < 10 || GlobalLevelList.Instance.skills["abilities"] < 10) 
-        || GlobalLevelList.Instance.Sigils[SigilType.White] > 0 && (GlobalLevelList.Instance.skills["stamina"] < 10 || GlobalLevelList.Instance.skills["roll"] < 10)){
+        if(GlobalLevelList.Instance.Sigils[SigilType.Red] > 0 && (GlobalLevelList.Instance.skills["mace"] < GlobalLevelList.MAX_SKILL_POINTS || GlobalLevelList.Instance.skills["maceStun"] < GlobalLevelList.MAX_SKILL_POINTS) 
+        || GlobalLevelList.Instance.Sigils[SigilType.Blue] > 0 && (GlobalLevelList.Instance.skills["armor"] < GlobalLevelList.MAX_SKILL_POINTS || GlobalLevelList.Instance.skills["shield"] < GlobalLevelList.MAX_SKILL_POINTS)
+        || GlobalLevelList.Instance.Sigils[SigilType.Yellow] > 0 && (GlobalLevelList.Instance.skills["conviction"] < GlobalLevelList.MAX_SKILL_POINTS || GlobalLevelList.Instance.skills["abilities"] < GlobalLevelList.MAX_SKILL_POINTS) 
+        || GlobalLevelList.Instance.Sigils[SigilType.White] > 0 && (GlobalLevelList.Instance.skills["stamina"] < GlobalLevelList.MAX_SKILL_POINTS || GlobalLevelList.Instance.skills["roll"] < GlobalLevelList.MAX_SKILL_POINTS)){
             
             _image.sprite = highlight;
             spinner.SetActive(true);
