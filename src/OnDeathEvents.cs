@@ -56,7 +56,7 @@ public class OnDeathEvents : MonoBehaviour
             {
                 foreach (GameObject drop in Drops)
                 {
-                    GameObject drops = (GameObject)Instantiate(drop);
+                    GameObject drops = Instantiate(drop);
                     // Each drop spawns two units above the corpse; DropRate is never read, so
                     // every entry in Drops always spawns.
                     drops.transform.position = transform.position + Vector3.up * 2;

@@ -26,7 +26,7 @@ public class OnSlimeDeath : MonoBehaviour
         {
             // The spawned mob takes this corpse's position; MobToSpawn must be assigned or
             // Instantiate throws.
-            GameObject mob = (GameObject)Instantiate(MobToSpawn);
+            GameObject mob = Instantiate(MobToSpawn);
             mob.transform.position = transform.position;
 
             // MobToDespawn can be this object or another one; it is hidden, not destroyed.

@@ -35,8 +35,8 @@ public class SnakeEggBehaviour : MonoBehaviour
             // egg itself is not destroyed here.
             if(!createdExplosion){
                 createdExplosion = true;
-                GameObject g1 = Instantiate(Explosion) as GameObject;
-                g1.transform.position = transform.position;
+                GameObject explosion = Instantiate(Explosion);
+                explosion.transform.position = transform.position;
                 damageArea.enabled = true;
                 damageArea.GetComponent<MoreMountains.CorgiEngine.StaminaWeaponDamageOnTouch>().LifeTime = 1;
             }

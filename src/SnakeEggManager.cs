@@ -23,9 +23,9 @@ public class SnakeEggManager : MonoBehaviour
     {
         // The first egg spawns immediately, because nextSpawnTime starts at 0.
         if(nextSpawnTime <= 0 && GetComponentInChildren<SnakeEggBehaviour>() == null){
-            GameObject g1 = Instantiate(SnakeEgg) as GameObject;
-            g1.transform.SetParent(this.transform, false);
-            g1.transform.localPosition = Vector3.zero;
+            GameObject egg = Instantiate(SnakeEgg);
+            egg.transform.SetParent(this.transform, false);
+            egg.transform.localPosition = Vector3.zero;
             nextSpawnTime = Random.Range(MinSpawnTime, MaxSpawnTime);
         }
         // The countdown runs only while no egg exists, so the delay starts when the egg

@@ -94,7 +94,7 @@ public class SpiderEgg : MonoBehaviour
         {
             GameObject monster;
 
-            monster = Instantiate(monsterToSpawn) as GameObject;
+            monster = Instantiate(monsterToSpawn);
             monster.transform.position = this.transform.position;
 
             monster.GetComponent<CorgiController>().SetVerticalForce(4);
