@@ -255,9 +255,7 @@ public class GlobalLevelList
 	/// </summary>
 	public Level GetLevel(string name)
 	{
-		Level level =
-			LevelList.Where(l => l.sceneName == name).SingleOrDefault();
-		return level;
+		return LevelList.Where(l => l.sceneName == name).SingleOrDefault();
 	}
 	
 	private void BuildLorePages()
@@ -466,14 +464,11 @@ public class GlobalLevelList
 	/// </summary>
 	public void LoadGame(byte[] gameData)
 	{
-		byte[] data = new byte[0];
 		SaveData sd = null;
 
 		try
 		{
-			data = gameData;
-
-			using (MemoryStream ms = new MemoryStream(data))
+			using (MemoryStream ms = new MemoryStream(gameData))
 			using (BsonReader reader = new BsonReader(ms))
 			{
 				JsonSerializer serializer = new JsonSerializer();

@@ -40,7 +40,7 @@ public class SkillAbilityManager : MonoBehaviour, IPointerEnterHandler, IPointer
         // Creating the object with new does not assign Instance, so later accesses still need
         // Instance to be set elsewhere.
         if(GlobalLevelList.Instance == null){
-            GlobalLevelList gll = new GlobalLevelList();
+            new GlobalLevelList();
         }
         _inactive = InactiveAbility.sprite;
     }

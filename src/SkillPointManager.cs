@@ -34,7 +34,7 @@ public class SkillPointManager : MonoBehaviour, IPointerClickHandler, IPointerEn
     void Start()
     {
         if(GlobalLevelList.Instance == null){
-            GlobalLevelList gll = new GlobalLevelList();
+            new GlobalLevelList();
         }
     }
 
