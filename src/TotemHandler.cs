@@ -6,9 +6,9 @@ public class TotemHandler : MonoBehaviour
     public CharacterSummonTotem Owner;
     public CharacterSummonOrcTotem OwnerOrc;
     /// <summary>
-    /// Despite its name this counts elapsed time upward, from 0 toward LifeTime.
+    /// Counts elapsed time upward, from 0 toward LifeTime.
     /// </summary>
-    private float _lifetimeLeft;
+    private float _timeAlive;
     public float LifeTime = 20;
     Health _health;
 
@@ -19,16 +19,16 @@ public class TotemHandler : MonoBehaviour
     {
         _health = GetComponent<Health>();
         proccedDeathEvent = false;
-        _lifetimeLeft = 0;
+        _timeAlive = 0;
     }
 
     // Update is called once per frame
     void Update()
     {
         // With LifeTime 20 the totem is forced to zero health about 20 seconds after Start.
-        if (_lifetimeLeft < LifeTime)
+        if (_timeAlive < LifeTime)
         {
-            _lifetimeLeft += Time.deltaTime;
+            _timeAlive += Time.deltaTime;
         }
         else if (!proccedDeathEvent) {
             _health.CurrentHealth = 0;
