@@ -383,12 +383,12 @@ namespace MoreMountains.CorgiEngine
 			{
 
 				// Casts the way the character faces, not along _direction.
-				RaycastHit2D targerRay = MMDebug.BoxCast(raycastOrigin, new Vector2(.001f,3),_character.IsFacingRight ? Vector2.right : Vector2.left, ViewDistance, MoveOnSightLayer, Color.gray, true);
+				RaycastHit2D targetRay = MMDebug.BoxCast(raycastOrigin, new Vector2(.001f,3),_character.IsFacingRight ? Vector2.right : Vector2.left, ViewDistance, MoveOnSightLayer, Color.gray, true);
 
 
 				// A target beyond the hole stops the character instead of turning it, so it does
 				// not walk away from the player.
-				if (targerRay)
+				if (targetRay)
 				{
 					//if there is a hole but also a target ahead, we stop instead of turning around
 					_direction = Vector2.zero;
