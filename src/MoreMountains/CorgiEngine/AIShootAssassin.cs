@@ -86,7 +86,7 @@ namespace MoreMountains.CorgiEngine
 		private void Blink(bool toPlayer = false, float dist = 0){
 			
 			int rand = 1;
-			GameObject go = Instantiate(TeleportEffect) as GameObject;
+			GameObject go = Instantiate(TeleportEffect);
 			go.transform.position = this.transform.position;
 			if(!GetComponentInParent<Character>().IsFacingRight)rand = -1;
 			go.transform.position += new Vector3(0 * rand,2,0);
@@ -103,7 +103,7 @@ namespace MoreMountains.CorgiEngine
 		private void BlinkTo(Transform trans){
 			
 			int rand = 1;
-			GameObject go = Instantiate(TeleportEffect) as GameObject;
+			GameObject go = Instantiate(TeleportEffect);
 			go.transform.position = this.transform.position;
 			if(!GetComponentInParent<Character>().IsFacingRight)rand = -1;
 			go.transform.position += new Vector3(0 * rand,2,0);

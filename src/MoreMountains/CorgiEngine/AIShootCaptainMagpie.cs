@@ -46,7 +46,7 @@ namespace MoreMountains.CorgiEngine
         {
 
             int rand = 1;
-            GameObject go = Instantiate(TeleportEffect) as GameObject;
+            GameObject go = Instantiate(TeleportEffect);
             go.transform.position = this.transform.position;
             if (!GetComponentInParent<Character>().IsFacingRight) rand = -1;
             go.transform.position += new Vector3(0 * rand, 2, 0);
@@ -115,7 +115,7 @@ namespace MoreMountains.CorgiEngine
                 if (_timeTillNextCannonball >= CannonBarrageInterval / 2 && !exploded)
                 {
                     if (ShipCannonSound != null) SoundManager.Instance.PlaySound(ShipCannonSound, transform.position, 0f, false);
-                    GameObject go = Instantiate(ShipCannonExplosion) as GameObject;
+                    GameObject go = Instantiate(ShipCannonExplosion);
                     // ShipCannonPivot must not be empty.
                     go.transform.position = ShipCannonPivot[Random.Range(0, ShipCannonPivot.Count)].transform.position;
                     exploded = true;
@@ -124,7 +124,7 @@ namespace MoreMountains.CorgiEngine
                 {
                     exploded = false;
                     _timeTillNextCannonball = 0;
-                    GameObject go = Instantiate(CannonBall) as GameObject;
+                    GameObject go = Instantiate(CannonBall);
                     Vector3 pos = LevelManager.Instance.Players[0].gameObject.transform.position;
                     // The integer Random.Range gives an x offset from -5 to 4, 30 units above the
                     // player.

@@ -160,7 +160,7 @@ public class AIShootOnSightGolems : AIShootOnSightExtended
 
 			if (UsesRoot && _timeToRoot>=TimeToRoot && _character.ConditionState.CurrentState != CharacterStates.CharacterConditions.Dead)
 			{
-				GameObject goal = Instantiate (RootPrefab) as GameObject;
+				GameObject goal = Instantiate (RootPrefab);
 				// Placed one unit toward the camera on z so the root draws in front of the player.
 				goal.transform.position = (LevelManager.Instance.Players[0]).transform.position-Vector3.forward;
 				_timeToRoot = -3;

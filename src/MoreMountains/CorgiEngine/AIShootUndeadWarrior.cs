@@ -36,12 +36,12 @@ namespace MoreMountains.CorgiEngine
                 // effect on the next roll. Entries 0 and 1 are both ranged, so ranged is twice as
                 // likely as the swing when the swing is enabled.
                 attacks.Clear();
-                attacks.Add((int)0);
-                attacks.Add((int)1);
+                attacks.Add(0);
+                attacks.Add(1);
 
                 if (UsesSwing)
                 {
-                    attacks.Add((int)2);
+                    attacks.Add(2);
                 }
 
                 randAttack = attacks[Random.Range(0, attacks.Count)];
