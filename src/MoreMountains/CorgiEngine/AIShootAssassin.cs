@@ -85,28 +85,28 @@ namespace MoreMountains.CorgiEngine
 
 		private void Blink(bool toPlayer = false, float dist = 0){
 			
-			int rand = 1;
+			int side = 1;
 			GameObject go = Instantiate(TeleportEffect);
 			go.transform.position = this.transform.position;
-			if(!GetComponentInParent<Character>().IsFacingRight)rand = -1;
-			go.transform.position += new Vector3(0 * rand,2,0);
+			if(!GetComponentInParent<Character>().IsFacingRight)side = -1;
+			go.transform.position += new Vector3(0 * side,2,0);
 			
 			if(toPlayer) {
 				// The blink moves the full ray distance along the facing, not stopping short of
 				// the target.
-				this.transform.position = new Vector3(this.transform.position.x + dist * rand, this.transform.position.y, this.transform.position.z);
+				this.transform.position = new Vector3(this.transform.position.x + dist * side, this.transform.position.y, this.transform.position.z);
 				return;
 			}
-			this.transform.position = new Vector3(this.transform.position.x + CalculateBlinkDistance() * rand, this.transform.position.y, this.transform.position.z);
+			this.transform.position = new Vector3(this.transform.position.x + CalculateBlinkDistance() * side, this.transform.position.y, this.transform.position.z);
 		}
 
 		private void BlinkTo(Transform trans){
 			
-			int rand = 1;
+			int side = 1;
 			GameObject go = Instantiate(TeleportEffect);
 			go.transform.position = this.transform.position;
-			if(!GetComponentInParent<Character>().IsFacingRight)rand = -1;
-			go.transform.position += new Vector3(0 * rand,2,0);
+			if(!GetComponentInParent<Character>().IsFacingRight)side = -1;
+			go.transform.position += new Vector3(0 * side,2,0);
 			this.transform.position = trans.position;
 		}
 

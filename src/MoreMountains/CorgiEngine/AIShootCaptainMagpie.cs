@@ -45,11 +45,11 @@ namespace MoreMountains.CorgiEngine
         private void BlinkTo(Transform trans)
         {
 
-            int rand = 1;
+            int side = 1;
             GameObject go = Instantiate(TeleportEffect);
             go.transform.position = this.transform.position;
-            if (!GetComponentInParent<Character>().IsFacingRight) rand = -1;
-            go.transform.position += new Vector3(0 * rand, 2, 0);
+            if (!GetComponentInParent<Character>().IsFacingRight) side = -1;
+            go.transform.position += new Vector3(0 * side, 2, 0);
             this.transform.position = new Vector3(trans.position.x, this.transform.position.y, trans.position.z);
         }
 

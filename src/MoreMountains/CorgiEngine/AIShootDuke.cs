@@ -191,7 +191,7 @@ namespace MoreMountains.CorgiEngine
 		/// <summary>
 		/// Blinks to the target object. 
 		/// </summary>
-		public void BlinkTo(Vector3 trans)
+		public void BlinkTo(Vector3 target)
 		{
 			int side = 1;
 			GameObject t = Instantiate(TeleportEffect);
@@ -202,7 +202,7 @@ namespace MoreMountains.CorgiEngine
 			}
 			// The x offset is multiplied by zero, so only the 2 unit lift applies on either side.
 			t.transform.position += new Vector3(0 * side, 2f, 0);
-			transform.position = new Vector3(trans.x, transform.position.y, trans.z);
+			transform.position = new Vector3(target.x, transform.position.y, target.z);
 
 			// Every blink makes Duke invulnerable until GetDukeInAction clears it.
 			_health.Invulnerable = true;
