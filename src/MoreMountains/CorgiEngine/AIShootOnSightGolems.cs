@@ -160,9 +160,9 @@ public class AIShootOnSightGolems : AIShootOnSightExtended
 
 			if (UsesRoot && _timeToRoot>=TimeToRoot && _character.ConditionState.CurrentState != CharacterStates.CharacterConditions.Dead)
 			{
-				GameObject goal = Instantiate (RootPrefab);
+				GameObject root = Instantiate (RootPrefab);
 				// Placed one unit toward the camera on z so the root draws in front of the player.
-				goal.transform.position = (LevelManager.Instance.Players[0]).transform.position-Vector3.forward;
+				root.transform.position = (LevelManager.Instance.Players[0]).transform.position-Vector3.forward;
 				_timeToRoot = -3;
 			}
 

@@ -23,10 +23,10 @@ namespace MoreMountains.CorgiEngine
 
 		public void MakeBigFire()
 		{
-			GameObject sl = Instantiate(FireEffect);
+			GameObject fire = Instantiate(FireEffect);
 			// Parented without keeping world position, so the effect appears at the Character
 			// root's origin.
-			sl.transform.SetParent(gameObject.GetComponentInParent<Character>().gameObject.transform, false);
+			fire.transform.SetParent(gameObject.GetComponentInParent<Character>().gameObject.transform, false);
 
 		}
 

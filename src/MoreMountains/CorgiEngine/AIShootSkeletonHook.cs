@@ -17,7 +17,7 @@ namespace MoreMountains.CorgiEngine
         private float _hookCD = 0f;
         private AIWalkExtended _walk;
         private bool powerAttack = false;
-        private RaycastHit2D _raycast3;
+        private RaycastHit2D _obstacleRaycast;
         protected override void Start()
         {
             base.Start();
@@ -34,20 +34,20 @@ namespace MoreMountains.CorgiEngine
                 _hookCD -= Time.deltaTime;
             }
 
-            // _raycast3 checks for obstacles up to the target distance; with no target in view it
+            // _obstacleRaycast checks for obstacles up to the target distance; with no target in view it
             // casts against the target layer instead.
             RaycastHit2D visionRange = MMDebug.RayCast(_raycastOrigin, _direction, this.GetComponent<AIWalkExtended>().ViewDistance, TargetLayerMask, Color.yellow, true);
             if (visionRange)
             {
-                _raycast3 = MMDebug.RayCast(_raycastOrigin, _direction, visionRange.distance, _walk.MoveOnSightObstaclesLayer, Color.yellow, true);
+                _obstacleRaycast = MMDebug.RayCast(_raycastOrigin, _direction, visionRange.distance, _walk.MoveOnSightObstaclesLayer, Color.yellow, true);
             }
             else
             {
-                _raycast3 = MMDebug.RayCast(_raycastOrigin, _direction, this.GetComponent<AIWalkExtended>().ViewDistance, TargetLayerMask, Color.yellow, true);
+                _obstacleRaycast = MMDebug.RayCast(_raycastOrigin, _direction, this.GetComponent<AIWalkExtended>().ViewDistance, TargetLayerMask, Color.yellow, true);
             }
 
             // An obstacle hit stops the hook, so the target is not pulled through terrain.
-            if (!_raycast3 && visionRange && visionRange.distance >= 5f && _attackCooldownLeft <= 0f && _character.MovementState.CurrentState != CharacterStates.MovementStates.Hit && _hookCD <= 0f)
+            if (!_obstacleRaycast && visionRange && visionRange.distance >= 5f && _attackCooldownLeft <= 0f && _character.MovementState.CurrentState != CharacterStates.MovementStates.Hit && _hookCD <= 0f)
             {
                 ShootSetup();
                 GetComponent<CharacterHook>().Hook();

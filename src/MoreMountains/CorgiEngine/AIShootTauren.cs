@@ -81,12 +81,12 @@ namespace MoreMountains.CorgiEngine
                     {
                         // 0 selects Att2, 1 selects Att3, and 2 leaves both off for the default
                         // swing.
-                        int att2 = Random.Range(0, 3);
+                        int swingVariant = Random.Range(0, 3);
 
-                        if (att2 == 0)
+                        if (swingVariant == 0)
                         {
                             _animator.SetBool("Att2", true);
-                        } else if (att2 == 1)
+                        } else if (swingVariant == 1)
                         {
                             _animator.SetBool("Att3", true);
                         }
