@@ -37,7 +37,7 @@ namespace MoreMountains.CorgiEngine
 
         private bool _chargeWarmup;
 
-        private bool noS;
+        private bool _noStrike;
 
         public override string HelpBoxText()
         {
@@ -84,9 +84,9 @@ namespace MoreMountains.CorgiEngine
         {
                 _chsw.PoisedToShoot = true;
                 PlayAbilityStartSfx();
-                // noS carries the flag from StartCharge to the end of the coroutine, which decides
+                // _noStrike carries the flag from StartCharge to the end of the coroutine, which decides
                 // whether to strike.
-                noS = noStrike;
+                _noStrike = noStrike;
                 ChargeWarmup();
         }
         
@@ -157,16 +157,16 @@ namespace MoreMountains.CorgiEngine
             }
 
             _controller.SetHorizontalForce(0f);
-            // On a striking charge PoisedToShoot is cleared here; on a no-strike charge noS is
+            // On a striking charge PoisedToShoot is cleared here; on a no-strike charge _noStrike is
             // only reset and PoisedToShoot stays as StartCharge left it.
-            if (!noS)
+            if (!_noStrike)
             {
                 GetComponent<AIShootOnSightExtended>().Strike();
                 _chsw.PoisedToShoot = false;
             }
             else
             {
-                noS = false;
+                _noStrike = false;
             }
         } 
 
@@ -186,8 +186,7 @@ namespace MoreMountains.CorgiEngine
         /// </summary>
         public override void UpdateAnimator()
         {
-            bool _ani = true;
-            MMAnimator.UpdateAnimatorBool(_animator, "ChargeWarmup", (_chargeWarmup == _ani), _character._animatorParameters);
+            MMAnimator.UpdateAnimatorBool(_animator, "ChargeWarmup", (_chargeWarmup), _character._animatorParameters);
             // Charge plays only after warmup ends and while Rolling, so the two parameters are
             // never true together.
             MMAnimator.UpdateAnimatorBool(_animator, "Charge", ((!_chargeWarmup) && (_movement.CurrentState == CharacterStates.MovementStates.Rolling)), _character._animatorParameters);
