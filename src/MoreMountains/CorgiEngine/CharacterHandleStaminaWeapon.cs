@@ -619,7 +619,7 @@ namespace MoreMountains.CorgiEngine
 
             // The weapon is spawned at the attachment point plus the weapon's own offset and
             // parented to it, so it follows the character.
-            CurrentWeapon = (StaminaWeapon)Instantiate(newWeapon, WeaponAttachment.transform.position + newWeapon.WeaponAttachmentOffset, WeaponAttachment.transform.rotation);
+            CurrentWeapon = Instantiate(newWeapon, WeaponAttachment.transform.position + newWeapon.WeaponAttachmentOffset, WeaponAttachment.transform.rotation);
             CurrentWeapon.transform.parent = WeaponAttachment.transform;
             CurrentWeapon.SetOwner(_character);
             _aimableWeapon = CurrentWeapon.GetComponent<WeaponAim>();
@@ -711,7 +711,6 @@ namespace MoreMountains.CorgiEngine
         /// </summary>
         public override void UpdateAnimator()
         {
-            bool boolTrue = true;
             if (CurrentWeapon == null)
             {
                 return;
@@ -723,7 +722,7 @@ namespace MoreMountains.CorgiEngine
             MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.StartAnimationParameter, (_character.MovementState.CurrentState == CharacterStates.MovementStates.Attacking) && CurrentWeapon.ComboPoints == 0 && !CurrentWeapon.SecondaryAttack, _character._animatorParameters);
             MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.SingleUseAnimationParameter, (CurrentWeapon.WeaponState.CurrentState == Weapon.WeaponStates.WeaponSingleUse), _character._animatorParameters);
             MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.InUseAnimationParameter, (CurrentWeapon.WeaponState.CurrentState == Weapon.WeaponStates.WeaponInUse), _character._animatorParameters);
-            MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.InUseAnimationParameter, (CurrentWeapon.weaponUsedOk == boolTrue), _character._animatorParameters);
+            MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.InUseAnimationParameter, (CurrentWeapon.weaponUsedOk), _character._animatorParameters);
             MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.StopAnimationParameter, (CurrentWeapon.WeaponState.CurrentState == Weapon.WeaponStates.WeaponStop), _character._animatorParameters);
             MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.ReloadStartAnimationParameter, (CurrentWeapon.WeaponState.CurrentState == Weapon.WeaponStates.WeaponReloadStart), _character._animatorParameters);
             MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.ReloadAnimationParameter, (CurrentWeapon.WeaponState.CurrentState == Weapon.WeaponStates.WeaponReload), _character._animatorParameters);
@@ -735,7 +734,7 @@ namespace MoreMountains.CorgiEngine
             // parameter.
             MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.WeaponCombo1Parameter, (CurrentWeapon.ComboPoints == 1), _character._animatorParameters);
             MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.WeaponCombo2Parameter, (CurrentWeapon.ComboPoints == 2), _character._animatorParameters);
-            MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.WeaponSecondaryParameter, (CurrentWeapon.SecondaryAttack == boolTrue), _character._animatorParameters);
+            MMAnimator.UpdateAnimatorBool(_animator, CurrentWeapon.WeaponSecondaryParameter, (CurrentWeapon.SecondaryAttack), _character._animatorParameters);
             MMAnimator.UpdateAnimatorBool(_animator, "FreshRevive", (_character.ConditionState.CurrentState == CharacterStates.CharacterConditions.FreshRevive), _character._animatorParameters);
             MMAnimator.UpdateAnimatorBool(_animator, "Frozen", (_character.ConditionState.CurrentState == CharacterStates.CharacterConditions.Frozen), _character._animatorParameters);
 
