@@ -73,7 +73,7 @@ namespace MoreMountains.CorgiEngine
                 foreach (GameObject spell in Effects)
                 {
                     GameObject EffectInstance;
-                    EffectInstance = Instantiate(spell) as GameObject;
+                    EffectInstance = Instantiate(spell);
                     EffectInstance.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
                 }
 
@@ -100,7 +100,7 @@ namespace MoreMountains.CorgiEngine
         public virtual GameObject SummonAcidRainPrefab(Vector3 spawnPosition, bool triggerObjectActivation = true)
         {
 
-            rain = Instantiate(AcidRainPrefab) as GameObject;
+            rain = Instantiate(AcidRainPrefab);
 
             // The rain is destroyed after AcidRainDuration seconds, and its child self-destroy
             // timer gets the same value; with the default of 5 both expire at 5 seconds.

@@ -103,7 +103,7 @@ namespace MoreMountains.CorgiEngine
             {
                 foreach (GameObject effect in Effects)
                 {
-                    GameObject currentEffect = (GameObject)Instantiate(effect);
+                    GameObject currentEffect = Instantiate(effect);
                     currentEffect.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
                     //apply orientation

@@ -58,7 +58,7 @@ namespace MoreMountains.CorgiEngine {
                 foreach (GameObject effect in Effects)
                 {
 
-                    GameObject explosion = (GameObject)Instantiate(effect);
+                    GameObject explosion = Instantiate(effect);
                     explosion.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
                     int direction = 1;
                     if (!GetComponentInParent<Character>().IsFacingRight)
@@ -88,7 +88,7 @@ namespace MoreMountains.CorgiEngine {
         /// </summary>
         public virtual GameObject SpawnProjectile(Vector3 spawnPosition, bool reverse, bool triggerObjectActivation = true)
         {
-            GameObject nextGameObject = (GameObject)Instantiate(FlashFreezePrefab);
+            GameObject nextGameObject = Instantiate(FlashFreezePrefab);
             //assert that the projectile isn't null, we exit if it is
             if (nextGameObject == null)
             {

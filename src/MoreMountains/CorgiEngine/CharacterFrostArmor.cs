@@ -75,7 +75,7 @@ namespace MoreMountains.CorgiEngine {
                 foreach (GameObject effect in Effects)
                 {
 
-                    GameObject explosion = (GameObject)Instantiate(effect);
+                    GameObject explosion = Instantiate(effect);
                     explosion.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
                 }
             }

@@ -51,7 +51,7 @@ namespace MoreMountains.CorgiEngine {
             for (int i = 0; i < Tombs; i++)
             {
                 // spawn crystal
-                GameObject tomb = GameObject.Instantiate(IceCrystal) as GameObject;
+                GameObject tomb = GameObject.Instantiate(IceCrystal);
                 // Every crystal shares the caster's y, so they spawn in a horizontal line at its
                 // height. Random.Range with floats includes both ends.
                 tomb.transform.position = transform.position + new Vector3(Random.Range(TombArea.x, TombArea.y), 0, 0);
@@ -67,7 +67,7 @@ namespace MoreMountains.CorgiEngine {
                 foreach (GameObject effect in Effects)
                 {
 
-                    GameObject explosion = (GameObject)Instantiate(effect);
+                    GameObject explosion = Instantiate(effect);
                     explosion.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
                 }
             }

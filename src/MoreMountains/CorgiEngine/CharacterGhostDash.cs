@@ -68,7 +68,7 @@ namespace MoreMountains.CorgiEngine {
 					// not repeat.
 					DashAreaDamage.SetActive(false);
 
-                    GameObject effect1 = (GameObject)Instantiate(TeleportEffect, transform);
+                    GameObject effect1 = Instantiate(TeleportEffect, transform);
                     effect1.transform.position += Vector3.up*2;
 
                     //teleport sprite off
@@ -92,7 +92,7 @@ namespace MoreMountains.CorgiEngine {
 	        }
 
 
-            GameObject effect = (GameObject)Instantiate(TeleportEffect, transform);
+            GameObject effect = Instantiate(TeleportEffect, transform);
             effect.transform.position += Vector3.up * 2;
 
             //teleport sprite on
@@ -198,7 +198,7 @@ namespace MoreMountains.CorgiEngine {
                 foreach (GameObject effect in Effects)
                 {
 
-                    GameObject explosion = (GameObject)Instantiate(effect);
+                    GameObject explosion = Instantiate(effect);
                     explosion.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
                     int direction = 1;
                     if (!GetComponentInParent<Character>().IsFacingRight)

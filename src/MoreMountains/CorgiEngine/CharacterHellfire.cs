@@ -77,7 +77,7 @@ namespace MoreMountains.CorgiEngine
             smash = false;
             if (HellfireEffect != null)
             {
-                GameObject effect = (GameObject)Instantiate(HellfireEffect);
+                GameObject effect = Instantiate(HellfireEffect);
                 effect.transform.SetParent(HellfireSpawnPoint.transform, false);
                 effect.transform.localPosition = Vector3.zero;
                 if(!_character.IsFacingRight)
@@ -134,7 +134,7 @@ namespace MoreMountains.CorgiEngine
         {
             if (HellfirePrefab != null)
             {
-                GameObject effect = (GameObject)Instantiate(HellfirePrefab);
+                GameObject effect = Instantiate(HellfirePrefab);
                 effect.transform.SetParent(transform, false);
                 // The fire prefab spawns 2.5 units in front, and is mirrored when the character
                 // faces left.

@@ -76,7 +76,7 @@ namespace MoreMountains.CorgiEngine
 		/// </summary>
 		public void HookApplyEffect()
 		{
-			GameObject g = (GameObject)Instantiate(HookPrefab);
+			GameObject g = Instantiate(HookPrefab);
 			// Passing false keeps the prefab's local values, so the hook then moves and flips with
 			// the character.
 			g.transform.SetParent (this.transform, false);
@@ -127,7 +127,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject e in Effects)
 				{
-					GameObject effect = (GameObject)Instantiate(e);
+					GameObject effect = Instantiate(e);
 					effect.transform.SetParent(gameObject.GetComponentInParent<Character>().gameObject.transform, false);
 					//we make it change sides depending on the direction of the player
 					int side = 1;

@@ -107,7 +107,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject e in Effects)
 				{
-					GameObject effect = (GameObject)Instantiate(e);
+					GameObject effect = Instantiate(e);
 					effect.transform.SetParent(gameObject.GetComponentInParent<Character>().gameObject.transform, false);
 					//we make it change sides depending on the direction of the player
 					int side = 1;

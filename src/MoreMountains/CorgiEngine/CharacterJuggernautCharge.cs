@@ -56,7 +56,7 @@ namespace MoreMountains.CorgiEngine {
                     postCharge = true;
                     JuggerChargeEffect.SetActive(false);
                     //post charge effect
-                    GameObject explosion = (GameObject)Instantiate(EndChargeEffect);
+                    GameObject explosion = Instantiate(EndChargeEffect);
                     explosion.transform.position = transform.position;
    
                     JuggernautChargeAreaDamage.SetActive(false);
@@ -154,7 +154,7 @@ namespace MoreMountains.CorgiEngine {
                 foreach (GameObject effect in Effects)
                 {
                     
-                    GameObject explosion = (GameObject)Instantiate(effect);
+                    GameObject explosion = Instantiate(effect);
                     explosion.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
                     int direction = 1;
                     if (!GetComponentInParent<Character>().IsFacingRight)

@@ -53,7 +53,7 @@ namespace MoreMountains.CorgiEngine {
                 foreach (GameObject effect in Effects)
                 {
 
-                    GameObject explosion = (GameObject)Instantiate(effect);
+                    GameObject explosion = Instantiate(effect);
                     explosion.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
                     int direction = 1;
                     if (!GetComponentInParent<Character>().IsFacingRight)
@@ -77,7 +77,7 @@ namespace MoreMountains.CorgiEngine {
 
 		public virtual GameObject SpawnProjectile(Vector3 spawnPosition, bool triggerObjectActivation = true)
 		{
-			GameObject nextGameObject = (GameObject)Instantiate(ShockwaveProjectile);
+			GameObject nextGameObject = Instantiate(ShockwaveProjectile);
 			//assert that the projectile isn't null, we exit if it is
 			if (nextGameObject == null)
 			{

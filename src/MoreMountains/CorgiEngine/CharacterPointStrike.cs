@@ -75,7 +75,7 @@ namespace MoreMountains.CorgiEngine
 					foreach (GameObject Effect in Effects)
 						{
 							GameObject EffectInstance;
-							EffectInstance = (GameObject)Instantiate(Effect);	
+							EffectInstance = Instantiate(Effect);	
 							EffectInstance.transform.SetParent(this.gameObject.GetComponentInParent<Character>().gameObject.transform, false);
 						}
 				}
@@ -105,7 +105,7 @@ namespace MoreMountains.CorgiEngine
         /// </summary>
         public virtual GameObject SummonPrefab( Vector3 spawnPosition, bool triggerObjectActivation = true)
         {
-            eruption = Instantiate(Prefab) as GameObject;
+            eruption = Instantiate(Prefab);
             // Destruction is scheduled before the checks below, so the object is cleaned up even
             // if an exception is thrown.
             Destroy(eruption, Duration);
