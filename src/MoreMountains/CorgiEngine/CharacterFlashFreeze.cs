@@ -43,9 +43,9 @@ namespace MoreMountains.CorgiEngine {
             SetParticleEffects();
 
             //Spawn projectile left side
-            GameObject arcaneProjectile1 = SpawnProjectile(transform.position, reverse: false, triggerObjectActivation: true);
+            SpawnProjectile(transform.position, reverse: false, triggerObjectActivation: true);
             //Spawn right side
-            GameObject arcaneProjectile2 = SpawnProjectile(transform.position, reverse: true, triggerObjectActivation: true);
+            SpawnProjectile(transform.position, reverse: true, triggerObjectActivation: true);
 
             //shake camera
             Camera.main.GetComponent<CameraShake>().Shake(0.2f, 0.2f);

@@ -43,7 +43,7 @@ namespace MoreMountains.CorgiEngine {
             SetParticleEffects();
 
             //Spawn shockwave projectile
-            GameObject arcaneProjectile1 = SpawnProjectile(transform.position + Vector3.up * 2f, triggerObjectActivation: true);
+            SpawnProjectile(transform.position + Vector3.up * 2f, triggerObjectActivation: true);
         }
 
         public virtual void SetParticleEffects()
