@@ -47,7 +47,7 @@ namespace MoreMountains.CorgiEngine
 
         public override string HelpBoxText()
         {
-            return (("BOSS ABILITY - Cleave (For Nuntrun)"));
+            return ("BOSS ABILITY - Cleave (For Nuntrun)");
         }
         
         protected override void Initialization()

@@ -23,7 +23,7 @@ namespace MoreMountains.CorgiEngine
 
         public override string HelpBoxText()
         {
-            return (("BOSS ABILITY - Enrage"));
+            return ("BOSS ABILITY - Enrage");
         }
         
         /// <summary>
