@@ -80,9 +80,9 @@ namespace MoreMountains.CorgiEngine
 		{
 			if (Effects != null)
 			{
-				foreach (GameObject Effects in Effects)
+				foreach (GameObject effect in Effects)
 				{
-					GameObject particle = (GameObject)Instantiate(Effects);
+					GameObject particle = (GameObject)Instantiate(effect);
 					particle.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
 				}
 			}
