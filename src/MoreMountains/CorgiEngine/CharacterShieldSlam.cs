@@ -208,12 +208,12 @@ namespace MoreMountains.CorgiEngine
 
 					// This mirrors the horizontal offset when facing left. For example, AreaOffset
 					// (1, 0) facing left adds (-1, -1, 0) to the effect's position.
-					var aux = 1;
+					var direction = 1;
 					if(!GetComponentInParent<Character>().IsFacingRight)
 					{
-						aux = -1;
+						direction = -1;
 					}
-					instance.transform.position +=  new Vector3(AreaOffset.x * aux, AreaOffset.y - 1, 0);
+					instance.transform.position +=  new Vector3(AreaOffset.x * direction, AreaOffset.y - 1, 0);
 				}
 			}
 		}

@@ -191,14 +191,14 @@ namespace MoreMountains.CorgiEngine
 					var instance = (GameObject)Instantiate(Effect);
 					instance.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
-					var aux = 1;
+					var direction = 1;
 					if(!GetComponentInParent<Character>().IsFacingRight)
 					{
-						aux = -1;
+						direction = -1;
 					}
 					// Effects sit at half the area's horizontal offset, mirrored when facing left.
 					// For example, AreaOffset (1, 0) facing right adds (0.5, -1, 0).
-					instance.transform.position += new Vector3(AreaOffset.x /2 * aux, AreaOffset.y - 1, 0);
+					instance.transform.position += new Vector3(AreaOffset.x /2 * direction, AreaOffset.y - 1, 0);
 				}
 			}
 		}

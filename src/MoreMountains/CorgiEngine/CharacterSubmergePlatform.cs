@@ -92,13 +92,13 @@ namespace MoreMountains.CorgiEngine
 					GameObject Instantiated = Instantiate(g) as GameObject;
 					Instantiated.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
-					int randomSign = 1;
+					int direction = 1;
 					if (!GetComponentInParent<Character>().IsFacingRight)
-						randomSign = -1;
+						direction = -1;
 
 					// Shifts each effect 3 units ahead of the boss: +3 when facing right, -3 when
 					// facing left.
-					Instantiated.transform.position += new Vector3((3 * randomSign), 0, 0);
+					Instantiated.transform.position += new Vector3((3 * direction), 0, 0);
 				}
 			}
 		}

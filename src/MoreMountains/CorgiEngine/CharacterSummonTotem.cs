@@ -56,11 +56,11 @@ namespace MoreMountains.CorgiEngine
 
 			// The totem spawns 7 units to the right of the boss whichever way it faces; the prefab
 			// must carry a TotemHandler.
-			GameObject temp = SummonTotemPrefab(transform.position+Vector3.right*7);
+			GameObject newTotem = SummonTotemPrefab(transform.position+Vector3.right*7);
 			TotemAlive = true;
 			// Invulnerability is lifted only by DestroyTotem.
 			_health.Invulnerable = true;
-			temp.GetComponent<TotemHandler>().Owner = this;
+			newTotem.GetComponent<TotemHandler>().Owner = this;
 			ShieldEffect.SetActive(true);
 		}
 
@@ -111,25 +111,25 @@ namespace MoreMountains.CorgiEngine
 		public virtual GameObject SummonTotemPrefab(Vector3 spawnPosition, bool triggerObjectActivation = true)
 		{
 			// we instantiate a new object and make sure it's not null
-			GameObject instantiatedProjectile = (GameObject)Instantiate(TotemPrefab);
+			GameObject instantiatedTotem = (GameObject)Instantiate(TotemPrefab);
 			// Left null, the caller's GetComponent on the result throws.
-			if (instantiatedProjectile == null)
+			if (instantiatedTotem == null)
 			{
 				return null;
 			}
 
 			// we position the object
-			instantiatedProjectile.transform.position = spawnPosition;
+			instantiatedTotem.transform.position = spawnPosition;
 			// we set it active
-			instantiatedProjectile.gameObject.SetActive(true);
+			instantiatedTotem.gameObject.SetActive(true);
 
 			// we check if we need to trigger our object on spawn methods
-			if (triggerObjectActivation && (instantiatedProjectile.GetComponent<PoolableObject>() != null))
+			if (triggerObjectActivation && (instantiatedTotem.GetComponent<PoolableObject>() != null))
 			{
-				instantiatedProjectile.GetComponent<PoolableObject>().TriggerOnSpawnComplete();
+				instantiatedTotem.GetComponent<PoolableObject>().TriggerOnSpawnComplete();
 			}
 			// we return our object
-			return instantiatedProjectile;
+			return instantiatedTotem;
 		}
 	}
 }

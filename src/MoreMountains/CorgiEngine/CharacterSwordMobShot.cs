@@ -72,13 +72,13 @@ namespace MoreMountains.CorgiEngine
 					GameObject Instantiated = Instantiate(g) as GameObject;
 					Instantiated.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
-					int randomSign = 1;
+					int direction = 1;
 					if (!GetComponentInParent<Character>().IsFacingRight)
-						randomSign = -1;
+						direction = -1;
 
 					// The zero factor cancels the facing sign, so effects always move 1 unit down
 					// only.
-					Instantiated.transform.position += new Vector3((0 * randomSign), -1, 0);
+					Instantiated.transform.position += new Vector3((0 * direction), -1, 0);
 				}
 			}
 		}

@@ -222,13 +222,13 @@ namespace MoreMountains.CorgiEngine
 					var instance = (GameObject)Instantiate(Effect);
 					instance.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
-					var aux = 1;
+					var direction = 1;
 					if(!GetComponentInParent<Character>().IsFacingRight)
 					{
-						aux = -1;
+						direction = -1;
 					}
 					// Effects are placed one unit forward, mirrored by facing, and one unit down.
-					instance.transform.position += new Vector3(aux, -1, 0);
+					instance.transform.position += new Vector3(direction, -1, 0);
 				}
 			}
 		}

@@ -58,12 +58,12 @@ namespace MoreMountains.CorgiEngine
 		{
 			// The trigger is a child of the character, so it follows the character's position and
 			// rotation; AreaOffset is in local space.
-			GameObject collider = new GameObject();
-			collider.name = this.name+"WhirlwindDamageArea";
-			collider.transform.position = transform.position;
-			collider.transform.rotation = transform.rotation;
-			collider.transform.SetParent(this.transform);
-			BoxCollider2D boxCollider = collider.AddComponent<BoxCollider2D>() as BoxCollider2D;
+			GameObject areaGameObject = new GameObject();
+			areaGameObject.name = this.name+"WhirlwindDamageArea";
+			areaGameObject.transform.position = transform.position;
+			areaGameObject.transform.rotation = transform.rotation;
+			areaGameObject.transform.SetParent(this.transform);
+			BoxCollider2D boxCollider = areaGameObject.AddComponent<BoxCollider2D>() as BoxCollider2D;
 			boxCollider.offset = AreaOffset;
 			boxCollider.size = AreaSize;
 			_damageArea = boxCollider;

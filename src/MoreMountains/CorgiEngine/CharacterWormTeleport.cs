@@ -70,12 +70,12 @@ namespace MoreMountains.CorgiEngine
 
 		public void EndBurrow()
 		{
-			List<GameObject> PossibleSpawns2 = new List<GameObject>(PossibleSpawns);
+			List<GameObject> otherSpawns = new List<GameObject>(PossibleSpawns);
 			// The current spawn is removed so the worm always resurfaces somewhere new; with one
 			// other spawn it moves there every time. PossibleSpawns needs at least one entry other
 			// than InitialSpawn, or Random.Range returns 0 and indexing the empty list throws.
-			PossibleSpawns2.Remove(InitialSpawn);
-			GameObject rand = PossibleSpawns2[Random.Range(0, PossibleSpawns2.Count)];
+			otherSpawns.Remove(InitialSpawn);
+			GameObject rand = otherSpawns[Random.Range(0, otherSpawns.Count)];
 			InitialSpawn = rand;
 			// Only x changes; the worm keeps its height and depth and resurfaces on the same
 			// ground line.
