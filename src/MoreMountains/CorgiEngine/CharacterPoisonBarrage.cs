@@ -85,7 +85,7 @@ namespace MoreMountains.CorgiEngine
 					foreach (GameObject Effect in Effects)
 						{
 							GameObject EffectInstance;
-							EffectInstance = (GameObject)Instantiate(Effect);	
+							EffectInstance = Instantiate(Effect);	
 							EffectInstance.transform.SetParent(this.gameObject.GetComponentInParent<Character>().gameObject.transform, false);
 							int direction=1;
 

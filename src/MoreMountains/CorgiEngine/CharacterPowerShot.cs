@@ -74,7 +74,7 @@ namespace MoreMountains.CorgiEngine
 					foreach (GameObject Effect in Effects)
 						{
 							GameObject EffectInstance;
-							EffectInstance = (GameObject)Instantiate(Effect);	
+							EffectInstance = Instantiate(Effect);	
 							EffectInstance.transform.SetParent(this.gameObject.GetComponentInParent<Character>().gameObject.transform, false);
 							int direction=1;
 
@@ -112,7 +112,7 @@ namespace MoreMountains.CorgiEngine
         /// </summary>
         public virtual GameObject SpawnProjectile( Vector3 spawnPosition, bool triggerObjectActivation = true)
         {
-            GameObject nextGameObject = Instantiate(PowerShotProjectile) as GameObject;
+            GameObject nextGameObject = Instantiate(PowerShotProjectile);
             if (nextGameObject == null)
             {
                 return null;

@@ -87,7 +87,7 @@ namespace MoreMountains.CorgiEngine
 					foreach (GameObject Effect in Effects)
 						{
 							GameObject EffectInstance;
-							EffectInstance = (GameObject)Instantiate(Effect);	
+							EffectInstance = Instantiate(Effect);	
 							EffectInstance.transform.SetParent(this.gameObject.GetComponentInParent<Character>().gameObject.transform, false);
 							int direction=1;
 
@@ -124,7 +124,7 @@ namespace MoreMountains.CorgiEngine
         /// </summary>
         public virtual GameObject SpawnProjectile(Vector3 spawnPosition, bool triggerObjectActivation = true)
         {
-            GameObject nextGameObject = Instantiate(RapidFireProjectile) as GameObject;
+            GameObject nextGameObject = Instantiate(RapidFireProjectile);
             if (nextGameObject == null)
             {
                 return null;

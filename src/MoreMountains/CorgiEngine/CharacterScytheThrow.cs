@@ -74,7 +74,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject effect in Effects)
 				{
-					GameObject particle = (GameObject)Instantiate(effect);
+					GameObject particle = Instantiate(effect);
 					particle.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
 
 					int right = 1;
@@ -111,7 +111,7 @@ namespace MoreMountains.CorgiEngine
 		public virtual GameObject SpawnProjectile(Vector3 spawnPosition, bool triggerObjectActivation = true)
 		{
 			/// we instantiate the target projectile
-			GameObject nextGameObject = (GameObject)Instantiate(ScytheProjectile);
+			GameObject nextGameObject = Instantiate(ScytheProjectile);
 
 			// Rejects prefabs without a PoolableObject by throwing, even though the object is
 			// created with Instantiate and not drawn from a pool.

@@ -82,7 +82,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject effect in Effects)
 				{
-					GameObject particle = (GameObject)Instantiate(effect);
+					GameObject particle = Instantiate(effect);
 					particle.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
 				}
 			}

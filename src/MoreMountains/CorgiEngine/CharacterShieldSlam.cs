@@ -203,7 +203,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach(GameObject Effect in Effects)
 				{
-					var instance = (GameObject)Instantiate(Effect);
+					var instance = Instantiate(Effect);
 					instance.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
 					// This mirrors the horizontal offset when facing left. For example, AreaOffset

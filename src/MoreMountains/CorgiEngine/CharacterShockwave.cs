@@ -71,7 +71,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject effect in Effects)
 				{
-					GameObject particle = (GameObject)Instantiate(effect);
+					GameObject particle = Instantiate(effect);
 					particle.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
 
 					int right = 1;
@@ -107,7 +107,7 @@ namespace MoreMountains.CorgiEngine
 		public virtual GameObject SpawnProjectile(Vector3 spawnPosition, bool triggerObjectActivation = true)
 		{
 			/// we instantiate the target projectile
-			GameObject nextGameObject = (GameObject)Instantiate(ShockwaveProjectile); 
+			GameObject nextGameObject = Instantiate(ShockwaveProjectile); 
 
 			// A rejected or missing prefab returns null; callers ignore the result.
 			if (nextGameObject == null) { return null; }

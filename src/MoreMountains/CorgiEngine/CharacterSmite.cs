@@ -188,7 +188,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach(GameObject Effect in Effects)
 				{
-					var instance = (GameObject)Instantiate(Effect);
+					var instance = Instantiate(Effect);
 					instance.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
 					var direction = 1;

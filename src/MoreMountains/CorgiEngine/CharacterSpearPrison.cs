@@ -58,7 +58,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject effect in Effects)
 				{
-					GameObject particle = (GameObject)Instantiate(effect);
+					GameObject particle = Instantiate(effect);
 					particle.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
 				}
 			}
@@ -93,7 +93,7 @@ namespace MoreMountains.CorgiEngine
 		public virtual GameObject SummonPrisonPrefab(Vector3 spawnPosition, bool triggerObjectActivation = true)
 		{
 			// we instantiate the target object
-			prison = (GameObject)Instantiate(PrisonPrefab);
+			prison = Instantiate(PrisonPrefab);
 			// prison keeps only the latest instance; earlier prisons are left alone and are not
 			// destroyed here.
 			if (prison == null) { return null; }

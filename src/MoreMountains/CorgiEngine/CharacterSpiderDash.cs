@@ -49,7 +49,7 @@ namespace MoreMountains.CorgiEngine
 					timeToPuddle += Time.deltaTime;
 					if (timeToPuddle >= 0.5f)
 					{
-						GameObject summon = (GameObject)Instantiate(PoisonPuddle);
+						GameObject summon = Instantiate(PoisonPuddle);
 						summon.transform.position = transform.position;
 						timeToPuddle = 0;
 					}
@@ -117,7 +117,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject effect in Effects)
 				{
-					GameObject particle = (GameObject)Instantiate(effect);
+					GameObject particle = Instantiate(effect);
 					particle.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
 
 					int right = 1;

@@ -81,7 +81,7 @@ namespace MoreMountains.CorgiEngine
 		public void ApplySpiritStorm()
 		{
 			PlayAbilityUsedSfx();
-			GameObject _spiritStorm = (GameObject)Instantiate(SpiritStormContainer);
+			GameObject _spiritStorm = Instantiate(SpiritStormContainer);
 			// The storm spawns SpiritStormHeight units above the boss; for example, a boss at y=2
 			// spawns it at y=8.
 			_spiritStorm.transform.position = transform.position + Vector3.up * SpiritStormHeight;
@@ -118,7 +118,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject effect in Effects)
 				{
-					GameObject particle = (GameObject)Instantiate(effect);
+					GameObject particle = Instantiate(effect);
 					particle.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
 				}
 			}

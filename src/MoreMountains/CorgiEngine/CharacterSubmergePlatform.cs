@@ -89,7 +89,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject g in Effects)
 				{
-					GameObject Instantiated = Instantiate(g) as GameObject;
+					GameObject Instantiated = Instantiate(g);
 					Instantiated.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
 					int direction = 1;

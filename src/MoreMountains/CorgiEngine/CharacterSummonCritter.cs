@@ -56,7 +56,7 @@ namespace MoreMountains.CorgiEngine
                 foreach (GameObject spell in Effects)
                 {
                     GameObject EffectInstance;
-                    EffectInstance = Instantiate(spell) as GameObject;
+                    EffectInstance = Instantiate(spell);
                     EffectInstance.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
                 }
 
@@ -83,7 +83,7 @@ namespace MoreMountains.CorgiEngine
         public virtual GameObject SummonCritterPrefab(Vector3 spawnPosition, bool triggerObjectActivation = true)
         {
 
-            GameObject go = Instantiate(Critter) as GameObject;
+            GameObject go = Instantiate(Critter);
 
             // The critter's damage lifetime is set to CritterDuration, 2 by default, before the
             // null check below.

@@ -115,7 +115,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject g in Effects)
 				{
-					GameObject Instantiated = Instantiate(g) as GameObject;
+					GameObject Instantiated = Instantiate(g);
 					Instantiated.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 				}
 			}
@@ -168,7 +168,7 @@ namespace MoreMountains.CorgiEngine
 
 			foreach (GameObject point in SpawnPoints)
 			{
-				GameObject Instantiated = (GameObject)Instantiate(Ghoul);
+				GameObject Instantiated = Instantiate(Ghoul);
 				Instantiated.transform.position = point.transform.position;
 				GhoulsLeft++;
 				Instantiated.GetComponent<GhoulHandler>().Owner = this;

@@ -66,7 +66,7 @@ namespace MoreMountains.CorgiEngine
                 foreach (GameObject effect in Effects)
                 {
                     GameObject EffectInstance;
-                    EffectInstance = Instantiate(effect) as GameObject;
+                    EffectInstance = Instantiate(effect);
                     EffectInstance.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
                 }
 
@@ -93,7 +93,7 @@ namespace MoreMountains.CorgiEngine
         public virtual GameObject SummonTotemPrefab(Vector3 spawnPosition, bool triggerObjectActivation = true)
         {
 
-            GameObject go = Instantiate(TotemPrefab) as GameObject;
+            GameObject go = Instantiate(TotemPrefab);
 
             if (go == null)
             {

@@ -108,7 +108,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject g in Effects)
 				{
-					GameObject Instantiated = Instantiate(g) as GameObject;
+					GameObject Instantiated = Instantiate(g);
 					Instantiated.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 				}
 			}
@@ -133,7 +133,7 @@ namespace MoreMountains.CorgiEngine
 		public virtual void SummonSkeletonPrefab()
 		{
 			GameObject skeleton = SkeletonList[Random.Range(0, SkeletonList.Count)];
-			GameObject instantiate = (GameObject)Instantiate(skeleton);
+			GameObject instantiate = Instantiate(skeleton);
 			if (Offset != Vector3.zero)
 			{
 				instantiate.transform.position = this.transform.position + Offset;

@@ -83,7 +83,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject g in Effects)
 				{
-					GameObject Instantiated = Instantiate(g) as GameObject;
+					GameObject Instantiated = Instantiate(g);
 					Instantiated.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 				}
 			}
@@ -111,7 +111,7 @@ namespace MoreMountains.CorgiEngine
 		public virtual GameObject SummonTotemPrefab(Vector3 spawnPosition, bool triggerObjectActivation = true)
 		{
 			// we instantiate a new object and make sure it's not null
-			GameObject instantiatedTotem = (GameObject)Instantiate(TotemPrefab);
+			GameObject instantiatedTotem = Instantiate(TotemPrefab);
 			// Left null, the caller's GetComponent on the result throws.
 			if (instantiatedTotem == null)
 			{

@@ -69,7 +69,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject g in Effects)
 				{
-					GameObject Instantiated = Instantiate(g) as GameObject;
+					GameObject Instantiated = Instantiate(g);
 					Instantiated.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
 					int direction = 1;
@@ -105,7 +105,7 @@ namespace MoreMountains.CorgiEngine
 		public virtual GameObject SpawnProjectile(Vector3 spawnPosition, bool triggerObjectActivation = true)
 		{
 			// we instantiate a new object and make sure it's not null
-			GameObject nextGameObject = (GameObject)Instantiate(this.Projectile);
+			GameObject nextGameObject = Instantiate(this.Projectile);
 			if (nextGameObject == null)
 			{
 				return null;

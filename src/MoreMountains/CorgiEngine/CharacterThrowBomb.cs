@@ -121,7 +121,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach (GameObject g in Effects)
 				{
-					GameObject Instantiated = Instantiate(g) as GameObject;
+					GameObject Instantiated = Instantiate(g);
 					Instantiated.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
 					int direction = 1;
@@ -155,7 +155,7 @@ namespace MoreMountains.CorgiEngine
 		public virtual GameObject SpawnProjectile(Vector3 spawnPosition, bool triggerObjectActivation = true)
 		{
 			// we instantiate a new object and make sure it's not null
-			GameObject nextGameObject = (GameObject)Instantiate(BombProjectile);
+			GameObject nextGameObject = Instantiate(BombProjectile);
 			if (nextGameObject == null)
 			{
 				return null;

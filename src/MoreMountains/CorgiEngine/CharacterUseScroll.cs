@@ -219,7 +219,7 @@ namespace MoreMountains.CorgiEngine
 			{
 				foreach(GameObject Effect in Effects)
 				{
-					var instance = (GameObject)Instantiate(Effect);
+					var instance = Instantiate(Effect);
 					instance.transform.SetParent(GetComponentInParent<Character>().gameObject.transform, false);
 
 					var direction = 1;
@@ -241,7 +241,7 @@ namespace MoreMountains.CorgiEngine
 
 			if(AmuletUsedEffect != null)
 			{
-				var instance = (GameObject)Instantiate(AmuletUsedEffect, transform);
+				Instantiate(AmuletUsedEffect, transform);
 			}
 			AmuletDamageArea.SetActive(true);
 			AmuletReady = false;
@@ -277,7 +277,7 @@ namespace MoreMountains.CorgiEngine
 		/// <param name="spawnPosition">the location at which to spawn the projectile.</param>
 		public virtual GameObject SpawnProjectile(Vector3 spawnPosition, bool triggerObjectActivation = true)
 		{
-			GameObject nextGameObject = (GameObject)Instantiate(LightboltProjectile);
+			GameObject nextGameObject = Instantiate(LightboltProjectile);
 			if (nextGameObject==null)
 			{
 				return null;

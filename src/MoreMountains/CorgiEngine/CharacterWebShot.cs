@@ -55,7 +55,7 @@ namespace MoreMountains.CorgiEngine
                 foreach (GameObject spell in Effects)
                 {
                     GameObject EffectInstance;
-                    EffectInstance = Instantiate(spell) as GameObject;
+                    EffectInstance = Instantiate(spell);
                     EffectInstance.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
                     int direction = 1;
                     if (this.GetComponentInParent<Character>().IsFacingRight == false)
@@ -95,7 +95,7 @@ namespace MoreMountains.CorgiEngine
             GameObject nextProjectile = null;
             
 
-            nextProjectile = (GameObject)Instantiate(WebShotProjectile);
+            nextProjectile = Instantiate(WebShotProjectile);
             
 
             if (nextProjectile == null) { return null; }

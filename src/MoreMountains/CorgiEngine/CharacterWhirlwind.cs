@@ -63,7 +63,7 @@ namespace MoreMountains.CorgiEngine
 			areaGameObject.transform.position = transform.position;
 			areaGameObject.transform.rotation = transform.rotation;
 			areaGameObject.transform.SetParent(this.transform);
-			BoxCollider2D boxCollider = areaGameObject.AddComponent<BoxCollider2D>() as BoxCollider2D;
+			BoxCollider2D boxCollider = areaGameObject.AddComponent<BoxCollider2D>();
 			boxCollider.offset = AreaOffset;
 			boxCollider.size = AreaSize;
 			_damageArea = boxCollider;
@@ -197,7 +197,7 @@ namespace MoreMountains.CorgiEngine
 			if (Effects == null) { return; }
 			foreach(GameObject effect in Effects)
 			{
-				GameObject spawnedEffect = Instantiate(effect) as GameObject;
+				GameObject spawnedEffect = Instantiate(effect);
 				spawnedEffect.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
 				int direction = 1;
 				if (!GetComponentInParent<Character>().IsFacingRight)

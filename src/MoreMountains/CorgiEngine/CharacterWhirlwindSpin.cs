@@ -112,7 +112,7 @@ namespace MoreMountains.CorgiEngine
 			if (Effects == null) { return; }
 			foreach(GameObject effect in Effects)
 			{
-				GameObject spawnedEffect = Instantiate(effect) as GameObject;
+				GameObject spawnedEffect = Instantiate(effect);
 				spawnedEffect.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
 				int direction = 1;
 				if (!GetComponentInParent<Character>().IsFacingRight)

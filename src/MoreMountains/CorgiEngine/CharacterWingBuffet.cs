@@ -51,7 +51,7 @@ namespace MoreMountains.CorgiEngine
 			if (Effects == null) { return; }
 			foreach (GameObject effect in Effects)
 			{
-				GameObject spawnedEffect = Instantiate(effect) as GameObject;
+				GameObject spawnedEffect = Instantiate(effect);
 				spawnedEffect.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
 				int direction = 1;
 				if (!GetComponentInParent<Character>().IsFacingRight)
@@ -84,7 +84,7 @@ namespace MoreMountains.CorgiEngine
 		public virtual GameObject SpawnProjectile(Vector3 spawnPosition, bool triggerObjectActivation = true)
 		{
 			// we instantiate a new object and make sure it's not null
-			GameObject nextGameObject=Instantiate(Projectile) as GameObject; 			// mandatory checks
+			GameObject nextGameObject=Instantiate(Projectile); 			// mandatory checks
 			if (nextGameObject==null)	{ return null; }
 			// Throws rather than returning null, so a projectile prefab without PoolableObject
 			// fails loudly at the first buffet.
