@@ -55,7 +55,7 @@ namespace MoreMountains.CorgiEngine
 
             foreach(GameObject effectObject in Effects)
             {
-				GameObject currentParticleEffectObject = Instantiate(effectObject) as GameObject;
+				GameObject currentParticleEffectObject = Instantiate(effectObject);
 				currentParticleEffectObject.transform.SetParent(gameObject.transform, false);
 				// Each effect is parented without keeping its world position, then moved 1.2 units
 				// to the right.

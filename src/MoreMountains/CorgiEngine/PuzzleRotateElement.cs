@@ -148,7 +148,7 @@ namespace MoreMountains.CorgiEngine
             {
                 foreach (GameObject effect in Effects)
                 {
-                    GameObject obj = (GameObject)Instantiate(effect);
+                    GameObject obj = Instantiate(effect);
                     // Sets the effect 1.2 units to the right of this element.
                     obj.transform.SetParent(this.gameObject.transform, false); //The second parameter is important to reset the scale value.
                     obj.transform.position += new Vector3(1.2f,0,0);

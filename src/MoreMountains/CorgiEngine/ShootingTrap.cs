@@ -70,7 +70,7 @@ namespace MoreMountains.CorgiEngine
             if (Effects == null) { return; }
             foreach (GameObject effect in Effects)
             {
-                GameObject spawnedEffect = Instantiate(effect) as GameObject;
+                GameObject spawnedEffect = Instantiate(effect);
                 // Effects are parented to a Character found up the hierarchy, so this trap must
                 // sit under a Character when Effects is set.
                 spawnedEffect.transform.SetParent(this.GetComponentInParent<Character>().gameObject.transform, false);
@@ -90,7 +90,7 @@ namespace MoreMountains.CorgiEngine
         public virtual GameObject SpawnProjectile(Vector3 spawnPosition, bool triggerObjectActivation = true)
             {
                 // we instantiate a new object and make sure it's not null
-                GameObject nextGameObject = Instantiate(ShootProjectile) as GameObject;            // mandatory checks
+                GameObject nextGameObject = Instantiate(ShootProjectile);            // mandatory checks
                 if (nextGameObject == null) { return null; }
                 // we position the object
                 nextGameObject.transform.position = spawnPosition;

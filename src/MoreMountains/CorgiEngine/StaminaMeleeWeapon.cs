@@ -189,7 +189,7 @@ namespace MoreMountains.CorgiEngine
 				_canTriggerEffects = false;
 				foreach (GameObject g in EffectsOnYourWeapon) {
 					GameObject newEffectOnYourWeapon;
-					newEffectOnYourWeapon = (GameObject)Instantiate (g);
+					newEffectOnYourWeapon = Instantiate (g);
 					newEffectOnYourWeapon.transform.SetParent (GetComponentInParent<Character> ().gameObject.transform, false);
 					int m = 1;
 					if (GetComponentInParent<Character> ().IsFacingRight == false) {
@@ -219,7 +219,7 @@ namespace MoreMountains.CorgiEngine
 					if (g == null)
 						continue;
 					GameObject newEffectOnEnemy;
-					newEffectOnEnemy = (GameObject)Instantiate (g);
+					newEffectOnEnemy = Instantiate (g);
 					newEffectOnEnemy.transform.SetParent (enemy.transform, false);
 				}
 			}
