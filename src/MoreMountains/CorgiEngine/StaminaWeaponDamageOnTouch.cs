@@ -181,15 +181,15 @@ namespace MoreMountains.CorgiEngine
 			// contact crosses 1 second is hit.
 			if (DamageEveryTick) {
 				
-				tick2 += Time.deltaTime;
-				if (tick2 >= 1)
+				damageTick += Time.deltaTime;
+				if (damageTick >= 1)
 				{
 					Colliding(collider);
-					tick2 = 0;
+					damageTick = 0;
 				}
 			}
 		}
-		float tick2;
+		float damageTick;
 		/// <summary>
 		/// Restores the damage caused to its initial value
 		/// </summary>
@@ -324,14 +324,14 @@ namespace MoreMountains.CorgiEngine
 				Vector2 totalVelocity = (_colliderCorgiController != null ? _colliderCorgiController.Speed : Vector2.zero) + _velocity;
 				// Both axes are pushed against the sign of the summed velocity, which uses the
 				// controller of what was hit, if it has one. Zero counts as positive.
-				Vector2 _knockbackForce = new Vector2 (     -1f * Mathf.Sign (totalVelocity.x) * DamageTakenKnockbackForce.x,     -1f * Mathf.Sign (totalVelocity.y) * DamageTakenKnockbackForce.y);
+				Vector2 knockbackForce = new Vector2 (     -1f * Mathf.Sign (totalVelocity.x) * DamageTakenKnockbackForce.x,     -1f * Mathf.Sign (totalVelocity.y) * DamageTakenKnockbackForce.y);
 				if (DamageTakenKnockbackType == KnockbackStyles.SetForce)
 				{
-					_corgiController.SetForce(_knockbackForce);
+					_corgiController.SetForce(knockbackForce);
 				}
 				if (DamageTakenKnockbackType == KnockbackStyles.AddForce)
 				{
-					_corgiController.AddForce(_knockbackForce);
+					_corgiController.AddForce(knockbackForce);
 				}
 			}
 		}
