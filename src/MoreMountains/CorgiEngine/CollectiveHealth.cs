@@ -170,7 +170,7 @@ namespace MoreMountains.CorgiEngine
             DamageText(((int)(damage * DamageAmplifier)), iscritical);
 
 
-            float initialHealth2 = CurrentHealth;
+            float healthBeforeShield = CurrentHealth;
 
             // The shield absorbs first. With a shield of 5 and a hit of 8, the shield drops to 0
             // and 3 goes through. With a shield of 10 and a hit of 8, the shield keeps 2 and no
@@ -311,12 +311,12 @@ namespace MoreMountains.CorgiEngine
 
                 if (sourceAbility == AbilityType.None && weapon != null && weapon.GetComponent<StaminaProjectileWeapon>() == null)
                 {
-                    StaminaMeleeWeapon stamina = (StaminaMeleeWeapon)weapon;
+                    StaminaMeleeWeapon meleeWeapon = (StaminaMeleeWeapon)weapon;
 
-                    if (stamina != null)
+                    if (meleeWeapon != null)
                     {
-                        stamina.SetParticleEffects();
-                        stamina.SetParticleEffectsOnYourEnemy(_character.gameObject);
+                        meleeWeapon.SetParticleEffects();
+                        meleeWeapon.SetParticleEffectsOnYourEnemy(_character.gameObject);
                     }
                 }
                 PlayHitSfx();
@@ -358,7 +358,7 @@ namespace MoreMountains.CorgiEngine
 
             // This runs even when damage was absorbed or was too small, using the health from
             // before the shield step as the baseline.
-            ApplyDamage(damage, instigator, initialHealth2);
+            ApplyDamage(damage, instigator, healthBeforeShield);
 
             // The source ability lasts for one hit only.
             sourceAbility = AbilityType.None;
