@@ -22,7 +22,7 @@ namespace MoreMountains.CorgiEngine
         public bool DisablesOnDamage = false;
 
         /// <summary>
-        /// Not read by any method shown here; the object is destroyed 2 s after its first impact
+        /// Not read by this class; the object is destroyed 2 s after its first impact
         /// instead.
         /// </summary>
         public int LifeTime;
@@ -65,7 +65,7 @@ namespace MoreMountains.CorgiEngine
 				_health = this.GetComponentInParent<Health>();
 			}
 			_corgiController = this.GetComponent<CorgiController>();
-            // Not read by any method shown here.
+            // Not read by this class.
             _initialPos = Vector3.zero;
 			_initialDamage = DamageCaused;
 		}

@@ -42,7 +42,7 @@ namespace MoreMountains.CorgiEngine
 		protected AudioSource ChangeMusic; 
 		/// ambient music defined in the Insepctor as one of the audio sources of the zone gameobject (second one), will be played on zone trigger
 		protected AudioSource ChangeAmbient; 
-		/// Title publicationing the name of the zone
+		/// Title displaying the name of the zone
 		public string ZoneTitle = "None";
 		/// the minimum time (in seconds) between two plays of the zone transition
 		public float DelayUntilReplay = 5f;
@@ -145,7 +145,7 @@ namespace MoreMountains.CorgiEngine
 				return; 
 			}
 
-			// we publication the zone's title
+			// we display the zone's title
 			if ((controller.PlayerID == LevelManager.Instance.Players[0].PlayerID) && (ZoneTitle !="None") && (ZoneTitle != string.Empty))
 			{					
 				GUIManager.Instance.FlashZoneTitle(ZoneTitle);
