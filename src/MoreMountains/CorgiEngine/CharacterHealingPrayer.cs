@@ -37,7 +37,7 @@ namespace MoreMountains.CorgiEngine
         {
             if (_inputManager.Ability2Button.State.CurrentState == MMInput.ButtonStates.ButtonDown)
             {
-                InspiringPrayer();
+                HealingPrayer();
             }
             // The cooldown only counts down while input is being handled.
             if(CooldownLeft > 0)
@@ -46,7 +46,7 @@ namespace MoreMountains.CorgiEngine
             }
         }
 
-        protected virtual void InspiringPrayer()
+        protected virtual void HealingPrayer()
         {
             if (!GlobalLevelList.Instance.AbilityUnlocked[1])
             {
