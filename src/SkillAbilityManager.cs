@@ -37,8 +37,7 @@ public class SkillAbilityManager : MonoBehaviour, IPointerEnterHandler, IPointer
     // Start is called before the first frame update
     void Start()
     {
-        // Creating the object with new does not assign Instance, so later accesses still need
-        // Instance to be set elsewhere.
+        // The constructor assigns Instance.
         if(GlobalLevelList.Instance == null){
             new GlobalLevelList();
         }
